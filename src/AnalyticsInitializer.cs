@@ -1,0 +1,33 @@
+using UnityEngine;
+using GameAnalyticsSDK;
+using BelviviaGames.Common;
+#if !UNITY_WP_8_1
+#endif
+
+public class AnalyticsInitializer : MonoBehaviour
+{
+
+    public Adjust adjustComponent;
+    public string iOSToken;
+    public string androidToken;
+
+    void Awake()
+    {
+        adjustComponent.appToken = androidToken;
+
+        Adjust.appDidLaunch(
+            adjustComponent.appToken,
+            adjustComponent.environment,
+            adjustComponent.logLevel,
+            adjustComponent.eventBuffering);
+
+        if (AppProtection.appIsCracked)
+        {
+            GameAnalytics.SetCustomDimension01("cracked");
+        }
+        else
+        {
+            GameAnalytics.SetCustomDimension01("not_cracked");
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BuyIAPItem : MonoBehaviour {
+	public BuyCoinItemUI buyCoinScript;
+
+	void OnClick () {
+		buyCoinScript.Buy();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BuyItem : MonoBehaviour {
+	public ShopItemUI shopItemScript;
+
+	void OnClick () {
+		shopItemScript.BuyItem();
+	}
+}

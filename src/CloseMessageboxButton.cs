@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CloseMessageboxButton : MonoBehaviour
+{
+    public MessageBox theMessageBox;
+    void OnClick()
+    {
+        // Hides the message box this button belongs to.
+        theMessageBox.HideMessageBox();
+    }
+}

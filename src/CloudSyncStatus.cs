@@ -1,0 +1,6 @@
+public enum CloudSyncStatus
+{
+	NotAvailable,
+	Downloading,
+	Downloaded
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DailyButton : MonoBehaviour 
+{
+	void OnClick()
+	{
+		// Opens the daily view in the missions panel.
+		MissionsPanel.Instance.ShowDaily();
+	}
+}

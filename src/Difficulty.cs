@@ -1,0 +1,12 @@
+using Beebyte.Obfuscator;
+
+[Skip]
+public enum Difficulty
+{
+	Easy,
+	Medium,
+	Hard,
+	Manual,
+	Traps,
+	FallingRocks
+}

@@ -1,0 +1,11 @@
+namespace Facebook.Unity
+{
+	internal enum FacebookUnityPlatform
+	{
+		Unknown,
+		Android,
+		IOS,
+		WebGL,
+		WebPlayer
+	}
+}

@@ -1,0 +1,9 @@
+namespace Facebook.Unity
+{
+	public enum HttpMethod
+	{
+		GET,
+		POST,
+		DELETE
+	}
+}

@@ -1,0 +1,10 @@
+namespace Facebook.Unity
+{
+	public interface IGroupCreateResult : IResult
+	{
+		string GroupId
+		{
+			get;
+		}
+	}
+}

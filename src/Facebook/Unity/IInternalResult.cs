@@ -1,0 +1,10 @@
+namespace Facebook.Unity
+{
+	internal interface IInternalResult : IResult
+	{
+		string CallbackId
+		{
+			get;
+		}
+	}
+}

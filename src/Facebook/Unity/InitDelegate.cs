@@ -1,0 +1,4 @@
+namespace Facebook.Unity
+{
+	public delegate void InitDelegate();
+}

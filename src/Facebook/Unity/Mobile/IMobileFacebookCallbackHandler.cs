@@ -1,0 +1,11 @@
+namespace Facebook.Unity.Mobile
+{
+	internal interface IMobileFacebookCallbackHandler : IFacebookCallbackHandler
+	{
+		void OnAppInviteComplete(string message);
+
+		void OnFetchDeferredAppLinkComplete(string message);
+
+		void OnRefreshCurrentAccessTokenComplete(string message);
+	}
+}

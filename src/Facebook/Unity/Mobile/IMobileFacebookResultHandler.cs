@@ -1,0 +1,11 @@
+namespace Facebook.Unity.Mobile
+{
+	internal interface IMobileFacebookResultHandler : IFacebookResultHandler
+	{
+		void OnAppInviteComplete(ResultContainer resultContainer);
+
+		void OnFetchDeferredAppLinkComplete(ResultContainer resultContainer);
+
+		void OnRefreshCurrentAccessTokenComplete(ResultContainer resultContainer);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FreeCoinItemUI : MonoBehaviour {
+	public UILabel Description;
+	public UIDragCamera dragCameraScript;
+}

@@ -1,0 +1,11 @@
+namespace GameAnalyticsSDK
+{
+	public enum GAGender
+	{
+		/// <summary>
+		/// Numbering starts at 1, so the default value 0 names no member.
+		/// </summary>
+		Male = 1,
+		Female
+	}
+}

@@ -1,0 +1,9 @@
+namespace GameAnalyticsSDK
+{
+	public enum GAPlatform
+	{
+		None,
+		iOS,
+		Android
+	}
+}

@@ -1,0 +1,11 @@
+namespace GameAnalyticsSDK
+{
+	public enum GAPlatformSignUp
+	{
+		/// <summary>
+		/// Unlike in GAPlatform, iOS here is 0, so the two enums do not share values.
+		/// </summary>
+		iOS,
+		Android
+	}
+}

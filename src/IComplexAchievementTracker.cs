@@ -1,0 +1,4 @@
+public interface IComplexAchievementTracker
+{
+	void TrackStat(string id);
+}

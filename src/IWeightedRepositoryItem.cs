@@ -1,0 +1,6 @@
+public interface IWeightedRepositoryItem
+{
+	string Identifier { get; }
+
+	float Chance { get; }
+}

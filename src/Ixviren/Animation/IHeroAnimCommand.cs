@@ -1,0 +1,10 @@
+using Ixviren.BundleSystem;
+using UnityEngine;
+
+namespace Ixviren.Animation
+{
+	public interface IHeroAnimCommand
+	{
+		void Execute(GameHero hero);
+	}
+}

@@ -1,0 +1,7 @@
+public enum NotificationPlatform : byte
+{
+	iOS,
+	Android,
+	WindowsPhone,
+	WindowsRT
+}

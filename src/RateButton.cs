@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RateButton : MonoBehaviour 
+{
+    void OnClick()
+    {
+        // Passes the rate click to the manager.
+        RateAppManager.Instance.RateButtonClicked();
+    }
+}

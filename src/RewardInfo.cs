@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RewardInfo : InteractableObjectInfo
+{
+	public string statID;
+
+	public override string GetStatId ()
+	{
+		return statID;
+	}
+}

@@ -1,0 +1,38 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Starts the particles delayTime seconds after each enable.
+/// </summary>
+public class SoulgemParticleDelay : MonoBehaviour
+{
+	public ParticleSystem prtSyst;
+	public float delayTime = 1.5f;
+
+
+	#region MonoBehaviour
+
+	private void OnEnable()
+	{
+		StartCoroutine(StartParticles());
+	}
+
+	private void OnDisable()
+	{
+		// This stops a new enumerator rather than the running one, so the pending Play may still
+		// happen.
+		StopCoroutine(StartParticles());
+	}
+
+	#endregion
+
+	#region Methods
+
+	IEnumerator StartParticles()
+	{
+		yield return new WaitForSeconds(delayTime);
+		prtSyst.Play();
+	}
+
+	#endregion
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SwitchHero : MonoBehaviour
+{
+	public HeroSelection.Direction direction;
+	
+	void OnClick ()
+	{
+		HeroSelection.Instance.DoActionForSwipe (direction);
+	}
+}

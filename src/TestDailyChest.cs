@@ -1,0 +1,18 @@
+using P31.Utils;
+using UnityEngine;
+
+/// <summary>
+/// Debug hook that forces the daily reward to show on click.
+/// </summary>
+public class TestDailyChest : MonoBehaviour
+{
+    public TestDailyChest()
+    {
+    }
+
+    void OnClick()
+    {
+        DailyFreeRewardController d = new DailyFreeRewardController();
+        d.ForceShow();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TokenIcon : MonoBehaviour
+{
+	public string IconStat = string.Empty;
+}
