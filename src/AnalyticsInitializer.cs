@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameAnalyticsSDK;
-using BelviviaGames.Common;
 #if !UNITY_WP_8_1
 #endif
 

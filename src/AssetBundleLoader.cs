@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Beebyte.Obfuscator;
 using SimpleJSON;
+using PlayFab.EditorExtensions;
 
 public class AssetBundleLoader : MonoBehaviour
 {

@@ -186,7 +186,7 @@ public class Berserk : InputTriggeredAbility
 		FXManager.Instance.StopBerserkFX(berserkedTarget, Vector3.one);
 		// The hash of the prefab name is used as the instance key. A renamed prefab gets a new
 		// key.
-		Transform berserkProjectileEffect = InstanceManager.Instance.SpawnPropInstance(berserkFX.name.GetHashCode(), ref berserkFX.GetComponent<Projectile>().propInfo, ChunkManager.Instance.currentChunk, false, true);
+		Transform berserkProjectileEffect = InstanceManager.Instance.SpawnPropInstance(berserkFX.name.StableHashCode(), ref berserkFX.GetComponent<Projectile>().propInfo, ChunkManager.Instance.currentChunk, false, true);
 		SpawnedObject spawnedObjectScript = berserkProjectileEffect.GetComponent<SpawnedObject>();
 		spawnedObjectScript.enabled = true;
 		spawnedObjectScript.chunk = ChunkManager.Instance.currentChunk;

@@ -17,7 +17,7 @@ public class BragWithHighScoreButton : MonoBehaviour
 
 		// The picture name joins the hash codes of hero, weapon and shield names, so each
 		// combination maps to its own file name.
-		string pictureName = characterName.GetHashCode().ToString() + weaponName.GetHashCode().ToString() + shieldName.GetHashCode().ToString() + ".png";
+		string pictureName = characterName.StableHashCode().ToString() + weaponName.StableHashCode().ToString() + shieldName.StableHashCode().ToString() + ".png";
 
 		Debug.Log(pictureName);
 

@@ -43,7 +43,7 @@ public class Chest
     public List<IWeightedRepositoryItem> Pool
     {
         // InitializePool must run first; until then objectPool is null.
-        get { return objectPool.GetItems().ToList(); }
+        get { return objectPool.GetItems().ToList<IWeightedRepositoryItem>(); }
     }
 
     public void InitializePool()

@@ -274,7 +274,7 @@ public class ChestRewardController : MonoBehaviour
 		
         if (unlockedCharacter != null)
 		{
-            UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroSelection, unlockedCharacter.DisplayName, unlockedCharacter.sid.GetHashCode());
+            UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroSelection, unlockedCharacter.DisplayName, unlockedCharacter.sid.StableHashCode());
 			GameAnalyticsSDK.Events.GA_Resource.NewEvent(GameAnalyticsSDK.GAResourceFlowType.Sink, unlockedCharacter.shopItem.spentStat, unlockedCharacter.shopItem.price, "character", unlockedCharacter.sid);
 		}
 

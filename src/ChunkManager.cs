@@ -208,7 +208,7 @@ public class ChunkManager : MonoBehaviour
 				tutorialMapIndex = int.Parse(tutorialData[1]);
 				tutorialMapRespawnLane[tutorialChunkIndex] = int.Parse(tutorialData[2]);
 
-				nextChunk = instanceManager.PlaceChunkInstance(tutorialChunkName.GetHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
+				nextChunk = instanceManager.PlaceChunkInstance(tutorialChunkName.StableHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
 				map = instanceManager.GetChunkMap(tutorialChunkName, tutorialMapIndex); // Tutorial map
 
 				GameAnalyticsSDK.GameAnalytics.NewDesignEvent(string.Format("tutorial:stage:{0}", map.name));
@@ -241,23 +241,23 @@ public class ChunkManager : MonoBehaviour
 					if (nextChunk == null)
 					{
 						// Special chunk
-						nextChunk = instanceManager.PlaceChunkInstance(DEFAULT_CHUNK.GetHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
-						map = instanceManager.GetRandomMap(nextChunk.name.GetHashCode());
+						nextChunk = instanceManager.PlaceChunkInstance(DEFAULT_CHUNK.StableHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
+						map = instanceManager.GetRandomMap(nextChunk.name.StableHashCode());
 					}
 				}
 				else
 				{
-					nextChunk = instanceManager.PlaceChunkInstance(DEFAULT_CHUNK.GetHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
+					nextChunk = instanceManager.PlaceChunkInstance(DEFAULT_CHUNK.StableHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
 				}
 			}
 		}
 		else
 		{
-			nextChunk = instanceManager.PlaceChunkInstance(chunkName.GetHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
+			nextChunk = instanceManager.PlaceChunkInstance(chunkName.StableHashCode(), tip.position, Quaternion.AngleAxis(zAngle, tip.forward) * tip.rotation);
 
 			if (includeMap)
 			{
-				map = instanceManager.GetRandomMap(nextChunk.name.GetHashCode());
+				map = instanceManager.GetRandomMap(nextChunk.name.StableHashCode());
 			}
 		}
 		
@@ -331,7 +331,7 @@ public class ChunkManager : MonoBehaviour
 		if (tubeChunks.Count > LIVING_CHUNKS)
 		{
 			instanceManager.UnregisterChunkForTriggers(tubeChunks[0].GetInstanceID());
-			GameObjectPool.GetPool(tubeChunks[0].name.GetHashCode()).ReleaseInstance(tubeChunks[0]);
+			GameObjectPool.GetPool(tubeChunks[0].name.StableHashCode()).ReleaseInstance(tubeChunks[0]);
 			tubeChunks.RemoveAt(0);
 			propGeneratorChunkIndex--;
 		}
@@ -427,7 +427,7 @@ public class ChunkManager : MonoBehaviour
 		while (tubeChunks.Count > 0)
 		{
 			instanceManager.UnregisterChunkForTriggers(tubeChunks[0].GetInstanceID());
-			GameObjectPool.GetPool(tubeChunks[0].name.GetHashCode()).ReleaseInstance(tubeChunks[0]);
+			GameObjectPool.GetPool(tubeChunks[0].name.StableHashCode()).ReleaseInstance(tubeChunks[0]);
 			tubeChunks.RemoveAt(0);
 		}
 
@@ -448,7 +448,7 @@ public class ChunkManager : MonoBehaviour
 			int propMapIndex = tutorialDone ? 1 : 0;
 
 			// tubeChunks[1] is the front chunk, since the null chunk sits at index 0.
-			PlaceProps(tubeChunks[tubeChunks.Count - 1], instanceManager.GetMapForChunk(tubeChunks[1].name.GetHashCode(), propMapIndex));
+			PlaceProps(tubeChunks[tubeChunks.Count - 1], instanceManager.GetMapForChunk(tubeChunks[1].name.StableHashCode(), propMapIndex));
 		}
 
 		if (tutorialDone)

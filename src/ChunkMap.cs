@@ -179,8 +179,8 @@ public class ChunkMap
 
     public PropInfo[] RemovePropsByName(string propName, int placementCursor)
     {
-        // string.GetHashCode matches stored hashes only if they were produced the same way.
-        return RemovePropsByHash(propName.GetHashCode(), placementCursor);
+        // StableHashCode matches stored hashes only if they were produced the same way.
+        return RemovePropsByHash(propName.StableHashCode(), placementCursor);
     }
 
     public PropInfo[] RemovePropsByTile(int placementCursor)
@@ -249,7 +249,7 @@ public class ChunkMap
 
 	public PropInfo[] RemovePropsByName(string propName)
 	{
-		return RemovePropsByHash(propName.GetHashCode());
+		return RemovePropsByHash(propName.StableHashCode());
 	}
 
 	/// <summary>

@@ -48,9 +48,9 @@ public class DailyCheckpointManager : MonoBehaviour
 	
 	private void FixedUpdate()
 	{
-		// Runs only while the daily challenge is Ready, no chunk override is active and no
+		// Runs only while the daily challenge is Available, no chunk override is active and no
 		// checkpoint is placed. After placement distanceLeft stops updating.
-		if(challManager.DailyState == ChallengeManager.State.Ready && !instManager.overrideChunk && !checkpointPlaced)
+		if(challManager.DailyState == ChallengeManager.DailyChallengeState.Available && !instManager.overrideChunk && !checkpointPlaced)
 		{
 			// Example: target 2000, distance 1880.7 truncates to 1880, leaving 120. That is under
 			// 150, so the checkpoint goes in the next chunk. Values past the target are negative

@@ -86,7 +86,7 @@ using System;
 					}
                     // While the daily challenge is unfinished, today is the slot after the last
                     // ticked one, so the streak is stepped back by one to point at today.
-                    if (challengeMngr.DailyState != ChallengeManager.DailyStates.FINISHED) {
+                    if (challengeMngr.DailyState != ChallengeManager.DailyChallengeState.Cooldown) {
                         daily -= 1;
                     }
                     if (daily == dayNumber) {

@@ -70,7 +70,7 @@ public class DailyRewardController : ChestRewardController
             // For hero rewards the second comma-separated part of prefabName is used as the hero
             // key.
             var stat = reward.prefabName.Split(',')[1];
-            UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroUnlocked, Localization.Get(stat), stat.GetHashCode());
+            UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroUnlocked, Localization.Get(stat), stat.StableHashCode());
         }
 
         // The daily is marked rewarded whichever branch ran.

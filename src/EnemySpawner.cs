@@ -61,7 +61,7 @@ public class EnemySpawner : TriggeredSpawner
     {
         this.chunkInfo = this.chunk.GetComponent<ChunkInfo>();
         this.spawn = InstanceManager.Instance.SpawnPropInstance(
-            spawnName.GetHashCode(),
+            spawnName.StableHashCode(),
             ref this.propInfo,
             this.chunk,
             true,

@@ -7,6 +7,18 @@ using UnityEngine;
 /// </summary>
 public static class Extensions
 {
+	/// <summary>
+	/// The same hash of a string in every run (the runtime's own string hash changes from one
+	/// process to the next), for hashes kept in saved stats and in the chunk map files.
+	/// </summary>
+	public static int StableHashCode(this string s)
+	{
+		int hash = 5381;
+		for (int i = 0; i < s.Length; i++)
+			hash = hash * 33 + s[i];
+		return hash;
+	}
+
 	public static void Add(ref Vector3 v1, ref Vector3 v2, out Vector3 result)
 	{
 		result.x = v1.x + v2.x;

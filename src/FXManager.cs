@@ -509,10 +509,10 @@ public class FXManager : MonoBehaviour
     {
         // Pools are looked up by the hash of the name; for destroy effects the name is the
         // ParticleTypes member name.
-        GameObjectPool pool = GameObjectPool.GetPool(poolName.GetHashCode());
+        GameObjectPool pool = GameObjectPool.GetPool(poolName.StableHashCode());
         if (pool != null)
         {
-            GameObjectPool.GetPool(poolName.GetHashCode()).GetInstance(position, rotation, parent);
+            GameObjectPool.GetPool(poolName.StableHashCode()).GetInstance(position, rotation, parent);
         }
     }
 }

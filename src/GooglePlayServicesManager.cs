@@ -35,8 +35,8 @@ public class GooglePlayServicesManager : SocialNetwork {
     */
 
 	void OnEnable() {
-		GPGManager.authenticationFailedEvent += AuthentificationSuccessful;
-		GPGManager.authenticationSucceededEvent += AuthentificationFailed;
+		GPGManager.authenticationSucceededEvent += AuthentificationSuccessful;
+		GPGManager.authenticationFailedEvent += AuthentificationFailed;
 		GPGManager.submitScoreSucceededEvent += ReportScoreFinished;
 		GPGManager.submitScoreFailedEvent += ReportScoreFailed;
 		GPGManager.loadCurrentPlayerLeaderboardScoreSucceededEvent += RetrieveUserScoreSuccessful;
@@ -54,8 +54,8 @@ public class GooglePlayServicesManager : SocialNetwork {
 	/// re-enabling does not add duplicate handlers.
 	/// </summary>
 	void OnDisable() {
-		GPGManager.authenticationFailedEvent -= AuthentificationSuccessful;
-		GPGManager.authenticationSucceededEvent -= AuthentificationFailed;
+		GPGManager.authenticationSucceededEvent -= AuthentificationSuccessful;
+		GPGManager.authenticationFailedEvent -= AuthentificationFailed;
 		GPGManager.submitScoreSucceededEvent -= ReportScoreFinished;
 		GPGManager.submitScoreFailedEvent -= ReportScoreFailed;
 		GPGManager.loadCurrentPlayerLeaderboardScoreSucceededEvent -= RetrieveUserScoreSuccessful;

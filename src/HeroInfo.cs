@@ -80,7 +80,7 @@ public class HeroInfo : UnlockableObjectInfo
         {
             case UnlockableObjectInfo.SocketType.Weapon:
                 socket = weaponSocket;
-                weaponHash = itemInfo.sid.GetHashCode();
+                weaponHash = itemInfo.sid.StableHashCode();
                 break;
             case UnlockableObjectInfo.SocketType.Shield:
 
@@ -99,7 +99,7 @@ public class HeroInfo : UnlockableObjectInfo
                 }
 
                 socket = shieldSocket;
-                skinHash = itemInfo.sid.GetHashCode();
+                skinHash = itemInfo.sid.StableHashCode();
                 break;
             default:
                 return null;

@@ -174,7 +174,7 @@ public class HeroSelection : MonoBehaviour
 
     // The front slot's hero becomes the saved current hero, so the slot bookkeeping has to be
     // updated before this point.
-    StatsManager.SetStat ("CurrentHero", slots[selectedSlotIndex].GetChild (0).GetComponent<HeroInfo> ().sid.GetHashCode (), false);
+    StatsManager.SetStat ("CurrentHero", slots[selectedSlotIndex].GetChild (0).GetComponent<HeroInfo> ().sid.StableHashCode (), false);
 
     // The old perk has to be read before current changes, since the skin stat key is built from
     // the current hero's name.
@@ -295,13 +295,13 @@ public class HeroSelection : MonoBehaviour
   /// </summary>
   IEnumerator TurnToCurrentStepByStep (int hash)
   {
-    if (current.sid.GetHashCode () == hash)
+    if (current.sid.StableHashCode () == hash)
     {
       SetFocus (current);
     }
     else
     {
-      while (current.sid.GetHashCode () != hash)
+      while (current.sid.StableHashCode () != hash)
       {
         DoActionForSwipe (Direction.Next);
         yield return new WaitForSeconds (fastSwitchTime);

@@ -437,7 +437,7 @@ public class IAPManager : MonoBehaviour
 	}
 	
 	// This will purchase a specific item via IAP
-	public void PurchaseProduct(string productIdentifier, int quantity) {
+	public void PurchaseProduct(string productIdentifier, int quantity = 1) {
 		
 		UIUtil.Instance.SetWaitForInternet(true);
 		GameAnalytics.NewDesignEvent("payment:start");

@@ -29,7 +29,7 @@ public abstract class InputTriggeredAbility : Ability
 	{
 		// Activate is subscribed with its default argument of true. Unsubscribe has to use the
 		// same actionType, or the handler stays registered.
-		InputManager.Instance.Subscribe(Activate, actionType);
+		InputManager.Instance.Subscribe(ActivateFromInput, actionType);
 	}
 
 	/// <summary>
@@ -37,6 +37,9 @@ public abstract class InputTriggeredAbility : Ability
 	/// </summary>
 	public void UnsubscribeFromInput() 
 	{
-		InputManager.Instance.Unsubscribe(Activate, actionType);
+		InputManager.Instance.Unsubscribe(ActivateFromInput, actionType);
 	}
+
+	// One method for both, so Unsubscribe removes what Subscribe added.
+	private void ActivateFromInput() { Activate(); }
 }

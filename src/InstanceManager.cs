@@ -201,7 +201,7 @@ public class InstanceManager : MonoBehaviour
 
 			// The override chunk is looked up by the hash of its name. If no map was loaded for
 			// that chunk, this indexer throws.
-			List<ChunkMap> overChunkMap = maps[chunkOverride.GetHashCode()];
+			List<ChunkMap> overChunkMap = maps[chunkOverride.StableHashCode()];
 			for(int i = 0; i < overChunkMap.Count; i++)
 			{
 				for(int j = 0; j < mapsOverride.Count; j++)
@@ -229,7 +229,7 @@ public class InstanceManager : MonoBehaviour
 			Transform chunkPrefab = chunkPrefabs[i].Prefab;
 			// Chunks are keyed by the hash of the prefab name. Two pools with the same prefab name
 			// make Add throw.
-			chunksDictionary.Add(chunkPrefab.name.GetHashCode(), chunkPrefab);
+			chunksDictionary.Add(chunkPrefab.name.StableHashCode(), chunkPrefab);
 		}
 	}
 	
@@ -244,9 +244,9 @@ public class InstanceManager : MonoBehaviour
 			
 			// When prop names repeat, only the first child is kept and the others are logged.
 			// Particles are switched off only on the kept prefab.
-			if(!propsDictionary.ContainsKey(prop.name.GetHashCode()))
+			if(!propsDictionary.ContainsKey(prop.name.StableHashCode()))
 			{
-				propsDictionary.Add(prop.name.GetHashCode(), prop);
+				propsDictionary.Add(prop.name.StableHashCode(), prop);
 				if(disableParticles)
 				{
 					ParticleSystem[] particles = prop.GetComponentsInChildren<ParticleSystem>();
@@ -269,8 +269,8 @@ public class InstanceManager : MonoBehaviour
 		for(int i = 0; i < terrains.Length; i++)
 		{
 			// Terrain textures with a repeated name are skipped without any log.
-			if(!terrainDictionary.ContainsKey(terrains[i].name.GetHashCode()))
-				terrainDictionary.Add(terrains[i].name.GetHashCode(), terrains[i]);
+			if(!terrainDictionary.ContainsKey(terrains[i].name.StableHashCode()))
+				terrainDictionary.Add(terrains[i].name.StableHashCode(), terrains[i]);
 		}
 	}
 
@@ -479,7 +479,7 @@ public class InstanceManager : MonoBehaviour
 	public int GenRandomChunkHash(BetterList<string> ignoreList, List<int> listOfChunks)
 	{
 		if(overrideChunk)
-			return chunkOverride.GetHashCode();
+			return chunkOverride.StableHashCode();
 
 		// listOfChunks must be non-empty and must hold at least one chunk whose pool name is not
 		// ignored, or this retry loop never ends.
@@ -572,7 +572,7 @@ public class InstanceManager : MonoBehaviour
 			{
 				// Ignore entries are chunk names, compared by name hash against each map's
 				// chunkHash.
-				if(source[i].chunkHash == ignoreList[j].GetHashCode())
+				if(source[i].chunkHash == ignoreList[j].StableHashCode())
 					add = false;
 			}
 
@@ -684,7 +684,7 @@ public class InstanceManager : MonoBehaviour
 						{
 							// Pooled props go back to the pool found by their name hash. That
 							// works because pooled names match the prefab name.
-							GameObjectPool.GetPool (pr.name.GetHashCode()).ReleaseInstance (pr);
+							GameObjectPool.GetPool (pr.name.StableHashCode()).ReleaseInstance (pr);
 						}
 						else
 						{
@@ -729,7 +729,7 @@ public class InstanceManager : MonoBehaviour
 
 	public ChunkMap GetChunkMapByName(string chunkMapName, string chunkName)
 	{
-		int hash = chunkName.GetHashCode ();
+		int hash = chunkName.StableHashCode ();
 		for(int i = 0; i < allMaps.Count; i++)
 		{
 			if(allMaps[i].chunkHash == hash && allMaps[i].name == chunkMapName)
@@ -774,7 +774,7 @@ public class InstanceManager : MonoBehaviour
 		{
 			// After release, the prop is removed from the collector separately, because only the
 			// non-pooled path removes it inside DestroyInstantiatedProp.
-			GameObjectPool.GetPool(prop.name.GetHashCode()).ReleaseInstance(prop);
+			GameObjectPool.GetPool(prop.name.StableHashCode()).ReleaseInstance(prop);
 			propsCollector.Remove(prop);
 		}
 
@@ -909,7 +909,7 @@ public class InstanceManager : MonoBehaviour
 
 	public ChunkInfo GetChunkInfo(string chunkName)
 	{
-		return chunksDictionary[chunkName.GetHashCode()].GetComponent<ChunkInfo>();
+		return chunksDictionary[chunkName.StableHashCode()].GetComponent<ChunkInfo>();
 	}
 
 	//	-------------------------	Hash to name method for maps	-------------------------	//
@@ -917,9 +917,9 @@ public class InstanceManager : MonoBehaviour
 	{
 		List<string> names = new List<string>();
 		
-		if(maps.ContainsKey(chunkName.GetHashCode()))
+		if(maps.ContainsKey(chunkName.StableHashCode()))
 		{
-			List<ChunkMap> chunkMaps = maps[chunkName.GetHashCode()];
+			List<ChunkMap> chunkMaps = maps[chunkName.StableHashCode()];
 			for(int i = 0; i < chunkMaps.Count; i ++)
 				names.Add (chunkMaps[i].name);
 		}
@@ -930,12 +930,12 @@ public class InstanceManager : MonoBehaviour
 	//	editor use only
 	public ChunkMap GetChunkMap(string chunkName, int mapIndex)
 	{
-		return maps[chunkName.GetHashCode()][mapIndex];
+		return maps[chunkName.StableHashCode()][mapIndex];
 	}
 
 	public int MapCount(string chunkName)
 	{
-		return maps[chunkName.GetHashCode()].Count;
+		return maps[chunkName.StableHashCode()].Count;
 	}
 
 	//	-------------------------	Hash to name method for terrain	-------------------------	//
@@ -954,7 +954,7 @@ public class InstanceManager : MonoBehaviour
 		if(terrainDictionary.ContainsKey(terrainHash))
 			return terrainDictionary[terrainHash];
 		else
-			return terrainDictionary["grass0".GetHashCode()];
+			return terrainDictionary["grass0".StableHashCode()];
 	}
 
 	public Transform GetPropByHash(int propHash)

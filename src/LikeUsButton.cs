@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Security.Cryptography;
-using Prime31.ZestKit;
 
 public class LikeUsButton : MonoBehaviour{
     public bool likeSeldeTra = false;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using RepositoryTypes;
+using static RepositoryTypes;
 
 public class LotteryManager : MonoBehaviour
 {

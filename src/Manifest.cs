@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using Beebyte.Obfuscator;
 using SimpleJSON;
+using PlayFab.EditorExtensions;
 
 /// <summary>
 /// Holds the game identity, the manifest version, the platform and the assets keyed by sku. Equals

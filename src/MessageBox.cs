@@ -1,5 +1,4 @@
 using System;
-using Paradox;
 using UnityEngine;
 
 public class MessageBox : MonoBehaviour {

@@ -25,7 +25,7 @@ public class ProjectileSpawnPerk : WeaponPerk
 	IEnumerator Throw()
 	{
 		yield return new WaitForSeconds (delay);
-	  Transform tr = ChunkManager.Instance.SpawnObjectOnChunk (projectileSource.name.GetHashCode (), 
+	  Transform tr = ChunkManager.Instance.SpawnObjectOnChunk (projectileSource.name.StableHashCode (), 
 		                                    ref projectileSource.GetComponent<Projectile> ().propInfo,
 		                                    ChunkManager.Instance.currentChunk,
 		                                    ForwardMovement.Instance.CurrentPosition01,

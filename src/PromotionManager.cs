@@ -124,7 +124,7 @@ public class PromotionManager : MonoBehaviour {
 	public void RemovePromotion(string id){
 		// Marks the promotion Used in obscured prefs before dropping it. The ID must exist, or
 		// this throws.
-		ObscuredPrefs.SetInt( promotions[id].ID, (int)PromotionItem.State.Used);
+		ObscuredPrefs.SetInt( promotions[id].ID, (int)PromotionItem.PromotionItemState.Used);
 		promotions.Remove( id );			
 	}
 	
@@ -148,7 +148,7 @@ public class PromotionManager : MonoBehaviour {
 			// ObscuredPrefs.
 			if(!PlayerPrefs.HasKey( promotions[pId].ID )) {
 				appearedNewPromotions = true;
-				PlayerPrefs.SetInt( promotions[pId].ID, (int)PromotionItem.State.Seen);
+				PlayerPrefs.SetInt( promotions[pId].ID, (int)PromotionItem.PromotionItemState.Seen);
 			}
 		}
 		if(appearedNewPromotions) {

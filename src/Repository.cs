@@ -3,6 +3,8 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Text;
+using System.Text.Json;
+using System.Reflection;
 
 using Beebyte.Obfuscator;
 
@@ -49,6 +51,44 @@ public class Repository<T> {
         return teste;
     }
 
+    private TextAsset LoadAsset(string filename, RepositoryTypes.FileType fileType, string assetBundleName) {
+        if (fileType == RepositoryTypes.FileType.Bundle) {
+            return AssetBundleManager.GetAssetFromBundle(assetBundleName, filename) as TextAsset;
+        }
+        return Resources.Load(string.Format("Files/{0}", filename), typeof(TextAsset)) as TextAsset;
+    }
+
+    /// <summary>
+    /// One string per line (Repository&lt;string&gt;)
+    /// </summary>
+    private T[] LoadText(string filename, RepositoryTypes.FileType fileType, string assetBundleName = "xmlFiles") {
+        return (T[])(object)LoadAsset(filename, fileType, assetBundleName).ToString().Split(new char[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
+    }
+
+    /// <summary>
+    /// A JSON array of T, public fields included
+    /// </summary>
+    private T[] LoadJson(string filename, RepositoryTypes.FileType fileType, string assetBundleName = "xmlFiles") {
+        return JsonSerializer.Deserialize<T[]>(LoadAsset(filename, fileType, assetBundleName).ToString(), new JsonSerializerOptions { IncludeFields = true });
+    }
+
+    /// <summary>
+    /// As BinaryWriter writes them: an Int32 count, then per item the string (Repository&lt;string&gt;) or the
+    /// public fields in declaration order (string, bool, int; an enum as Int32)
+    /// </summary>
+    private T[] LoadBinary(string filename, RepositoryTypes.FileType fileType, string assetBundleName = "xmlFiles") {
+        BinaryReader reader = new BinaryReader(new MemoryStream(LoadAsset(filename, fileType, assetBundleName).bytes));
+        T[] items = new T[reader.ReadInt32()];
+        for (int i = 0; i < items.Length; i++) {
+            object item = typeof(T) == typeof(string) ? reader.ReadString() : System.Activator.CreateInstance(typeof(T));
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+                field.SetValue(item, field.FieldType == typeof(string) ? reader.ReadString() : field.FieldType == typeof(bool) ? (object)reader.ReadBoolean() : reader.ReadInt32());
+            }
+            items[i] = (T)item;
+        }
+        return items;
+    }
+
     /// <summary>
     /// Saves the current item list in the repository as an XML to filename
     /// </summary>
@@ -83,7 +123,7 @@ public class Repository<T> {
 
     }
 
-    public virtual void LoadItemsFromFile(string filename, RepositoryTypes.FileType fileType, RepositoryTypes.SerializationType serializationType) {
+    public virtual void LoadItemsFromFile(string filename, RepositoryTypes.FileType fileType, RepositoryTypes.SerializationType serializationType = RepositoryTypes.SerializationType.XML) {
         switch (serializationType) {
             case RepositoryTypes.SerializationType.XML:
                 // Without an asset bundle name, bundle loads use "xmlFiles".
@@ -91,6 +131,15 @@ public class Repository<T> {
                 break;
             case RepositoryTypes.SerializationType.Custom:
                 _items = LoadCustom(filename, fileType);
+                break;
+            case RepositoryTypes.SerializationType.Text:
+                _items = LoadText(filename, fileType);
+                break;
+            case RepositoryTypes.SerializationType.Json:
+                _items = LoadJson(filename, fileType);
+                break;
+            case RepositoryTypes.SerializationType.Binary:
+                _items = LoadBinary(filename, fileType);
                 break;
         }
     }
@@ -102,6 +151,15 @@ public class Repository<T> {
                 break;
             case RepositoryTypes.SerializationType.Custom:
                 _items = LoadCustom(filename, fileType, assetBundleName);
+                break;
+            case RepositoryTypes.SerializationType.Text:
+                _items = LoadText(filename, fileType, assetBundleName);
+                break;
+            case RepositoryTypes.SerializationType.Json:
+                _items = LoadJson(filename, fileType, assetBundleName);
+                break;
+            case RepositoryTypes.SerializationType.Binary:
+                _items = LoadBinary(filename, fileType, assetBundleName);
                 break;
         }
     }

@@ -7,13 +7,19 @@ public static class RepositoryTypes
 	public enum SerializationType : byte
 	{
 		XML,
-		Custom
+		Custom,
+		Text,
+		Binary,
+		Json,
+		Xml = XML,
+		AllFields = Json
 	}
 
 	[Skip]
 	public enum FileType : byte
 	{
 		Text,
-		Bundle
+		Bundle,
+		Json = Text
 	}
 }

@@ -1,4 +1,3 @@
-using Paradox;
 using UnityEngine;
 
 /// <summary>

@@ -23,7 +23,7 @@ public abstract class Spawner : MonoBehaviour
         // Prop instance is looked up by the name's hash code, so the name must match the
         // registered one exactly.
         this.spawn = InstanceManager.Instance.SpawnPropInstance(
-            spawnName.GetHashCode(),
+            spawnName.StableHashCode(),
             ref this.propInfo,
             this.chunk,
             false,

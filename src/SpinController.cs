@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Com.P31.Utility;
-using Control = Com.P31.ScriptableInput.Control;
 using UnityStandardAssets.ImageEffects;
 using Object = UnityEngine.Object;
 using Random = System.Random;
@@ -306,7 +304,7 @@ public class SpinController : MonoBehaviour
                 if (ShopManager.Instance.PurchaseItemSuccessful(infos[i].sid))
                 {
                     RewardManager.Instance.RemoveTokenFromPools(infos[i].TokenName);
-                    UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroUnlocked, infos[i].DisplayName, infos[i].sid.GetHashCode());
+                    UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroUnlocked, infos[i].DisplayName, infos[i].sid.StableHashCode());
                 }
             }
         }

@@ -1,10 +1,8 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using GameAnalyticsSDK;
-using HutongGames.PlayMaker.Actions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BelviviaGames.Common;
 using UnityEngine;
 
 [Beebyte.Obfuscator.Skip]
@@ -414,7 +412,7 @@ public class StatsManager : MonoBehaviour
     /// An unknown id is only logged; nothing is created. The session twin moves by the same amount
     /// only when includeSessionStat is set.
     /// </summary>
-    public static void IncStat(string statId, int value, bool includeSessionStat)
+    public static void IncStat(string statId, int value, bool includeSessionStat = true)
     {
         if (stats.ContainsKey(statId))
         {
@@ -435,7 +433,7 @@ public class StatsManager : MonoBehaviour
     /// <summary>
     /// includeSessionStat overwrites the session twin with the same value instead of resetting it.
     /// </summary>
-    public static void SetStat(string statId, int value, bool includeSessionStat)
+    public static void SetStat(string statId, int value, bool includeSessionStat = false)
     {
         if (stats.ContainsKey(statId))
         {

@@ -66,7 +66,7 @@ public class UIUtil : MonoBehaviour
 		}
 	}
 
-	public static void ShowMessageBox (string messageTitle, string theMessage, MessageBox.MessageBoxButton buttonUsed,
+	public static void ShowMessageBox (string messageTitle, string theMessage, MessageBox.MessageBoxButton buttonUsed = MessageBox.MessageBoxButton.okButton,
 	                                   MessageBox.MessageBoxAction onSuccess = null, MessageBox.MessageBoxAction onCancel = null)
 	{
 		messageBox.ShowMessage (messageTitle, theMessage, buttonUsed, onSuccess, onCancel);

@@ -1,29 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// An id and address pair read from the "endpoints" file.
-/// </summary>
-public class Endpoint
-{
-    public string id{ set; get;}
-    public string address{ set; get;}
-
-    public Endpoint(string id, string address)
-    {
-        this.id = id;
-        this.address = address;
-    }
-
-    /// <summary>
-    /// Compares both fields. This is a separate method and does not override Equals.
-    /// </summary>
-    public bool Equal(Endpoint e)
-    {
-        return id == e.id && address == e.address;
-    }
-}
-
 public static class URLBuilders
 {
 	private const string ADDRESS_IAP = "address_iap";

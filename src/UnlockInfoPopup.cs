@@ -119,7 +119,7 @@ public class UnlockInfoPopup : MonoBehaviour
 				Debug.Log("Failed to report achievement.");
 			}
 			base.gameObject.SetActive(false);
-			UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.WeaponUnlock, this.heroInfo.DisplayName, this.heroInfo.sid.GetHashCode());
+			UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.WeaponUnlock, this.heroInfo.DisplayName, this.heroInfo.sid.StableHashCode());
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using BelviviaGames.Common;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
@@ -35,7 +34,7 @@ public abstract class UnlockableItemsManager : MonoBehaviour
         for (int i = 0; i < infos.Length; i++)
         {
             objects[i] = infos[i].gameObject;
-            itemDictionary.Add(infos[i].sid.GetHashCode(), infos[i]);
+            itemDictionary.Add(infos[i].sid.StableHashCode(), infos[i]);
             infos[i].Load(ShopManager.Instance.GetItem(infos[i].sid));
         }
     }
@@ -73,7 +72,7 @@ public abstract class UnlockableItemsManager : MonoBehaviour
 
     /// <summary>
     /// Throws KeyNotFoundException for a hash that isn't registered. Callers pass
-    /// sid.GetHashCode().
+    /// sid.StableHashCode().
     /// </summary>
     public UnlockableObjectInfo GetItemByHash(int hash)
     {

@@ -134,7 +134,7 @@ public class UnlockableObjectInfo : InteractableObjectInfo
     /// </summary>
     public void SetAsCurrentlyUsed()
     {
-        StatsManager.SetStat(StatForCurrentlyUsed, sid.GetHashCode());
+        StatsManager.SetStat(StatForCurrentlyUsed, sid.StableHashCode());
     }
 
     public int CurrentlyUsed
@@ -149,7 +149,7 @@ public class UnlockableObjectInfo : InteractableObjectInfo
     {
         get
         {
-            return CurrentlyUsed == sid.GetHashCode();
+            return CurrentlyUsed == sid.StableHashCode();
         }
     }
 

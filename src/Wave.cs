@@ -84,7 +84,7 @@ public class Wave : Projectile
 			}
 			// Pieces are used in array order and wrap around: with 3 pieces and waveLength 5 the
 			// order is 0, 1, 2, 0, 1.
-			spawnedPieces.Add(InstanceManager.Instance.SpawnPropInstance(wavePiece[wavePieceIndex].name.GetHashCode(), pivot.position, pivot.rotation, true, false).gameObject);
+			spawnedPieces.Add(InstanceManager.Instance.SpawnPropInstance(wavePiece[wavePieceIndex].name.StableHashCode(), pivot.position, pivot.rotation, true, false).gameObject);
 			wavePieceIndex = (wavePieceIndex + 1) % wavePiece.Length;
 			
 			// The gap shrinks as the game speeds up: delay 0.5 at GameSpeed 2 waits 0.25 s.
@@ -120,7 +120,7 @@ public class Wave : Projectile
 
 			// Spawns at the player's current chunk position with the camera rotation, not at the
 			// pivot.
-			ChunkManager.Instance.SpawnObjectOnChunk(wavePiece[wavePieceIndex].name.GetHashCode(), ref wavePiece[wavePieceIndex].GetComponent<Projectile>().propInfo, 
+			ChunkManager.Instance.SpawnObjectOnChunk(wavePiece[wavePieceIndex].name.StableHashCode(), ref wavePiece[wavePieceIndex].GetComponent<Projectile>().propInfo, 
 				ChunkManager.Instance.currentChunk, ForwardMovement.Instance.CurrentPosition01, CharacterController.Instance.cameraRotator.rotation, Space.World, true);
 			wavePieceIndex = (wavePieceIndex + 1) % wavePiece.Length;
 			

@@ -1,4 +1,3 @@
-using BelviviaGames.Common;
 
 public class WeaponManager : UnlockableItemsManager
 {

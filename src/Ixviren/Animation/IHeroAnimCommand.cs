@@ -1,4 +1,3 @@
-using Ixviren.BundleSystem;
 using UnityEngine;
 
 namespace Ixviren.Animation

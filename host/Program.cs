@@ -1,0 +1,106 @@
+// The start: does the Unity player's part. Builds the scene, then runs frames at a fixed step while
+// standard input gives, one line per step, what the player does.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public const float Step = 1f / 30f;
+    static readonly Vector2 touch = new Vector2(540f, 960f);
+
+    public static int Main(string[] args)
+    {
+        string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "runner");
+        for (int i = 0; i + 1 < args.Length; i++)
+            if (args[i] == "--data") data = args[i + 1];
+        Directory.CreateDirectory(data);
+        Application.persistentDataPath = data;
+        Scene.Load();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            RunLine(line);
+            Console.WriteLine(Status());
+        }
+        PlayerLoop.Quit();
+        return 0;
+    }
+
+    /// <summary>One line of player input: a swipe, tap, key, UI tap, or seconds to wait; anything else is one frame.</summary>
+    public static void RunLine(string line)
+    {
+        string[] w = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        switch (w.Length == 0 ? "" : w[0])
+        {
+            case "left": Swipe(-200f, 0f); break;
+            case "right": Swipe(200f, 0f); break;
+            case "up": Swipe(0f, -200f); break;
+            case "down": Swipe(0f, 200f); break;
+            case "doubletap": Swipe(0f, 0f); Swipe(0f, 0f); break;
+            case "tap": if (w.Length > 1) TapObject(w[1]); else Swipe(0f, 0f); break;
+            case "space": Key(KeyCode.Space); break;
+            case "escape": Key(KeyCode.Escape); break;
+            case "wait":
+                float s;
+                if (w.Length > 1 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Frames(Mathf.RoundToInt(s / Step));
+                else Frames(1);
+                break;
+            default: Frames(1); break;
+        }
+    }
+
+    /// <summary>The current game state's type name, the run's score and distance (as the HUD reads them).</summary>
+    public static string Status()
+    {
+        State st = GameStateManager.Instance == null ? null : GameStateManager.Instance.State;
+        ForwardMovement fm = ForwardMovement.Instance;
+        return string.Format("[state] {0} score={1} distance={2} gems={3}", st == null ? "-" : st.GetType().Name,
+            fm == null ? 0 : fm.Score, fm == null ? 0f : fm.GetDistance(), StatsManager.GetStat("Soulgems-SESSION"));
+    }
+
+    public static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++) PlayerLoop.RunFrame(Step);
+    }
+
+    // A press, then a drag by (dx, dy) and the release in the next frame; no drag is a tap.
+    static void Swipe(float dx, float dy)
+    {
+        PlayerLoop.QueueGUIEvent(EventType.mouseDown, touch);
+        Frames(1);
+        Vector2 end = touch + new Vector2(dx, dy);
+        if (dx != 0f || dy != 0f) PlayerLoop.QueueGUIEvent(EventType.mouseDrag, end);
+        PlayerLoop.QueueGUIEvent(EventType.mouseUp, end);
+        Frames(1);
+    }
+
+    static void Key(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Frames(1);
+        Input.SetKey(key, false);
+        Frames(1);
+    }
+
+    // What NGUI sends to the touched object: OnPress(true), and on release OnPress(false), then OnClick.
+    static void TapObject(string name)
+    {
+        GameObject g = GameObject.Find(name);
+        if (g == null)
+        {
+            Console.WriteLine("[host] nothing active named " + name);
+            Frames(1);
+            return;
+        }
+        g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Frames(1);
+        if (g.activeInHierarchy)
+        {
+            g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            g.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
+        Frames(1);
+    }
+}

@@ -1,0 +1,55 @@
+// Small working replacement of the UI widget kit (NGUI EventDelegate, BetterList), written from its callers.
+using System;
+using System.Collections.Generic;
+
+/// <summary>A callback kept in a widget's event list.</summary>
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	readonly Callback mCallback;
+
+	public EventDelegate(Callback call) { mCallback = call; }
+
+	public void Execute() { if (mCallback != null) mCallback(); }
+
+	/// <summary>Runs each delegate of the list (those added meanwhile wait for the next time).</summary>
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		foreach (var d in list.ToArray()) if (d != null) d.Execute();
+	}
+
+	/// <summary>Adds the callback unless the list has it already.</summary>
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	{
+		foreach (var d in list) if (d.mCallback == callback) return d;
+		var ed = new EventDelegate(callback);
+		list.Add(ed);
+		return ed;
+	}
+
+	/// <summary>Makes the callback the list's only one.</summary>
+	public static void Set(List<EventDelegate> list, Callback callback)
+	{
+		list.Clear();
+		list.Add(new EventDelegate(callback));
+	}
+}
+
+/// <summary>A growing array with a public size.</summary>
+public class BetterList<T>
+{
+	T[] mBuffer = new T[8];
+	public int size = 0;
+
+	public T this[int i] { get { return mBuffer[i]; } set { mBuffer[i] = value; } }
+
+	public void Add(T item)
+	{
+		if (size == mBuffer.Length) Array.Resize(ref mBuffer, size * 2);
+		mBuffer[size++] = item;
+	}
+
+	public bool Contains(T item) { return Array.IndexOf(mBuffer, item, 0, size) >= 0; }
+}

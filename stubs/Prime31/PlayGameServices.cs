@@ -1,0 +1,201 @@
+// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, achievements and snapshots are kept in memory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Prime31
+{
+	public static class PlayGameServices
+	{
+		const string NotSignedIn = "Not signed in to Play Game Services";
+		static string player;
+		static string snapshotChoice;
+		static readonly Dictionary<string, string> names = new Dictionary<string, string>();
+		static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
+		static readonly List<GPGAchievementMetadata> achievements = new List<GPGAchievementMetadata>();
+		static readonly Dictionary<string, byte[]> snapshots = new Dictionary<string, byte[]>();
+
+		/// <summary>
+		/// Test hook: signs a player in (a null id signs out).
+		/// </summary>
+		public static void SignInForTest(string playerId, string displayName)
+		{
+			player = playerId;
+			if (playerId != null)
+				names[playerId] = displayName;
+		}
+
+		/// <summary>
+		/// Test hook: an achievement as configured for the game on the service.
+		/// </summary>
+		public static void AddAchievementForTest(string achievementId, string name, int numberOfSteps)
+		{
+			achievements.Add(new GPGAchievementMetadata { achievementId = achievementId, name = name, numberOfSteps = numberOfSteps });
+		}
+
+		/// <summary>
+		/// Test hook: the snapshot the player picks when the snapshot list is shown (null: the list is closed).
+		/// </summary>
+		public static void SetSnapshotChoiceForTest(string snapshotName)
+		{
+			snapshotChoice = snapshotName;
+		}
+
+		public static bool isSignedIn()
+		{
+			return player != null;
+		}
+
+		public static void authenticate()
+		{
+			if (isSignedIn())
+				GPGManager.authenticationSucceeded(player);
+			else
+				GPGManager.authenticationFailed("Sign-in cancelled");
+		}
+
+		public static void submitScore(string leaderboardId, long score, string scoreTag = null)
+		{
+			if (!isSignedIn())
+			{
+				GPGManager.submitScoreFailed(leaderboardId, NotSignedIn);
+				return;
+			}
+			if (!boards.ContainsKey(leaderboardId))
+				boards[leaderboardId] = new Dictionary<string, long>();
+			long best;
+			if (!boards[leaderboardId].TryGetValue(player, out best) || best < score)
+				boards[leaderboardId][player] = score;
+			GPGManager.submitScoreSucceeded(leaderboardId, new Dictionary<string, object> { { "score", boards[leaderboardId][player] } });
+		}
+
+		static List<GPGScore> Scores(string leaderboardId, bool onlyPlayer)
+		{
+			Dictionary<string, long> board;
+			if (!boards.TryGetValue(leaderboardId, out board))
+				return new List<GPGScore>();
+			return board.Where(s => !onlyPlayer || s.Key == player).OrderByDescending(s => s.Value)
+				.Select(s => new GPGScore { playerId = s.Key, displayName = names[s.Key], value = s.Value }).ToList();
+		}
+
+		public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalCenteredOnly)
+		{
+			if (isSignedIn())
+				GPGManager.loadScoresSucceeded(Scores(leaderboardId, isSocial));
+			else
+				GPGManager.loadScoresFailed(leaderboardId, NotSignedIn);
+		}
+
+		public static void loadCurrentPlayerLeaderboardScore(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial)
+		{
+			List<GPGScore> scores = isSignedIn() ? Scores(leaderboardId, true) : new List<GPGScore>();
+			if (scores.Count > 0)
+				GPGManager.loadCurrentPlayerLeaderboardScoreSucceeded(scores[0]);
+			else
+				GPGManager.loadCurrentPlayerLeaderboardScoreFailed(leaderboardId, isSignedIn() ? "No score" : NotSignedIn);
+		}
+
+		public static void loadPlayer(string playerId)
+		{
+			if (isSignedIn())
+				GPGManager.loadPlayerCompleted(new GPGPlayerInfo { playerId = playerId }, null);
+			else
+				GPGManager.loadPlayerCompleted(null, NotSignedIn);
+		}
+
+		public static List<GPGAchievementMetadata> getAllAchievementMetadata()
+		{
+			return isSignedIn() ? achievements.Select(a => a.Copy()).ToList() : new List<GPGAchievementMetadata>();
+		}
+
+		public static void incrementAchievement(string achievementId, int numSteps)
+		{
+			GPGAchievementMetadata a = achievements.Find(x => x.achievementId == achievementId);
+			if (!isSignedIn() || a == null)
+			{
+				GPGManager.incrementAchievementFailed(achievementId, isSignedIn() ? "Unknown achievement" : NotSignedIn);
+				return;
+			}
+			bool wasDone = a.completedSteps >= a.numberOfSteps;
+			a.completedSteps = Math.Min(a.numberOfSteps, a.completedSteps + Math.Max(0, numSteps));
+			GPGManager.incrementAchievementSucceeded(achievementId, !wasDone && a.completedSteps >= a.numberOfSteps);
+		}
+
+		public static void reloadAchievementAndLeaderboardData()
+		{
+			if (isSignedIn())
+				GPGManager.reloadDataForKeySucceeded("achievements");
+		}
+
+		public static void saveSnapshot(string snapshotName, bool createIfMissing, byte[] data, string description, GPGSnapshotConflictPolicy conflictPolicy)
+		{
+			if (!isSignedIn() || (!createIfMissing && !snapshots.ContainsKey(snapshotName)))
+			{
+				GPGManager.saveSnapshotFailed(isSignedIn() ? "No such snapshot" : NotSignedIn);
+				return;
+			}
+			snapshots[snapshotName] = data;
+			GPGManager.saveSnapshotSucceeded();
+		}
+
+		public static void loadSnapshot(string snapshotName)
+		{
+			if (isSignedIn() && snapshots.ContainsKey(snapshotName))
+				GPGManager.loadSnapshotSucceeded(new GPGSnapshot { snapshotData = snapshots[snapshotName] });
+			else
+				GPGManager.loadSnapshotFailed(isSignedIn() ? "No such snapshot" : NotSignedIn);
+		}
+
+		public static void showSnapshotList(int maxSavedGamesToShow, string title, bool allowAddButton, bool allowDelete)
+		{
+			if (isSignedIn() && snapshotChoice != null && snapshots.ContainsKey(snapshotChoice))
+				GPGManager.snapshotListUserSelectedSnapshot(new GPGSnapshotMetadata { name = snapshotChoice });
+		}
+	}
+
+	public class GPGAchievementMetadata
+	{
+		public string achievementId;
+		public string name;
+		public int completedSteps;
+		public int numberOfSteps;
+
+		internal GPGAchievementMetadata Copy()
+		{
+			return (GPGAchievementMetadata)MemberwiseClone();
+		}
+	}
+
+	public enum GPGLeaderboardTimeScope
+	{
+		AllTime
+	}
+
+	public class GPGPlayerInfo
+	{
+		public string playerId;
+		public string avatarUrl;
+	}
+
+	public class GPGScore
+	{
+		public string playerId;
+		public string displayName;
+		public long value;
+	}
+
+	public class GPGSnapshot
+	{
+		public byte[] snapshotData;
+	}
+
+	public enum GPGSnapshotConflictPolicy
+	{
+		MostRecentlyModified
+	}
+
+	public class GPGSnapshotMetadata
+	{
+		public string name;
+	}
+}
