@@ -8,14 +8,15 @@ using UnityEngine;
 public static class Extensions
 {
 	/// <summary>
-	/// The same hash of a string in every run (the runtime's own string hash changes from one
-	/// process to the next), for hashes kept in saved stats and in the chunk map files.
+	/// The same hash of a string in every run, as the game's saved stats and chunk maps hold it
+	/// (StatsManager resets CurrentHero to this hash of "SI_SVEN"); the runtime's own string hash
+	/// changes from one process to the next.
 	/// </summary>
 	public static int StableHashCode(this string s)
 	{
-		int hash = 5381;
+		int hash = 0;
 		for (int i = 0; i < s.Length; i++)
-			hash = hash * 33 + s[i];
+			hash = hash * 31 + s[i];
 		return hash;
 	}
 
