@@ -53,6 +53,16 @@ public class UISpriteData
 {
 	public string name;
 	public int borderLeft, borderRight, borderTop, borderBottom;
+	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
+
+	// The game's copy of the kit had these two for its atlas editor tool.
+	public void SetPaddingToZero() { paddingLeft = paddingRight = paddingTop = paddingBottom = 0; }
+
+	public void CopyBorderAndPaddingFrom(UISpriteData sd)
+	{
+		borderLeft = sd.borderLeft; borderRight = sd.borderRight; borderTop = sd.borderTop; borderBottom = sd.borderBottom;
+		paddingLeft = sd.paddingLeft; paddingRight = sd.paddingRight; paddingTop = sd.paddingTop; paddingBottom = sd.paddingBottom;
+	}
 }
 
 public class UIAtlas : MonoBehaviour
