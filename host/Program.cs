@@ -3,7 +3,9 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -44,7 +46,7 @@ public static class Program
             case "escape": Key(KeyCode.Escape); break;
             case "wait":
                 float s;
-                if (w.Length > 1 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Frames(Mathf.RoundToInt(s / Step));
+                if (w.Length > 1 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Frames((int)Math.Round(s / Step));
                 else Frames(1);
                 break;
             default: Frames(1); break;
@@ -85,9 +87,12 @@ public static class Program
     }
 
     // What NGUI sends to the touched object: OnPress(true), and on release OnPress(false), then OnClick.
+    // "NAME#n" taps the n-th (from 0) active object of that name.
     static void TapObject(string name)
     {
-        GameObject g = GameObject.Find(name);
+        string[] n = name.Split('#');
+        GameObject g = Object.FindObjectsOfType<Transform>().Where(t => t.name == n[0]).Select(t => t.gameObject)
+            .ElementAtOrDefault(n.Length > 1 ? int.Parse(n[1]) : 0);
         if (g == null)
         {
             Console.WriteLine("[host] nothing active named " + name);

@@ -36,6 +36,7 @@ namespace UnityEngine
                     data = File.ReadAllBytes(new Uri(url).LocalPath);
                     return;
                 }
+                if (!new Uri(url).IsLoopback) throw new HttpRequestException("no network here: " + url);
                 var req = new HttpRequestMessage(post != null ? HttpMethod.Post : HttpMethod.Get, url);
                 if (post != null) req.Content = new ByteArrayContent(post);
                 if (hdrs != null)
