@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ChartboostSDK;
+using Facebook.Unity;
+using GameAnalyticsSDK;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Social and services (jobs 43-52): Facebook, Play Games, ads, cloud save, cross-promotion, analytics.
+/// </summary>
+public class ServicesTests : GameTest, IDisposable
+{
+    // Stand-in accounts keep their scores between tests, so each test has its own.
+    readonly string user = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+    internal static GameObject Obj(string path) { return Scene.Objects[path]; }
+
+    internal static bool Shown(string path) { return Obj(path).activeInHierarchy; }
+
+    /// <summary>Boots, skips the tutorial from the pause menu and waits in the main menu.</summary>
+    internal static void SkipTutorialToMenu()
+    {
+        Play("wait 6", "tap PlayButton", "wait 5", "tap PauseButton", "tap Home", "tap Yes", "wait 3");
+        Assert.IsType<MainMenuState>(State);
+    }
+
+    /// <summary>Plays a run until the player dies, declines the revive and taps on to the death screen.</summary>
+    internal static void RunToDeathScreen()
+    {
+        Play("tap PlayButton", "wait 5");
+        for (int i = 0; i < 120 && !(State is GameEndedState); i++)
+        {
+            Play("wait 1");
+            if (State is ReviveState) Play("tap CancelButton");
+            if (State is HighScoreState) Play("tap TapToContinue");
+            if (State is DailyMissionRewardState) Play("tap Continue");
+            if (State is ChestRewardState) Play("tap OpenChestButton", "wait 3");
+        }
+        Assert.IsType<GameEndedState>(State);
+    }
+
+    /// <summary>Leaves the death screen for the menu, through the missions screen when a mission was done.</summary>
+    internal static void BackToMenu()
+    {
+        Play("tap Home", "wait 2");
+        for (int i = 0; i < 10 && (State is EndGameMissionState || State is DailyMissionRewardState); i++)
+            Play(State is EndGameMissionState ? "tap ContinueButton" : "tap Continue", "wait 2");
+    }
+
+    static int FacebookScore(string id)
+    {
+        int score = -1;
+        FB.API("/app/scores", HttpMethod.GET, r =>
+        {
+            foreach (Dictionary<string, object> e in (List<object>)r.ResultDictionary["data"])
+                if ((string)((Dictionary<string, object>)e["user"])["id"] == id) score = Convert.ToInt32(e["score"]);
+        });
+        return score;
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void FacebookLoginFromTheSocialScreenSignsInWhenThePlayerHasAnAccount(bool hasAccount)
+    {
+        FB.SignInForTest(hasAccount ? user : null, "Ann Lee");
+        FB.LogOut();
+        Play("wait 6", "tap SocialButton", "wait 1");
+        Assert.True(Shown("UI/Anchor/SocialPanel/FBLoginButton"));
+
+        Play("tap FBLoginButton", "wait 2");
+
+        Assert.Equal(hasAccount, FB.IsLoggedIn);
+        Assert.Equal(hasAccount, Shown("UI/Anchor/SocialPanel/InviteButton"));
+        Assert.Equal(!hasAccount, Shown("UI/Anchor/SocialPanel/FBLoginButton"));
+    }
+
+    [Fact]
+    public void ANewHighScoreIsPostedToFacebook()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        SkipTutorialToMenu();
+
+        RunToDeathScreen();
+
+        Assert.True(StatsManager.GetStat("Highscore") > 0);
+        Assert.Equal(StatsManager.GetStat("Highscore"), FacebookScore(user));
+    }
+
+    [Fact]
+    public void InvitedFriendsAreRemembered()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        FB.SetInviteesForTest("f1", "f2");
+        Play("wait 6", "tap SocialButton", "wait 1");
+
+        Play("tap InviteButton");
+
+        Assert.Equal(new[] { "f1", "f2" }, PlayerPrefsX.GetStringArray("f_invited"));
+    }
+
+    [Fact]
+    public void LikingOurPagePaysTheLikeRewardOnceBackInTheMenu()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        Play("wait 6");
+        int gems = StatsManager.GetStat("Soulgems");
+
+        Play("tap SocialButton", "wait 1", "tap LikeUsButton", "tap Back", "wait 1");
+        Assert.IsType<MainMenuState>(State);
+        Assert.Equal(gems + 100, StatsManager.GetStat("Soulgems"));
+        Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
+
+        Play("tap Ok", "tap SocialButton", "wait 1", "tap LikeUsButton", "tap Back", "wait 1");
+        Assert.Equal(gems + 100, StatsManager.GetStat("Soulgems"));
+    }
+
+    [Fact]
+    public void LikingWhileSignedOutOffersTheFacebookLoginFirst()
+    {
+        FB.SignInForTest(user, "Ann Lee");
+        FB.LogOut();
+        Play("wait 6", "tap SocialButton", "wait 1");
+
+        Play("tap LikeUsButton");
+        Assert.True(Shown("UI/Anchor/MessageBoxPanel/ButtonsHolder/connectFB"));
+        Assert.Equal(0, StatsManager.GetStat("Liked_SeldeTra_but_not_yet_rewarded"));
+
+        Play("tap ConnectFB", "wait 2");
+        Assert.True(FB.IsLoggedIn);
+        Assert.False(Shown("UI/Anchor/MessageBoxPanel"));
+    }
+
+    [Fact]
+    public void AHighScoreGoesToPlayGamesAndShowsOnItsLeaderboard()
+    {
+        PlayGameServices.SignInForTest(user, user);
+        SkipTutorialToMenu();
+        RunToDeathScreen();
+        BackToMenu();
+
+        Play("tap SocialButton", "wait 1", "tap LeaderboardButton", "wait 1");
+
+        SocialUser row = Obj("UI/Anchor/SocialPanel/GCLeaderboard/Grid").GetComponentsInChildren<SocialUser>().Single(u => u.GetName() == user);
+        Assert.Equal(StatsManager.GetStat("Highscore").ToString(), row.GetScore());
+    }
+
+    [Fact]
+    public void ARunWithAnInterstitialDueStillEndsOnTheDeathScreen()
+    {
+        Chartboost.SetFillForTest(true);
+        SkipTutorialToMenu();
+        for (int run = 0; run < StatsManager.GetStat("ads_ChartboostFrequency"); run++)
+        {
+            RunToDeathScreen();
+            Assert.True(Shown("UI/Anchor/DeadPanel"));
+            BackToMenu();
+        }
+    }
+
+    [Fact]
+    public void TheAdChestSlidesInWhenAVideoIsReadyAndAWatchedVideoPaysItsReward()
+    {
+        SkipTutorialToMenu();
+        StatsManager.SetStat("GiftedPotions", 1);
+        Transform chest = Obj("UI/Anchor/MenuPanel/AdChest").transform;
+        int gems = StatsManager.GetStat("Soulgems");
+
+        Vungle.SetAdAvailableForTest(true, false);
+        Play("wait 1");
+        Assert.Equal(new Vector3(0, -500, 0), chest.localPosition);
+        Play("tap AdChest", "wait 1");
+        Assert.Equal(new Vector3(0, -700, 0), chest.localPosition);
+        Assert.Equal(gems, StatsManager.GetStat("Soulgems"));
+
+        Vungle.SetAdAvailableForTest(true, true);
+        Play("wait 2", "tap AdChest", "wait 1");
+        Assert.Equal(gems + RewardManager.Instance.GetRewardById("R_AD_VUNGLE").value, StatsManager.GetStat("Soulgems"));
+    }
+
+    [Fact]
+    public void ACloudSaveLoadsOnAnotherDevice()
+    {
+        PlayGameServices.SignInForTest(user, "Ann");
+        Play("wait 6", "tap SettingsButton", "tap AudioButton", "tap Back");
+        string snapshot = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SaveHash").ToString();
+        PlayerLoop.Quit();
+        PlayerLoop.Reset();
+        Application.persistentDataPath = System.IO.Path.Combine(data, "other-device");
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        // A device names its snapshot by the clock's time string: the other device starts a second later.
+        string now = DateTime.Now.ToString();
+        while (DateTime.Now.ToString() == now) System.Threading.Thread.Sleep(50);
+        Scene.Load();
+        Play("wait 6");
+        Assert.Equal(1, StatsManager.GetStat("AudioOnOff"));
+
+        PlayGameServices.SetSnapshotChoiceForTest(snapshot);
+        Play("tap SettingsButton");
+        Obj("UI/Anchor/OptionsPanel").GetComponent<SettingsManager>().ShowDeviceSelector();
+        Play("tap Yes", "wait 1");
+
+        Assert.Equal(0, StatsManager.GetStat("AudioOnOff"));
+    }
+
+    [Fact]
+    public void LoadingACloudSaveWhileSignedOutAsksToSignIn()
+    {
+        Play("wait 6", "tap SettingsButton");
+
+        Obj("UI/Anchor/OptionsPanel").GetComponent<SettingsManager>().ShowDeviceSelector();
+
+        Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
+        Assert.Equal(Localization.Get("LOGIN_GOOGLE_PLAY"), Obj("UI/Anchor/MessageBoxPanel/Message").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void CrossPromotionStaysOffWhenItsDownloadFails()
+    {
+        Play("wait 6");
+
+        Assert.False(CrossPromotionController.Instance.HasCrosspromotion);
+        Assert.Null(CrossPromotionController.Instance.GetURL());
+    }
+
+    [Fact]
+    public void LeavingTheSocialScreenReportsTheTimeSpentThere()
+    {
+        Play("wait 6");
+        GameAnalytics.EventsForTest.Clear();
+
+        Play("tap SocialButton", "wait 3", "tap Back");
+
+        string e = GameAnalytics.EventsForTest.Single(x => x.StartsWith("design:ui:main:social:"));
+        Assert.InRange(float.Parse(e.Substring(22), System.Globalization.CultureInfo.InvariantCulture), 2.9f, 3.2f);
+    }
+
+    void IDisposable.Dispose()
+    {
+        FB.SignInForTest(null, null);
+        FB.SetInviteesForTest();
+        PlayGameServices.SignInForTest(null, null);
+        PlayGameServices.SetSnapshotChoiceForTest(null);
+        Chartboost.SetFillForTest(false);
+        Vungle.SetAdAvailableForTest(false);
+        Dispose();
+    }
+}

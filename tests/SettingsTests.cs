@@ -1,0 +1,120 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Settings and misc UI (jobs 53-58): sound, language, toggles, info, rate prompt, corrupted save.
+/// </summary>
+public class SettingsTests : GameTest
+{
+    static bool Shown(string path) { return ServicesTests.Shown(path); }
+
+    [Fact]
+    public void MutingTheSoundSilencesTheGameAndStaysMutedAfterARestart()
+    {
+        Play("wait 6", "tap SettingsButton");
+
+        Play("tap AudioButton");
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(0, StatsManager.GetStat("AudioOnOff"));
+
+        Restart();
+        Play("wait 6");
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.True(AudioOnOff.Instance.isMute);
+    }
+
+    [Fact]
+    public void MovingTheMusicSliderSetsTheVolumeAndUnmutes()
+    {
+        Play("wait 6", "tap SettingsButton", "tap AudioButton", "wait 1");
+
+        ServicesTests.Obj("UI/Anchor/OptionsPanel/Holder/MusicSlider").GetComponent<UISlider>().value = 0.4f;
+
+        Assert.Equal(40, StatsManager.GetStat("MusicVolume"));
+        Assert.False(AudioOnOff.Instance.isMute);
+        Assert.Equal(1f, AudioListener.volume);
+    }
+
+    [Fact]
+    public void ChoosingALanguageTranslatesTheSettings()
+    {
+        Play("wait 6", "tap SettingsButton", "tap LanguageButton", "wait 1");
+
+        LanguageInfo german = Object.FindObjectsOfType<LanguageInfo>().Single(l => l.languageName == "Deutsch");
+        german.SendMessage("OnClick");
+        Play("wait 1");
+
+        Assert.Equal("Deutsch", Localization.language);
+        Assert.Equal("Einstellungen", ServicesTests.Obj("UI/Anchor/OptionsPanel/Title").GetComponent<UILabel>().text);
+    }
+
+    [Theory]
+    [InlineData("Notifications", "LocalNotificationsEnabled")]
+    [InlineData("Haptics", "HapticFeedbackEnabled")]
+    public void ACheckboxSwitchesItsSettingOffAndOn(string checkbox, string stat)
+    {
+        Play("wait 6", "tap SettingsButton");
+
+        Play("tap " + checkbox);
+        Assert.Equal(0, StatsManager.GetStat(stat));
+
+        Play("tap " + checkbox);
+        Assert.Equal(1, StatsManager.GetStat(stat));
+    }
+
+    [Fact]
+    public void InfoOpensOnAboutAndThePrivacyButtonShowsThePolicy()
+    {
+        Play("wait 6", "tap SettingsButton");
+
+        Play("tap InfoButton");
+        Assert.IsType<InfoState>(State);
+        Assert.True(Shown("UI/Anchor/InfoPanel/AboutInfo"));
+        Assert.False(Shown("UI/Anchor/InfoPanel/PrivacyInfo"));
+        Assert.Equal("Version " + Application.version, ServicesTests.Obj("UI/Anchor/InfoPanel/AboutInfo/Version").GetComponent<UILabel>().text);
+
+        Play("tap PrivacyButton");
+        Assert.True(Shown("UI/Anchor/InfoPanel/PrivacyInfo"));
+        Assert.False(Shown("UI/Anchor/InfoPanel/AboutInfo"));
+    }
+
+    [Fact]
+    public void AfterAFewRunsWithARecordThePlayerIsAskedToRateAndRatingStopsTheAsking()
+    {
+        ServicesTests.SkipTutorialToMenu();
+        Restart();
+        Play("wait 6");
+        for (int run = 0; run < 4; run++)
+        {
+            ServicesTests.RunToDeathScreen();
+            if (run < 3) ServicesTests.BackToMenu();
+        }
+        while (Time.time < 181) Play("wait 1");
+        ServicesTests.BackToMenu();
+        Assert.IsType<RateAppState>(State);
+
+        Play("tap Rate", "wait 1");
+        Assert.IsType<MainMenuState>(State);
+        Assert.Equal(1, StatsManager.GetStat("RateAppDisabled"));
+    }
+
+    [Fact]
+    public void ATamperedSaveIsResetAfterTheWarning()
+    {
+        ServicesTests.SkipTutorialToMenu();
+        PlayerLoop.Quit();
+        PlayerLoop.Reset();
+        PlayerPrefs.SetString(ObscuredPrefs.EncryptKey("T_JUMPS_10"), "AAAA");
+        Scene.Load();
+        Play("wait 6");
+        Assert.True(StatsManager.SaveCorrupted);
+        Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
+
+        Play("tap Ok", "wait 1");
+
+        Assert.False(StatsManager.SaveCorrupted);
+        Assert.Equal(0, StatsManager.GetStat("TutorialDone"));
+    }
+}
