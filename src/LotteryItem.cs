@@ -50,9 +50,9 @@ public class LotteryItem : IWeightedRepositoryItem
     {
         get
         {
-            // With randomness set, every read creates a new copy, so PrefabName, Name and Amount
-            // may see different values.
-            if (reward == null || randomness != 0)
+            // One roll per opening: the copy is kept until GiveReward clears it, so the chest screen
+            // shows the Amount that is given.
+            if (reward == null)
             {
                 reward = new Reward(RewardManager.Instance.GetRewardById(rewardId));
                 if (randomness != 0)

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +19,25 @@ public abstract class GameTest : IDisposable
     {
         Directory.CreateDirectory(data);
         Application.persistentDataPath = data;
+        Load();
+    }
+
+    /// <summary>
+    /// The engine reset destroys the last test's objects, but the game's static events keep their
+    /// handlers (a new process starts them empty): those are dropped before the scene loads.
+    /// </summary>
+    static void Load()
+    {
         PlayerLoop.Reset();
+        foreach (Type t in typeof(StatsManager).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes()))
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!t.ContainsGenericParameters && typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(null) != null)
+                {
+                    var d = (Delegate)f.GetValue(null);
+                    foreach (Delegate h in d.GetInvocationList())
+                        if (h.Target is UnityEngine.Object o && !o) d = Delegate.Remove(d, h);
+                    f.SetValue(null, d);
+                }
         Scene.Load();
     }
 
@@ -32,8 +52,7 @@ public abstract class GameTest : IDisposable
     protected void Restart()
     {
         PlayerLoop.Quit();
-        PlayerLoop.Reset();
-        Scene.Load();
+        Load();
     }
 
     public void Dispose()

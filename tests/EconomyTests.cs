@@ -1,0 +1,255 @@
+using System;
+using System.IO;
+using System.Linq;
+using Prime31;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class EconomyTests : GameTest, IDisposable
+{
+    static int Stat(string id) { return StatsManager.GetStat(id); }
+
+    static ShopItemUI Card(string id)
+    {
+        return Object.FindObjectsOfType<ShopItemUI>().First(c => c.ShopItem.id == id);
+    }
+
+    static void OpenShop()
+    {
+        Player.PastTutorial();
+        Play("wait 6", "tap ShopButton", "wait 1");
+        Assert.IsType<ShopState>(State);
+    }
+
+    static void DieInARun()
+    {
+        Player.PastTutorial();
+        Play("wait 6", "tap PlayButton");
+        Player.RunUntil<ReviveState>();
+    }
+
+    static string Log(Action act)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    static UILabel Message { get { return Player.Find<UILabel>("Message"); } }
+
+    /// <summary>Plays on until the message box shows (a receipt's answer comes from another thread).</summary>
+    static void AwaitMessage()
+    {
+        for (int i = 0; i < 200 && !UIUtil.IsPanelActive("MessageBoxPanel"); i++) { System.Threading.Thread.Sleep(10); Play(""); }
+    }
+
+    void IDisposable.Dispose()
+    {
+        Vungle.SetAdAvailableForTest(false);
+        foreach (string id in new[] { "SI_GEMS_SMALL", "SI_ADREMOVAL" }) IAP.SetPurchaseResultForTest(id, false);
+        IAP.androidPurchasedItems.Clear();
+        Dispose();
+    }
+
+    [Fact]
+    public void BuyingAChestOpensItAndTheChestPaysOneReward()
+    {
+        StatsManager.SetStat("Runes", 10);
+        OpenShop();
+        Card("SI_GOLDCHEST").BuyItem();
+        Play("wait 1");
+        Assert.True(UIUtil.IsPanelActive("ChestRewardPanel"));
+        Assert.Equal(0, Stat("GoldChests"));
+        int gems = Stat("Soulgems"), runes = Stat("Runes"), tokens = Stat("AstridTokens");
+        Play("tap OpenChestButton", "wait 3");
+        var chest = Player.Find<ChestRewardController>("ChestRewardPanel");
+        Reward reward = RewardManager.Instance.GetRewardById(chest.rewardName.key);
+        int gained = Stat("Soulgems") - gems + Stat("Runes") - runes + Stat("AstridTokens") - tokens;
+        Assert.Equal(int.Parse(chest.rewardAmount.text), gained);
+        Assert.Contains(reward.affectedStat, new[] { "Soulgems", "Runes", "AstridTokens" });
+    }
+
+    [Fact]
+    public void BuyingAPotionSpendsGemsAndAddsAPotion()
+    {
+        OpenShop();
+        Card("SI_POTION").BuyItem();
+        Assert.Equal(1, Stat("Potions"));
+        Assert.Equal(0, Stat("Soulgems"));
+    }
+
+    [Fact]
+    public void WithoutEnoughGemsTheShopBuysNothingAndOffersGemPacksThatCoverTheShortfall()
+    {
+        OpenShop();
+        StatsManager.SetStat("Soulgems", 40);
+        Card("SI_POTION").BuyItem();
+        Assert.Equal(0, Stat("Potions"));
+        Assert.Equal(40, Stat("Soulgems"));
+        Assert.True(UIUtil.IsPanelActive("MessageBoxPacks"));
+        Assert.Equal("SI_GEMS_SMALL", Player.Find<IAPPackInfo>("Pack0").ID);
+    }
+
+    [Fact]
+    public void AnUpgradeRisesOneLevelPerPurchaseAndStopsAtFive()
+    {
+        OpenShop();
+        StatsManager.SetStat("Soulgems", 2000);
+        ShopItemUI card = Card("SI_POTIONLVL1");
+        for (int level = 1; level <= 5; level++)
+        {
+            card.BuyItem();
+            Assert.Equal(level, Stat("PotionLevel"));
+        }
+        Assert.Equal(2000 - 1500, Stat("Soulgems"));
+        Assert.False(card.buyButton.activeSelf);
+    }
+
+    [Fact]
+    public void SwipingChoosesTheNextHeroAndItsTokensUnlockIt()
+    {
+        StatsManager.SetStat("AstridTokens", 10);
+        Player.PastTutorial();
+        Play("wait 6", "left", "wait 1");
+        Assert.Equal("SI_ASTRID".StableHashCode(), Stat("CurrentHero"));
+        Play("tap PlayButton", "wait 1");
+        Assert.IsType<MainMenuState>(State);
+        Play("tap BuyCharacter", "wait 1");
+        Assert.Equal(1, Stat("AstridUnlocked"));
+        Assert.Equal(0, Stat("AstridTokens"));
+        Play("tap PlayButton", "wait 1");
+        Assert.IsNotType<MainMenuState>(State);
+    }
+
+    [Fact]
+    public void BuyingAWeaponOnTheHeroesScreenEquipsIt()
+    {
+        StatsManager.SetStat("Soulgems", 500);
+        Player.PastTutorial();
+        Play("wait 6", "tap HeroesButton", "wait 1");
+        Assert.IsType<HeroesState>(State);
+        Play("tap BuySvenAxe", "wait 1");
+        Assert.Equal(1, Stat("SvenAxeUnlocked"));
+        Assert.Equal(0, Stat("Soulgems"));
+        Assert.Equal("SI_SVEN_AXE".StableHashCode(), Stat("CurrentWeaponSven"));
+    }
+
+    [Fact]
+    public void RevivingWithRunesSpendsThemAndTheRunGoesOn()
+    {
+        DieInARun();
+        int runes = Stat("Runes");
+        Play("tap ReviveButton");
+        Assert.Equal(runes - 1, Stat("Runes"));
+        Assert.Equal(2, Stat("ReviveCost"));
+        Assert.Equal(1, Stat("Revives"));
+        Play("wait 3");
+        Assert.True(State is GameDelayedState || State is GameRunningState);
+    }
+
+    [Theory]
+    [InlineData(4, 8)]
+    [InlineData(8, 8)]
+    public void TheReviveCostDoublesUpToItsCap(int cost, int nextCost)
+    {
+        DieInARun();
+        StatsManager.SetStat("Runes", 10);
+        StatsManager.SetStat("ReviveCost", cost);
+        Play("tap ReviveButton");
+        Assert.Equal(10 - cost, Stat("Runes"));
+        Assert.Equal(nextCost, Stat("ReviveCost"));
+    }
+
+    [Fact]
+    public void WithoutEnoughRunesTheRevivePanelOffersRunePacksAndClosingThemEndsTheRun()
+    {
+        DieInARun();
+        StatsManager.SetStat("Runes", 0);
+        Play("tap ReviveButton", "wait 1");
+        Assert.True(UIUtil.IsPanelActive("MessageBoxPacks"));
+        Assert.Equal("SI_RUNES_SMALL", Player.Find<IAPPackInfo>("Pack0").ID);
+        Assert.Equal(0, Stat("Revives"));
+        Play("tap ClosePacks", "wait 1");
+        Assert.False(State is ReviveState || State is GameRunningState);
+    }
+
+    [Fact]
+    public void AWatchedVideoRevivesForFree()
+    {
+        Vungle.SetAdAvailableForTest(true);
+        DieInARun();
+        int runes = Stat("Runes");
+        Play("tap VideoReviveButton");
+        Assert.Equal(1, Stat("VideoRevives"));
+        Assert.Equal(1, Stat("Revives"));
+        Assert.Equal(runes, Stat("Runes"));
+        Play("wait 3");
+        Assert.True(State is GameDelayedState || State is GameRunningState);
+    }
+
+    [Fact]
+    public void ThePromotionPopsUpAtBootAndTheShopChargesItsPrice()
+    {
+        Player.PastTutorial();
+        Play("wait 6");
+        Assert.True(UIUtil.IsPanelActive("PromotionInfo"));
+        StatsManager.SetStat("Soulgems", 150);
+        Play("tap ShopButton", "wait 1");
+        Card("SI_SILVERCHEST").BuyItem();
+        Assert.Equal(0, Stat("Soulgems"));
+        Assert.True(UIUtil.IsPanelActive("ChestRewardPanel"));
+    }
+
+    [Fact]
+    public void ThePromotionPopsUpAtMostThreeTimes()
+    {
+        Player.PastTutorial();
+        for (int boot = 1; boot <= 4; boot++)
+        {
+            Play("wait 6");
+            Assert.Equal(boot <= 3, UIUtil.IsPanelActive("PromotionInfo"));
+            Restart();
+        }
+    }
+
+    [Fact]
+    public void TheGemTabListsNoPacksWhileTheGameServerIsDown()
+    {
+        OpenShop();
+        Play("tap Tab2", "wait 2");
+        Assert.Equal(0, Player.Find<UITable>("Table2").transform.childCount);
+        Assert.True(UIShopManager.Instance.noInternetMessage.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AGemPackGivesNothingUnpaidOrWithNoGameServerToVerifyTheReceipt(bool paid)
+    {
+        IAP.SetPurchaseResultForTest("SI_GEMS_SMALL", paid);
+        StatsManager.SetStat("Soulgems", 0);
+        OpenShop();
+        Card("SI_POTION").BuyItem();
+        string log = Log(() => { Play("tap Pack0"); AwaitMessage(); });
+        Assert.Equal(0, Stat("Soulgems"));
+        Assert.Equal(paid, log.Contains("Response is missing STATUS_RESPONSE_HEADER"));
+        Assert.Contains(Localization.Get("CANT_CONNECT_TO_STORE_KEY"), Message.text);
+    }
+
+    [Theory]
+    [InlineData(true, 1)]
+    [InlineData(false, 0)]
+    public void RestoringTheAdRemovalGivesItOnlyWhenTheStoreHoldsIt(bool paid, int adRemoval)
+    {
+        IAP.SetPurchaseResultForTest("SI_ADREMOVAL", paid);
+        OpenShop();
+        ShopManager.Instance.PurchaseItemSuccessful("SI_ADREMOVAL");
+        AwaitMessage();
+        Assert.Equal(0, Stat("AdRemoval"));
+        ShopManager.Instance.RestoreIAP("SI_ADREMOVAL");
+        Assert.Equal(adRemoval, Stat("AdRemoval"));
+    }
+}
