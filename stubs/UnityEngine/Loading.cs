@@ -19,10 +19,11 @@ namespace UnityEngine
 
         public WWW(string url) : this(url, null, null) { }
 
-        /// A GET, or a POST when postData is given; the request runs in the background.
+        /// A GET, or a POST when postData is given. The answer is awaited here, so that what the game
+        /// does with it does not hang on how fast the frames run.
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            System.Threading.Tasks.Task.Run(() => Fetch(url, postData, headers));
+            System.Threading.Tasks.Task.Run(() => Fetch(url, postData, headers)).Wait();
         }
 
         WWW() { }

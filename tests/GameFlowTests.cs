@@ -1,0 +1,263 @@
+using System;
+using System.IO;
+using GameAnalyticsSDK;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Steps the flow and gameplay tests share.</summary>
+static class Runs
+{
+    /// <summary>Marks the first run as played before the first frame, so the boot shows the full menu.</summary>
+    public static void ToMenu()
+    {
+        StatsManager.SetStat("TutorialDone", 1);
+        StatsManager.SetStat("InitialExperienceState", 4);
+        Program.RunLine("wait 6");
+    }
+
+    public static void StartRun()
+    {
+        ToMenu();
+        Program.RunLine("tap PlayButton");
+        Program.RunLine("wait 4");
+    }
+
+    public static void RunTo(float distance)
+    {
+        for (int i = 0; i < 9000 && ForwardMovement.Instance.GetDistance() < distance; i++) Program.Frames(1);
+    }
+
+    /// <summary>
+    /// Places a prop of the track (by its prefab name) in the hero's lane, as the game places them: a map prop on
+    /// the floor, a pooled mob on the tube's axis (its model hangs at the lane).
+    /// </summary>
+    public static Transform Put(string prop, float ahead = 0f, bool pooled = false)
+    {
+        Transform at = pooled ? CharacterController.Instance.transform : CharacterController.Instance.height.transform;
+        return InstanceManager.Instance.SpawnPropInstance(prop.StableHashCode(), at.position + at.forward * ahead, at.rotation, pooled);
+    }
+
+    public static bool Shown(string panel) { return GameObject.Find(panel) != null; }
+}
+
+public class GameFlowTests : GameTest
+{
+    public GameFlowTests() { GameAnalytics.EventsForTest.Clear(); }
+
+    [Fact]
+    public void WithoutAnAssetServerTheLoaderKeepsLocalFilesAndLoadsMain()
+    {
+        GameObject loader = new GameObject("Loader");
+        loader.AddComponent<LocalManifest>();
+        loader.AddComponent<AssetBundleLoader>();
+        loader.AddComponent<LoadingScreen>().progressBar = loader.AddComponent<UIProgressBar>();
+        for (int i = 0; i < 400 && SceneManager.loadedSceneName != "Main"; i++) Program.Frames(1);
+
+        Assert.Equal("Main", SceneManager.loadedSceneName);
+        Assert.True(AssetBundleLoader.Instance.Finished);
+        Assert.Empty(AssetBundleLoader.Instance.assetBundles);
+        Assert.True(File.Exists(Path.Combine(data, "manifest.data")));
+        AssetBundleManager bundles = new GameObject("Main").AddComponent<AssetBundleManager>();
+        Assert.Equal(RepositoryTypes.FileType.Text, bundles.fileType);
+    }
+
+    [Fact]
+    public void TheDeviceCheckIsNotPassedOffAndroid()
+    {
+        StringWriter err = new StringWriter();
+        TextWriter old = Console.Error;
+        Console.SetError(err);
+        try { Restart(); }
+        finally { Console.SetError(old); }
+
+        Assert.Contains("AndroidJavaClass", err.ToString());
+        Assert.Equal("", PlayerPrefs.GetString("DEVICE_ID"));
+        Assert.False(AppProtection.appIsCracked);
+        Assert.Contains("dimension01:not_cracked", GameAnalytics.EventsForTest);
+        Assert.Equal(100, StatsManager.GetStat("Soulgems"));
+    }
+
+    [Fact]
+    public void BootingPlaysTheIntroIntoTheMainMenu()
+    {
+        Runs.ToMenu();
+
+        Assert.IsType<MainMenuState>(State);
+        Assert.True(Runs.Shown("MenuPanel"));
+        Assert.Equal(0, PlayerPrefs.GetInt("IS_FIRST_ENTER"));
+        Assert.True(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
+    }
+
+    [Theory]
+    [InlineData("HeroesButton", typeof(HeroesState), "CharacterSelPanel")]
+    [InlineData("ShopButton", typeof(ShopState), "ShopPanel")]
+    [InlineData("MissionsButton", typeof(MissionsState), "MissionsPanel")]
+    [InlineData("SocialButton", typeof(SocialState), "SocialPanel")]
+    [InlineData("SettingsButton", typeof(SettingsState), "OptionsPanel")]
+    public void MenuButtonsOpenTheirScreenAndBackReturns(string button, Type state, string panel)
+    {
+        Runs.ToMenu();
+        Play("tap " + button, "wait 1");
+
+        Assert.IsType(state, State);
+        Assert.True(Runs.Shown(panel));
+        Assert.False(Runs.Shown("MenuPanel"));
+
+        Play("tap Back", "wait 1");
+        Assert.IsType<MainMenuState>(State);
+        Assert.True(Runs.Shown("MenuPanel"));
+    }
+
+    [Fact]
+    public void TheFirstRunIsTheTutorialAndReachingTheFlagFinishesIt()
+    {
+        Play("wait 6");
+        Assert.False(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
+        Assert.Equal(0, StatsManager.GetStat("TutorialDone"));
+
+        Play("tap PlayButton", "wait 4");
+        Assert.True(Runs.Shown("TutorialPanel"));
+        Runs.RunTo(44);
+        Play("left");
+        Runs.RunTo(80);
+
+        Assert.IsType<GameRunningState>(State);
+        Assert.Equal(1, StatsManager.GetStat("TutorialDone"));
+        Assert.Contains("design:tutorial:end", GameAnalytics.EventsForTest);
+        Assert.Equal(1, StatsManager.GetStat("InitialExperienceState"));
+        Assert.True(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
+    }
+
+    [Fact]
+    public void SkippingTheTutorialFromPauseGoesToTheFullMenu()
+    {
+        Play("wait 6", "tap PlayButton", "wait 4", "tap PauseButton", "tap Home", "tap Yes", "wait 1");
+
+        Assert.IsType<MainMenuState>(State);
+        Assert.Equal(1, StatsManager.GetStat("TutorialDone"));
+        Assert.Equal(4, StatsManager.GetStat("InitialExperienceState"));
+        Assert.True(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
+    }
+
+    [Fact]
+    public void ThePlayButtonStartsARun()
+    {
+        Runs.ToMenu();
+        Play("tap PlayButton");
+        Assert.IsType<GameIntroState>(State);
+        Play("wait 4");
+
+        Assert.IsType<GameRunningState>(State);
+        Assert.True(ForwardMovement.Instance.GetDistance() > 0);
+        Assert.True(Runs.Shown("HUDPanel"));
+        Assert.Equal(1, StatsManager.GetStat("NumberOfSessions"));
+        Assert.Contains("design:runsession:start", GameAnalytics.EventsForTest);
+    }
+
+    [Fact]
+    public void PauseStopsTheRunAndResumeCountsDownBackToIt()
+    {
+        Runs.StartRun();
+        Play("tap PauseButton");
+        float distance = ForwardMovement.Instance.GetDistance();
+        Play("wait 2");
+
+        Assert.IsType<GamePausedState>(State);
+        Assert.True(Runs.Shown("PausePanel"));
+        Assert.Equal(distance, ForwardMovement.Instance.GetDistance());
+
+        Play("tap Resume", "wait 2");
+        Assert.IsType<GameDelayedState>(State);
+        Assert.True(Runs.Shown("DelayPanel"));
+        Play("wait 1.5");
+        Assert.IsType<GameRunningState>(State);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void LosingFocusPausesTheRun()
+    {
+        Runs.StartRun();
+        UnityEngine.Object.FindObjectsOfType<ApplicationStatus>()[0].SendMessage("OnApplicationFocus", false);
+        Play("");
+
+        Assert.IsType<GamePausedState>(State);
+        Assert.True(Runs.Shown("PausePanel"));
+    }
+
+    [Fact]
+    public void HomeFromPauseEndsTheRunAndANewRunStillMoves()
+    {
+        Runs.StartRun();
+        Play("tap PauseButton", "tap Home", "wait 1");
+
+        Assert.IsType<MainMenuState>(State);
+        Assert.Contains("design:runsession:exit", GameAnalytics.EventsForTest);
+        Play("tap PlayButton", "wait 5");
+        Assert.IsType<GameRunningState>(State);
+        Assert.True(ForwardMovement.Instance.GetDistance() > 10);
+    }
+
+    [Fact]
+    public void TheTrackIsBuiltFromTheChunkMapsAndSpeedsUp()
+    {
+        Runs.StartRun();
+        CollisionManager.instance.SetGodModeStatus(true);
+        Runs.RunTo(300);
+
+        Assert.Contains(ChunkManager.Instance.CurrentMapDebugText, new[] { "E_6_Easy", "T01_Easy", "CheckPoint_0" });
+        Assert.True(GameObject.Find("PropsHolder").transform.childCount > 0);
+        Assert.True(DifficultyManager.Instance.GameSpeed > 1f);
+    }
+
+    [Fact]
+    public void PastTheFirstStageTheTrackGetsMediumMaps()
+    {
+        Runs.StartRun();
+        CollisionManager.instance.SetGodModeStatus(true);
+        Runs.RunTo(1300);
+
+        Assert.Equal(Difficulty.Medium, DifficultyManager.Instance.CurrentDifficulty);
+        Assert.Contains("WreckingBall", DifficultyManager.Instance.CurrentMobsStage.GetRandomName(ChunkMap.MobsType.Unbreakable));
+    }
+
+    [Fact]
+    public void DyingGoesThroughTheEndOfRunScreensToTheDeadPanel()
+    {
+        StatsManager.SetStat("Highscore", 100000);
+        Runs.StartRun();
+        Runs.Put("Rock");
+        Play("");
+        Play("");
+
+        Assert.IsType<EndGameDelayState>(State);
+        Assert.Equal(1, StatsManager.GetStat("DeathsEnvironmentNature"));
+        Play("wait 3.2");
+        Assert.IsType<ReviveState>(State);
+        Assert.True(Runs.Shown("RevivePanel"));
+
+        Play("tap CancelButton", "wait 1");
+        Assert.IsType<GameEndedState>(State);
+        Assert.True(Runs.Shown("DeadPanel"));
+        Assert.Equal(100000, StatsManager.GetStat("Highscore"));
+        Play("tap Home", "wait 1");
+        Assert.IsType<MainMenuState>(State);
+    }
+
+    [Fact]
+    public void ABetterScoreBecomesTheHighScore()
+    {
+        Runs.StartRun();
+        Runs.Put("Rock");
+        Play("wait 3.5", "tap CancelButton");
+
+        Assert.IsType<HighScoreState>(State);
+        Assert.True(Runs.Shown("HighScorePanel"));
+        Assert.True(StatsManager.GetStat("Highscore") > 0);
+        Assert.Equal(StatsManager.GetStat("Score"), StatsManager.GetStat("Highscore"));
+
+        Play("wait 2.5", "tap TapToContinue", "wait 1");
+        Assert.IsType<GameEndedState>(State);
+    }
+}

@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+public class GameplayTests : GameTest
+{
+    static CharacterController Hero { get { return CharacterController.Instance; } }
+
+    static int Stat(string name) { return StatsManager.GetStat(name); }
+
+    [Fact]
+    public void RunningAddsDistanceAndScoreTimesTheMultiplier()
+    {
+        StatsManager.SetStat("ScoreMultiplier", 2);
+        Runs.StartRun();
+        Runs.Put("Soulgem");
+        Play("wait 1");
+
+        float distance = ForwardMovement.Instance.GetDistance();
+        Assert.True(distance > 20);
+        Assert.InRange(ForwardMovement.Instance.Score, (distance + 5) * 2, (distance + 6) * 2);
+        Runs.Put("Rock");
+        Play("wait 1");
+        Assert.InRange(Stat("TravelDistance"), (int)distance, (int)distance + 10);
+    }
+
+    [Fact]
+    public void SwipesMoveTheHeroBetweenLanes()
+    {
+        Runs.StartRun();
+        Play("left", "wait 0.5");
+        Assert.Equal(1, Hero.laneCursor);
+        Assert.Equal(1, Stat("LeftSwipes"));
+        Assert.InRange(Hero.laner.transform.localEulerAngles.z, 50f, 60f);
+
+        Play("right", "wait 0.5");
+        Assert.Equal(0, Hero.laneCursor);
+        Assert.Equal(1, Stat("RightSwipes"));
+        Assert.InRange(Hero.laner.transform.localEulerAngles.z, 0f, 10f);
+    }
+
+    [Fact]
+    public void SwipingUpJumpsOverARockAndDownSlamsBack()
+    {
+        Runs.StartRun();
+        Play("up");
+        Assert.Equal(CharacterController.STATE_JUMPING, Hero.CurrentCharacterState.GetType().Name);
+        Assert.Equal(1, Stat("Jumps"));
+        Play("wait 0.2");
+        Runs.Put("Rock");
+        Play("wait 0.1");
+        Assert.IsType<GameRunningState>(State);
+
+        Play("down");
+        Assert.Equal(CharacterController.STATE_JUMPING_DOWN, Hero.CurrentCharacterState.GetType().Name);
+        Play("wait 0.5");
+        Assert.Equal(CharacterController.STATE_RUNNING, Hero.CurrentCharacterState.GetType().Name);
+    }
+
+    [Fact]
+    public void SwipingDownAttacksAndKillsTheEnemyAhead()
+    {
+        Runs.StartRun();
+        Runs.Put("Draughool", 4, true);
+        Play("down", "wait 0.3");
+
+        Assert.IsType<GameRunningState>(State);
+        Assert.Equal(1, Stat("WeaponSwings"));
+        Assert.Equal(1, Stat("EnemiesKilled"));
+        Assert.Equal(1, Stat("Soulgems-SESSION") + Stat("Runes-SESSION"));
+    }
+
+    [Fact]
+    public void TwoQuickKillsPayADoubleKill()
+    {
+        Runs.StartRun();
+        Runs.Put("Draughool", 4, true);
+        Play("down", "wait 0.7");
+        Runs.Put("Draughool", 4, true);
+        Play("down", "wait 0.3");
+
+        Assert.Equal(2, Stat("EnemiesKilled"));
+        Assert.Equal(1, Stat("ComboDouble"));
+        Assert.True(Stat("Soulgems-SESSION") >= 5);
+    }
+
+    [Fact]
+    public void WithoutAnAttackTheEnemyKills()
+    {
+        Runs.StartRun();
+        Runs.Put("Draughool", 0, true);
+        Play("", "");
+
+        Assert.IsType<EndGameDelayState>(State);
+        Assert.Equal(1, Stat("DeathsEnemy"));
+    }
+
+    [Fact]
+    public void TappingRaisesTheShieldAgainstAProjectile()
+    {
+        Runs.StartRun();
+        Play("tap");
+        GameObject bolt = new GameObject("Bolt");
+        bolt.AddComponent<ProjectileInfo>();
+        bolt.AddComponent<BoxCollider>().isTrigger = true;
+        bolt.tag = "Projectile";
+        bolt.transform.position = CollisionManager.instance.transform.position;
+        Play("", "");
+
+        Assert.IsType<GameRunningState>(State);
+        Assert.Equal(1, Stat("ProjectileBlocks"));
+    }
+
+    [Fact]
+    public void RunningIntoARockKillsTheHero()
+    {
+        Runs.StartRun();
+        Runs.Put("Rock");
+        Play("", "");
+
+        Assert.Equal(CharacterController.STATE_DEAD, Hero.CurrentCharacterState.GetType().Name);
+        Assert.IsType<EndGameDelayState>(State);
+        Assert.Equal(1, Stat("DeathsEnvironmentNature"));
+    }
+
+    [Fact]
+    public void FallingIntoAHoleEndsTheRun()
+    {
+        Runs.StartRun();
+        Runs.Put("FallHole");
+        Play("", "");
+
+        Assert.Equal(CharacterController.STATE_FALL, Hero.CurrentCharacterState.GetType().Name);
+        Assert.IsType<EndGameDelayState>(State);
+    }
+
+    [Fact]
+    public void ObstaclesDoNotKillInsideASafeZone()
+    {
+        Runs.StartRun();
+        Runs.Put("SafeZoneStart");
+        Play("", "");
+        Runs.Put("Wall");
+        Play("wait 0.2");
+        Assert.IsType<GameRunningState>(State);
+
+        Runs.Put("SafeZoneEnd");
+        Play("", "");
+        Runs.Put("Wall");
+        Play("", "");
+        Assert.IsType<EndGameDelayState>(State);
+    }
+
+    [Fact]
+    public void SteppingOnATrapPlateCountsIt()
+    {
+        Runs.StartRun();
+        Runs.Put("SpikeTrap", 4);
+        Play("wait 0.1");
+
+        Assert.Equal(1, Stat("TrapsTriggered"));
+    }
+
+    [Fact]
+    public void AWeaponPerkPaysAfterItsStreak()
+    {
+        StatsManager.SetStat("CurrentWeaponSven", "SI_SVEN_AXE".StableHashCode());
+        Runs.StartRun();
+        Play("down", "wait 0.5");
+        int gems = Stat("Soulgems") - Stat("SoulgemsCollected");
+        for (int i = 0; i < 3; i++) Play("up", "wait 0.8");
+
+        Assert.Equal(3, Stat("Jumps"));
+        Assert.Equal(gems + 5, Stat("Soulgems") - Stat("SoulgemsCollected"));
+    }
+
+    [Fact]
+    public void ChoosingAHeroAppliesTheDropModifiersOfItsShield()
+    {
+        Runs.ToMenu();
+        Play("left", "wait 1");
+
+        Assert.Equal("SI_ASTRID".StableHashCode(), Stat("CurrentHero"));
+        Assert.True(RewardManager.Instance.DropModifiers.ContainsKey("L_SILVER_GEMS"));
+        Play("right", "wait 1");
+        Assert.False(RewardManager.Instance.DropModifiers.ContainsKey("L_SILVER_GEMS"));
+    }
+
+    [Fact]
+    public void ASecretSpotGivesItsReward()
+    {
+        Runs.StartRun();
+        Transform body = CollisionManager.instance.transform;
+        Transform spot = (Transform)UnityEngine.Object.Instantiate(InstanceManager.Instance.secretSpotPrefab, body.position, body.rotation);
+        InstanceManager.Instance.QueueInstantiatedPropForCollecting(spot);
+        Play("", "");
+
+        Assert.Equal(1, Stat("SecretSpots"));
+        Assert.True(Stat("Soulgems-SESSION") == 25 || Stat("Runes-SESSION") == 2);
+    }
+
+    [Fact]
+    public void SignedInARunLoadsTheFriendsScoresToRaceAgainst()
+    {
+        string friend = Guid.NewGuid().ToString("N");
+        FB.SignInForTest(friend, "Freya Olsen");
+        FB.API("/me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "80" } });
+        FB.SignInForTest("me", "Me");
+        try { Runs.StartRun(); }
+        finally { FB.SignInForTest(null, null); }
+
+        LeaderboardProfile rival = SocialManager.Instance.facebookManager.GetProfiles().Find(p => p.id == friend);
+        Assert.Equal(80, rival.score);
+        Assert.Equal("Freya\n", rival.userName);
+    }
+
+    [Fact]
+    public void CollectingAGemAddsItToTheGemStats()
+    {
+        Runs.StartRun();
+        Runs.Put("Soulgem");
+        Play("", "");
+
+        Assert.Equal(101, Stat("Soulgems"));
+        Assert.Equal(1, Stat("SoulgemsCollected"));
+        Assert.Equal(1, Stat("GatheredSoulgems"));
+    }
+
+    [Theory]
+    [InlineData("Rune", "Runes", "RunesCollected")]
+    [InlineData("SilverChest", "SilverChests", "SilverChestsCollected")]
+    [InlineData("GoldChest", "GoldChests", "GoldChestsCollected")]
+    [InlineData("PotionCollectable", "Potions", "Potions")]
+    [InlineData("WinterToken", "WE_WinterToken", "WE_WinterToken")]
+    public void CollectingAnItemCountsItInItsStats(string prop, string stat, string collected)
+    {
+        int before = Stat(stat);
+        Runs.StartRun();
+        Runs.Put(prop);
+        Play("", "");
+
+        Assert.Equal(before + 1, Stat(stat));
+        Assert.Equal(1, Stat(stat + "-SESSION"));
+        Assert.Equal(1, Stat(collected));
+    }
+
+    [Fact]
+    public void TheMagnetPullsInNearbyGems()
+    {
+        Runs.StartRun();
+        Runs.Put("MagnetPowerUp");
+        Play("", "");
+        Assert.True(Hero.HasActive("Magnet"));
+        Assert.Equal(1, Stat("PowerupsCollected"));
+
+        Transform body = CollisionManager.instance.transform;
+        InstanceManager.Instance.SpawnPropInstance("Soulgem".StableHashCode(), body.position + body.right * 4, body.rotation);
+        Play("wait 0.5");
+        Assert.Equal(1, Stat("MagnetizedSoulgems"));
+        Assert.Equal(1, Stat("Soulgems-SESSION"));
+    }
+
+    [Fact]
+    public void WingsFlyTiltSteersAndTheHeroLandsOnALane()
+    {
+        Runs.StartRun();
+        Runs.Put("FlyPowerUp");
+        Play("", "", "wait 1");
+        Assert.Equal(CharacterController.STATE_FLYING, Hero.CurrentCharacterState.GetType().Name);
+        Assert.True(Hero.height.transform.localPosition.y > 5);
+
+        Input.acceleration = new Vector3(-0.5f, 0, 0);
+        Play("wait 1");
+        Input.acceleration = Vector3.zero;
+        float tilted = Hero.laner.transform.localEulerAngles.z;
+        Assert.InRange(tilted, 30f, 180f);
+
+        for (int i = 0; i < 300 && Hero.HasState(CharacterController.STATE_FLYING); i++) Play("");
+        Assert.Equal(CharacterController.STATE_RUNNING, Hero.CurrentCharacterState.GetType().Name);
+        Assert.Equal((int)Math.Round(tilted / 60f) % 6, Hero.laneCursor);
+        int gems = Stat("SoulgemsCollected");
+        Runs.Put("Soulgem");
+        Play("", "");
+        Assert.True(Stat("SoulgemsCollected") > gems);
+    }
+
+    [Fact]
+    public void TheGemMultiplierDoublesGemsWhileItLasts()
+    {
+        Runs.StartRun();
+        Runs.Put("MultiplierPowerUp");
+        Play("", "");
+        Runs.Put("Soulgem");
+        Play("", "");
+
+        Assert.True(Hero.HasActive("Multiplier"));
+        Assert.Equal(2, Stat("Soulgems-SESSION"));
+        Assert.Equal(1, Stat("GemMultipliers"));
+    }
+
+    [Fact]
+    public void ADoubleTapDrinksAPotionThatAbsorbsOneHit()
+    {
+        StatsManager.SetStat("Potions", 1);
+        Runs.StartRun();
+        Play("doubletap");
+        Assert.True(Hero.HasActive("Berserk"));
+        Assert.Equal(0, Stat("Potions"));
+        Assert.Equal(1, Stat("PotionsUsed"));
+
+        Runs.Put("Rock");
+        Play("", "");
+        Assert.IsType<GameRunningState>(State);
+        Assert.Equal(1, Stat("BerserksEnvironmentNature"));
+        Play("wait 1");
+        Runs.Put("Rock");
+        Play("", "");
+        Assert.IsType<EndGameDelayState>(State);
+    }
+
+    [Fact]
+    public void ADoubleTapWithoutPotionsDoesNothing()
+    {
+        StatsManager.SetStat("Potions", 0);
+        Runs.StartRun();
+        Play("doubletap");
+
+        Assert.False(Hero.HasActive("Berserk"));
+        Assert.Equal(0, Stat("PotionsUsed"));
+    }
+}
