@@ -149,16 +149,22 @@ public class ServicesTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void ARunWithAnInterstitialDueStillEndsOnTheDeathScreen()
+    public void AnInterstitialShowsAfterEveryNthRunAndTheRunStillEndsOnTheDeathScreen()
     {
+        int shown = 0;
+        Action<CBLocation> closed = l => shown++;
+        Chartboost.didCloseInterstitial += closed;
         Chartboost.SetFillForTest(true);
         SkipTutorialToMenu();
-        for (int run = 0; run < StatsManager.GetStat("ads_ChartboostFrequency"); run++)
+        int frequency = StatsManager.GetStat("ads_ChartboostFrequency");
+        for (int run = 1; run <= frequency; run++)
         {
             RunToDeathScreen();
             Assert.True(Shown("UI/Anchor/DeadPanel"));
+            Assert.Equal(run == frequency ? 1 : 0, shown);
             BackToMenu();
         }
+        Chartboost.didCloseInterstitial -= closed;
     }
 
     [Fact]
