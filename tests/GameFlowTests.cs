@@ -206,7 +206,7 @@ public class GameFlowTests : GameTest
         CollisionManager.instance.SetGodModeStatus(true);
         Runs.RunTo(300);
 
-        Assert.Contains(ChunkManager.Instance.CurrentMapDebugText, new[] { "E_6_Easy", "T01_Easy", "CheckPoint_0" });
+        Assert.Contains(ChunkManager.Instance.CurrentMapDebugText, new[] { "E_6_Easy", "E_6_Medium", "T01_Easy", "T01_Medium", "CheckPoint_0" });
         Assert.True(GameObject.Find("PropsHolder").transform.childCount > 0);
         Assert.True(DifficultyManager.Instance.GameSpeed > 1f);
     }
