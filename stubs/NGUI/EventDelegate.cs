@@ -1,17 +1,27 @@
-// Small working replacement of the UI widget kit (NGUI EventDelegate, BetterList), written from its callers.
+// Small working replacement of the UI widget kit (NGUI EventDelegate, UIButton, BetterList), written from its callers.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
-/// <summary>A callback kept in a widget's event list.</summary>
+/// <summary>A callback kept in a widget's event list: a delegate, or a target's public method as the editor sets it.</summary>
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	readonly Callback mCallback;
+	public MonoBehaviour target;
+	public string methodName;
+
+	public EventDelegate() { }
 
 	public EventDelegate(Callback call) { mCallback = call; }
 
-	public void Execute() { if (mCallback != null) mCallback(); }
+	public void Execute()
+	{
+		if (mCallback != null) mCallback();
+		else if (target != null) target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes).Invoke(target, null);
+	}
 
 	/// <summary>Runs each delegate of the list (those added meanwhile wait for the next time).</summary>
 	public static void Execute(List<EventDelegate> list)
@@ -34,6 +44,19 @@ public class EventDelegate
 	{
 		list.Clear();
 		list.Add(new EventDelegate(callback));
+	}
+}
+
+/// <summary>A button: a click runs its onClick list, with current set to this button.</summary>
+public class UIButton : MonoBehaviour
+{
+	public static UIButton current;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnClick()
+	{
+		current = this;
+		try { EventDelegate.Execute(onClick); } finally { current = null; }
 	}
 }
 
