@@ -9,10 +9,6 @@ public class MessageBoxPacksHandler : MonoBehaviour
 {
     public int amountNeeded;
     public IAPPackInfo[] packs;
-    /// <summary>
-    /// Shown when the store has sent no packs yet (the retry button sits here).
-    /// </summary>
-    public GameObject noPacksMessage;
 
     public void ShowGemPacks()
     {
@@ -41,7 +37,6 @@ public class MessageBoxPacksHandler : MonoBehaviour
         items.Sort((a, b) => shop.GetCurrentAmount(a).CompareTo(shop.GetCurrentAmount(b)));
 
         gameObject.SetActive(true);
-        noPacksMessage.SetActive(items.Count == 0);
         string offer = string.Empty;
         for (int i = 0; i < packs.Length; i++)
         {

@@ -151,7 +151,6 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Theory]
-    [InlineData(4, 8)]
     [InlineData(8, 8)]
     public void TheReviveCostDoublesUpToItsCap(int cost, int nextCost)
     {

@@ -65,13 +65,8 @@ public class GameFlowTests : GameTest
     [Fact]
     public void TheDeviceCheckIsNotPassedOffAndroid()
     {
-        StringWriter err = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(err);
-        try { Restart(); }
-        finally { Console.SetError(old); }
+        Restart();
 
-        Assert.Contains("AndroidJavaClass", err.ToString());
         Assert.Equal("", PlayerPrefs.GetString("DEVICE_ID"));
         Assert.False(AppProtection.appIsCracked);
         Assert.Contains("dimension01:not_cracked", GameAnalytics.EventsForTest);

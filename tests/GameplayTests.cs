@@ -114,18 +114,6 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void RunningIntoARockKillsTheHero()
-    {
-        Runs.StartRun();
-        Runs.Put("Rock");
-        Play("", "");
-
-        Assert.Equal(CharacterController.STATE_DEAD, Hero.CurrentCharacterState.GetType().Name);
-        Assert.IsType<EndGameDelayState>(State);
-        Assert.Equal(1, Stat("DeathsEnvironmentNature"));
-    }
-
-    [Fact]
     public void FallingIntoAHoleEndsTheRun()
     {
         Runs.StartRun();

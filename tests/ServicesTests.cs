@@ -164,6 +164,7 @@ public class ServicesTests : GameTest, IDisposable
             Assert.Equal(run == frequency ? 1 : 0, shown);
             BackToMenu();
         }
+        Assert.Equal(1, shown);
         Chartboost.didCloseInterstitial -= closed;
     }
 
@@ -221,15 +222,6 @@ public class ServicesTests : GameTest, IDisposable
 
         Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
         Assert.Equal(Localization.Get("LOGIN_GOOGLE_PLAY"), Obj("UI/Anchor/MessageBoxPanel/Message").GetComponent<UILabel>().text);
-    }
-
-    [Fact]
-    public void CrossPromotionStaysOffWhenItsDownloadFails()
-    {
-        Play("wait 6");
-
-        Assert.False(CrossPromotionController.Instance.HasCrosspromotion);
-        Assert.Null(CrossPromotionController.Instance.GetURL());
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the Adjust SDK 3.x (Adjust): no network is used; the launch is only recorded.
+// Stand-in for the Adjust SDK 3.x (Adjust): no network is used; the launch does nothing.
 using UnityEngine;
 
 public class Adjust : MonoBehaviour
@@ -12,13 +12,7 @@ public class Adjust : MonoBehaviour
 	public LogLevel logLevel = LogLevel.Info;
 	public bool eventBuffering;
 
-	/// <summary>
-	/// Test hook: the app token of the last appDidLaunch call.
-	/// </summary>
-	public static string LaunchedAppTokenForTest;
-
 	public static void appDidLaunch(string appToken, Environment environment, LogLevel logLevel, bool eventBuffering)
 	{
-		LaunchedAppTokenForTest = appToken;
 	}
 }
