@@ -1,10 +1,11 @@
-// The start: does the Unity player's part. Builds the scene, then runs frames at a fixed step while
-// standard input gives, one line per step, what the player does.
+// The start: does the Unity player's part. Builds the first scene (the loader, which loads the main scene),
+// then runs frames at a fixed step while standard input gives, one line per step, what the player does.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -19,7 +20,7 @@ public static class Program
             if (args[i] == "--data") data = args[i + 1];
         Directory.CreateDirectory(data);
         Application.persistentDataPath = data;
-        Scene.Load();
+        Start();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -30,7 +31,14 @@ public static class Program
         return 0;
     }
 
-    /// <summary>One line of player input: a swipe, tap, key, UI tap, or seconds to wait; anything else is one frame.</summary>
+    /// <summary>Builds the loader scene (loader.txt); the scene that the game's code loads, "Main", is scene.txt.</summary>
+    public static void Start()
+    {
+        SceneManager.build = name => Scene.Load();
+        Scene.Load(Path.Combine(AppContext.BaseDirectory, "loader.txt"));
+    }
+
+    /// <summary>One line of player input: a swipe, tap, key, UI tap, tilt, slider drag, focus change, or seconds to wait; anything else is one frame.</summary>
     public static void RunLine(string line)
     {
         string[] w = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -49,6 +57,9 @@ public static class Program
                 if (w.Length > 1 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) Frames((int)Math.Round(s / Step));
                 else Frames(1);
                 break;
+            case "tilt": Input.acceleration = new Vector3(w.Length > 1 ? Number(w[1]) : 0f, 0f, 0f); Frames(1); break;
+            case "slide": Slide(w.Length > 1 ? w[1] : ""); break;
+            case "focus": PlayerLoop.Focus(w.Length > 1 && w[1] == "on"); Frames(1); break;
             default: Frames(1); break;
         }
     }
@@ -60,6 +71,12 @@ public static class Program
         ForwardMovement fm = ForwardMovement.Instance;
         return string.Format("[state] {0} score={1} distance={2} gems={3}", st == null ? "-" : st.GetType().Name,
             fm == null ? 0 : fm.Score, fm == null ? 0f : fm.GetDistance(), StatsManager.GetStat("Soulgems-SESSION"));
+    }
+
+    static float Number(string s)
+    {
+        float n;
+        return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out n) ? n : 0f;
     }
 
     public static void Frames(int n)
@@ -106,6 +123,25 @@ public static class Program
             g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             g.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         }
+        Frames(1);
+    }
+
+    // A drag on the named active slider: NGUI sends it OnPress(true), sets its value from where the touch is
+    // along the bar (which raises its onChange), and OnPress(false) on release.
+    static void Slide(string nameAndValue)
+    {
+        string[] a = nameAndValue.Split(' ');
+        UISlider s = Object.FindObjectsOfType<UISlider>().FirstOrDefault(x => x.name == a[0]);
+        if (s == null)
+        {
+            Console.WriteLine("[host] no active slider named " + a[0]);
+            Frames(1);
+            return;
+        }
+        s.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Frames(1);
+        s.value = Number(a[a.Length - 1]);
+        s.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         Frames(1);
     }
 }

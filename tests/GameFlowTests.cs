@@ -2,13 +2,12 @@ using System;
 using System.IO;
 using GameAnalyticsSDK;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Steps the flow and gameplay tests share.</summary>
 static class Runs
 {
-    /// <summary>Marks the first run as played before the first frame, so the boot shows the full menu.</summary>
+    /// <summary>Marks the first run as played before the main scene's first frame, so the boot shows the full menu.</summary>
     public static void ToMenu()
     {
         StatsManager.SetStat("TutorialDone", 1);
@@ -46,20 +45,21 @@ public class GameFlowTests : GameTest
     public GameFlowTests() { GameAnalytics.EventsForTest.Clear(); }
 
     [Fact]
-    public void WithoutAnAssetServerTheLoaderKeepsLocalFilesAndLoadsMain()
+    public void TheStartChecksForNewContentThenLoadsTheMainScene()
     {
-        GameObject loader = new GameObject("Loader");
-        loader.AddComponent<LocalManifest>();
-        loader.AddComponent<AssetBundleLoader>();
-        loader.AddComponent<LoadingScreen>().progressBar = loader.AddComponent<UIProgressBar>();
-        for (int i = 0; i < 400 && SceneManager.loadedSceneName != "Main"; i++) Program.Frames(1);
+        File.Delete(Path.Combine(data, "manifest.data"));
+        StringWriter log = new StringWriter();
+        TextWriter old = Console.Out;
+        Console.SetOut(log);
+        try { Restart(); }
+        finally { Console.SetOut(old); }
 
-        Assert.Equal("Main", SceneManager.loadedSceneName);
-        Assert.True(AssetBundleLoader.Instance.Finished);
-        Assert.Empty(AssetBundleLoader.Instance.assetBundles);
+        Assert.Contains("/assets/manifests/content?gameSku=", log.ToString());
         Assert.True(File.Exists(Path.Combine(data, "manifest.data")));
-        AssetBundleManager bundles = new GameObject("Main").AddComponent<AssetBundleManager>();
-        Assert.Equal(RepositoryTypes.FileType.Text, bundles.fileType);
+        Assert.True(AssetBundleLoader.Instance.Finished);
+        Assert.False(Runs.Shown("LoadingScreen"));
+        Play("wait 6");
+        Assert.IsType<MainMenuState>(State);
     }
 
     [Fact]
@@ -179,8 +179,7 @@ public class GameFlowTests : GameTest
     public void LosingFocusPausesTheRun()
     {
         Runs.StartRun();
-        UnityEngine.Object.FindObjectsOfType<ApplicationStatus>()[0].SendMessage("OnApplicationFocus", false);
-        Play("");
+        Play("focus off");
 
         Assert.IsType<GamePausedState>(State);
         Assert.True(Runs.Shown("PausePanel"));

@@ -24,7 +24,8 @@ public abstract class GameTest : IDisposable
 
     /// <summary>
     /// The engine reset destroys the last test's objects, but the game's static events keep their
-    /// handlers (a new process starts them empty): those are dropped before the scene loads.
+    /// handlers (a new process starts them empty): those are dropped before the start. The start's
+    /// loader scene runs until it has loaded the main scene.
     /// </summary>
     static void Load()
     {
@@ -38,7 +39,8 @@ public abstract class GameTest : IDisposable
                         if (h.Target is UnityEngine.Object o && !o) d = Delegate.Remove(d, h);
                     f.SetValue(null, d);
                 }
-        Scene.Load();
+        Program.Start();
+        for (int i = 0; i < 100 && !GameStateManager.Instance; i++) Program.Frames(1);
     }
 
     protected static void Play(params string[] lines)

@@ -271,9 +271,7 @@ public class GameplayTests : GameTest
         Assert.Equal(CharacterController.STATE_FLYING, Hero.CurrentCharacterState.GetType().Name);
         Assert.True(Hero.height.transform.localPosition.y > 5);
 
-        Input.acceleration = new Vector3(-0.5f, 0, 0);
-        Play("wait 1");
-        Input.acceleration = Vector3.zero;
+        Play("tilt -0.5", "wait 1", "tilt 0");
         float tilted = Hero.laner.transform.localEulerAngles.z;
         Assert.InRange(tilted, 30f, 180f);
 

@@ -200,7 +200,7 @@ public class ServicesTests : GameTest, IDisposable
         // A device names its snapshot by the clock's time string: the other device starts a second later.
         string now = DateTime.Now.ToString();
         while (DateTime.Now.ToString() == now) System.Threading.Thread.Sleep(50);
-        Scene.Load();
+        Program.Start();
         Play("wait 6");
         Assert.Equal(1, StatsManager.GetStat("AudioOnOff"));
 

@@ -26,15 +26,17 @@ public class SettingsTests : GameTest
     }
 
     [Fact]
-    public void MovingTheMusicSliderSetsTheVolumeAndUnmutes()
+    public void DraggingTheMusicSliderSetsTheVolumeUnmutesAndStaysAfterARestart()
     {
-        Play("wait 6", "tap SettingsButton", "tap AudioButton", "wait 1");
+        Play("wait 6", "tap SettingsButton", "tap AudioButton", "wait 1", "slide MusicSlider 0.3");
 
-        ServicesTests.Obj("UI/Anchor/OptionsPanel/Holder/MusicSlider").GetComponent<UISlider>().value = 0.4f;
-
-        Assert.Equal(40, StatsManager.GetStat("MusicVolume"));
+        Assert.Equal(30, StatsManager.GetStat("MusicVolume"));
         Assert.False(AudioOnOff.Instance.isMute);
         Assert.Equal(1f, AudioListener.volume);
+
+        Restart();
+        Play("wait 6", "tap SettingsButton");
+        Assert.Equal(0.3f, ServicesTests.Obj("UI/Anchor/OptionsPanel/Holder/MusicSlider").GetComponent<UISlider>().value);
     }
 
     [Fact]
@@ -107,7 +109,7 @@ public class SettingsTests : GameTest
         PlayerLoop.Quit();
         PlayerLoop.Reset();
         PlayerPrefs.SetString(ObscuredPrefs.EncryptKey("T_JUMPS_10"), "AAAA");
-        Scene.Load();
+        Program.Start();
         Play("wait 6");
         Assert.True(StatsManager.SaveCorrupted);
         Assert.True(Shown("UI/Anchor/MessageBoxPanel"));

@@ -7,7 +7,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
-        internal bool isAsset;
+        internal bool isAsset, kept;
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";

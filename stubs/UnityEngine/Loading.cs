@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.WWW/AssetBundle/AsyncOperation, SceneManagement.SceneManager): real HTTP and file reads through HttpClient; there are no scenes or asset bundles here.
+// Stand-in for the Unity engine (UnityEngine.WWW/AssetBundle/AsyncOperation, SceneManagement.SceneManager): real HTTP and file reads through HttpClient; scenes are laid out by the host; there are no asset bundles here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,10 +81,12 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
+        internal string sceneName;
+        internal bool done;
         public bool allowSceneActivation = true;
-        /// Loading is instant here; activation waits only for allowSceneActivation, as in Unity.
-        public bool isDone => allowSceneActivation;
-        public float progress => isDone ? 1f : 0.9f;
+        /// Loading is instant here; the scene is activated at the end of a frame once allowSceneActivation is set, as in Unity.
+        public bool isDone => done;
+        public float progress => done ? 1f : 0.9f;
     }
 }
 
@@ -92,8 +94,21 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// The name of the last scene asked for (there are no scenes to load).
-        public static string loadedSceneName { get; private set; }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { loadedSceneName = sceneName; return new AsyncOperation(); }
+        /// <summary>Host hook: lays out the named scene (there are no scene files here).</summary>
+        public static Action<string> build;
+        internal static AsyncOperation loading;
+
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return loading = new AsyncOperation { sceneName = sceneName }; }
+
+        /// <summary>At the end of a frame, as the player does: once the load may activate, every object goes but those kept by DontDestroyOnLoad, and the new scene is built.</summary>
+        internal static void Activate()
+        {
+            if (loading == null || !loading.allowSceneActivation) return;
+            AsyncOperation op = loading;
+            loading = null;
+            foreach (var g in PlayerLoop.objects.ToArray()) if (g.transform.parentT == null && !g.kept) PlayerLoop.DestroyNow(g);
+            build(op.sceneName);
+            op.done = true;
+        }
     }
 }

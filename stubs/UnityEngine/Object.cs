@@ -31,7 +31,8 @@ namespace UnityEngine
             else if ((object)o != null) o.destroyed = true;
         }
         public static void DestroyImmediate(Object o) { PlayerLoop.DestroyNow(o); }
-        public static void DontDestroyOnLoad(Object o) { }
+        /// <summary>Keeps the object's root, with all below it, when a scene loads.</summary>
+        public static void DontDestroyOnLoad(Object o) { var g = o as GameObject ?? (o as Component)?.gameObject; if (g != null) g.Root.kept = true; }
 
         public static Object Instantiate(Object original) { return Clone(original, false, default(Vector3), default(Quaternion)); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, true, position, rotation); }

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static double fixedTime;
 
-        /// <summary>One frame: Start, FixedUpdate steps with trigger checks, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys.</summary>
+        /// <summary>One frame: Start, FixedUpdate steps with trigger checks, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, destroys, a scene load.</summary>
         public static void RunFrame(float deltaTime)
         {
             Time.frameCount++;
@@ -54,6 +54,7 @@ namespace UnityEngine
                 pendingDestroy.Clear();
                 foreach (var o in list) DestroyNow(o);
             }
+            SceneManagement.SceneManager.Activate();
             Input.EndFrame();
         }
 
@@ -67,6 +68,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             coroutines.Clear();
             guiEvents.Clear();
+            SceneManagement.SceneManager.loading = null;
             Collider.touching.Clear();
             Event.current = null;
             fixedTime = Time.exactTime = 0;
@@ -81,10 +83,23 @@ namespace UnityEngine
         /// <summary>OnApplicationQuit to every behaviour, then PlayerPrefs.Save().</summary>
         public static void Quit()
         {
+            SendAll("OnApplicationQuit", null);
+            PlayerPrefs.Save();
+        }
+
+        /// <summary>The app losing or regaining focus: OnApplicationFocus(false) and OnApplicationPause(true) to every behaviour, or on return OnApplicationPause(false) and OnApplicationFocus(true).</summary>
+        public static void Focus(bool focus)
+        {
+            if (!focus) SendAll("OnApplicationFocus", false);
+            SendAll("OnApplicationPause", !focus);
+            if (focus) SendAll("OnApplicationFocus", true);
+        }
+
+        static void SendAll(string name, object arg)
+        {
             foreach (var g in objects.ToArray())
                 foreach (var c in g.components.ToArray())
-                    if (c is MonoBehaviour b && b.awoken && !b.destroyed) Send(b, "OnApplicationQuit");
-            PlayerPrefs.Save();
+                    if (c is MonoBehaviour b && b.awoken && !b.destroyed) Send(b, name, arg);
         }
 
         static void Each(Action<MonoBehaviour> act)
