@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Prime31;
 using UnityEngine;
@@ -27,15 +26,6 @@ public class EconomyTests : GameTest, IDisposable
         Player.PastTutorial();
         Play("wait 6", "tap PlayButton");
         Player.RunUntil<ReviveState>();
-    }
-
-    static string Log(Action act)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(console); }
-        return log.ToString();
     }
 
     static UILabel Message { get { return Player.Find<UILabel>("Message"); } }
@@ -242,13 +232,16 @@ public class EconomyTests : GameTest, IDisposable
     [Theory]
     [InlineData(true, 1)]
     [InlineData(false, 0)]
-    public void RestoringTheAdRemovalGivesItOnlyWhenTheStoreHoldsIt(bool paid, int adRemoval)
+    public void RestoringTheAdRemovalAfterANewStartGivesItOnlyWhenTheStoreHoldsIt(bool paid, int adRemoval)
     {
         IAP.SetPurchaseResultForTest("SI_ADREMOVAL", paid);
         OpenShop();
         ShopManager.Instance.PurchaseItemSuccessful("SI_ADREMOVAL");
         AwaitMessage();
         Assert.Equal(0, Stat("AdRemoval"));
+        // The store keeps what the account owns; the restore button is not in the scene yet, so its method is called.
+        Restart();
+        OpenShop();
         ShopManager.Instance.RestoreIAP("SI_ADREMOVAL");
         Assert.Equal(adRemoval, Stat("AdRemoval"));
     }

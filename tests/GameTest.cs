@@ -46,6 +46,16 @@ public abstract class GameTest : IDisposable
         foreach (string line in lines) Program.RunLine(line);
     }
 
+    /// <summary>What the game logs while act runs.</summary>
+    protected static string Log(Action act)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     protected static State State { get { return GameStateManager.Instance.State; } }
 
     /// <summary>Quits as the player would and starts the game again on the same save.</summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
@@ -98,16 +97,19 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void TappingRaisesTheShieldAgainstAProjectile()
+    public void TappingRaisesTheShieldAgainstAProjectileAhead()
     {
-        Runs.StartRun();
-        Play("tap");
+        // The scene's casters throw nothing, so a thrown projectile is pooled here as the game pools its props.
         GameObject bolt = new GameObject("Bolt");
+        bolt.SetActive(false);
         bolt.AddComponent<ProjectileInfo>();
         bolt.AddComponent<BoxCollider>().isTrigger = true;
         bolt.tag = "Projectile";
-        bolt.transform.position = CollisionManager.instance.transform.position;
-        Play("", "");
+        new GameObject("Bolts").AddComponent<GameObjectPool>().Prefab = bolt.transform;
+        Runs.StartRun();
+        Transform body = CollisionManager.instance.transform;
+        InstanceManager.Instance.SpawnPropInstance("Bolt".StableHashCode(), body.position + body.forward * 3, body.rotation, true);
+        Play("tap", "wait 0.3");
 
         Assert.IsType<GameRunningState>(State);
         Assert.Equal(1, Stat("ProjectileBlocks"));
@@ -202,18 +204,17 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void SignedInARunLoadsTheFriendsScoresToRaceAgainst()
+    public void SignedInARunPassesTheFriendsScores()
     {
-        string friend = Guid.NewGuid().ToString("N");
-        FB.SignInForTest(friend, "Freya Olsen");
-        FB.API("/me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "80" } });
-        FB.SignInForTest("me", "Me");
-        try { Runs.StartRun(); }
+        FB.SignInForTest("me", "Me", "user_friends", "publish_actions");
+        FB.AddFriendForTest("f1", "Freya Olsen", 40);
+        FB.AddFriendForTest("f2", "Bo Lind", 100000);
+        string log;
+        try { log = Log(() => { Runs.StartRun(); Play("wait 2"); }); }
         finally { FB.SignInForTest(null, null); }
 
-        LeaderboardProfile rival = SocialManager.Instance.facebookManager.GetProfiles().Find(p => p.id == friend);
-        Assert.Equal(80, rival.score);
-        Assert.Equal("Freya\n", rival.userName);
+        Assert.Contains("You beat Freya\n (40)", log);
+        Assert.DoesNotContain("You beat Bo", log);
     }
 
     [Fact]

@@ -91,15 +91,33 @@ public class ServicesTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void InvitedFriendsAreRemembered()
+    public void TheFriendsLeaderboardListsThePlayerAndTheFriendsWithTheirScores()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        FB.AddFriendForTest("f1", "Freya Olsen", 80);
+        FB.AddFriendForTest("f2", "Bo Lind", 30);
+        FB.API("/me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "50" } });
+
+        Play("wait 6", "tap SocialButton", "wait 1");
+
+        var rows = Obj("UI/Anchor/SocialPanel/FBLeaderboard/Grid").GetComponentsInChildren<SocialUser>();
+        Assert.Equal(new[] { "Freya\n 80", "Ann\n 50", "Bo\n 30" }, rows.Select(r => r.GetName() + " " + r.GetScore()));
+    }
+
+    [Fact]
+    public void AnInvitedFriendWhoJoinsPaysTheFriendReward()
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
         FB.SetInviteesForTest("f1", "f2");
         Play("wait 6", "tap SocialButton", "wait 1");
+        int gems = StatsManager.GetStat("Soulgems");
 
         Play("tap InviteButton");
-
         Assert.Equal(new[] { "f1", "f2" }, PlayerPrefsX.GetStringArray("f_invited"));
+
+        FB.AddFriendForTest("f1", "Freya Olsen", 80);
+        Play("tap Back", "wait 1", "tap SocialButton", "wait 1");
+        Assert.Equal(gems + RewardManager.Instance.GetRewardById("R_FRIEND_REWARD").value, StatsManager.GetStat("Soulgems"));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
-// Stand-in for the Chartboost SDK (ChartboostSDK.Chartboost, CBLocation, CBImpressionError): no network is used; there is no ad fill unless a test gave it.
+// Stand-in for the Chartboost SDK (ChartboostSDK.Chartboost, CBLocation, CBImpressionError): no network is used; there is no ad fill unless a test gave it; each ad shown or missing is logged.
 using System;
+using UnityEngine;
 
 namespace ChartboostSDK
 {
@@ -36,6 +37,7 @@ namespace ChartboostSDK
 
 		public static void showInterstitial(CBLocation location)
 		{
+			Debug.Log("Chartboost: interstitial at " + location + (fill ? " shown" : ": no ad"));
 			if (fill)
 				didCloseInterstitial?.Invoke(location);
 			else
@@ -49,6 +51,7 @@ namespace ChartboostSDK
 
 		public static void showRewardedVideo(CBLocation location)
 		{
+			Debug.Log("Chartboost: rewarded video at " + location + (fill ? " shown" : ": no ad"));
 			if (fill)
 				didCompleteRewardedVideo?.Invoke(location, 0);
 		}

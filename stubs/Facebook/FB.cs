@@ -1,8 +1,9 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB, AccessToken): no network is used; answers come from what was submitted to it.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB, AccessToken): no network is used; answers come from what was submitted to it and the friends a test added; each call that sends something out is logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -11,6 +12,7 @@ namespace Facebook.Unity
 		static string userId, userName;
 		static readonly HashSet<string> granted = new HashSet<string>();
 		static readonly Dictionary<string, KeyValuePair<string, int>> scores = new Dictionary<string, KeyValuePair<string, int>>();
+		static readonly Dictionary<string, string> friends = new Dictionary<string, string>();
 		static string[] invitees = new string[0];
 		static int requests;
 
@@ -19,15 +21,39 @@ namespace Facebook.Unity
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
 		/// <summary>
-		/// Test hook: puts a user on the device and signs them in with the given permissions; a null id signs out.
+		/// Test hook: puts a user (with no friends yet) on the device and signs them in with the given permissions; a null id signs out.
 		/// </summary>
 		public static void SignInForTest(string id, string name, params string[] permissions)
 		{
 			userId = id;
 			userName = name;
+			friends.Clear();
 			granted.Clear();
 			granted.UnionWith(permissions);
 			AccessToken.CurrentAccessToken = id == null ? null : new AccessToken(id);
+		}
+
+		/// <summary>
+		/// Test hook: a friend of the signed-in user who plays the game, with their score.
+		/// </summary>
+		public static void AddFriendForTest(string id, string name, int score)
+		{
+			friends[id] = name;
+			scores[id] = new KeyValuePair<string, int>(name, score);
+		}
+
+		/// <summary>
+		/// The picture addresses of the users it knows: with redirect=false the picture's description (its url the
+		/// picture itself), else a blank picture; null for any other address.
+		/// </summary>
+		internal static byte[] Picture(Uri url)
+		{
+			string[] path = url.AbsolutePath.Trim('/').Split('/');
+			if (url.Host != "graph.facebook.com" || path.Length != 2 || path[1] != "picture" || path[0] != userId && !friends.ContainsKey(path[0]))
+				return null;
+			if (!url.Query.Contains("redirect=false"))
+				return new byte[0];
+			return JsonSerializer.SerializeToUtf8Bytes(new { data = new { url = "https://graph.facebook.com/" + path[0] + "/picture", width = 128, height = 128, is_silhouette = true } });
 		}
 
 		/// <summary>
@@ -87,6 +113,7 @@ namespace Facebook.Unity
 			if (method == HttpMethod.POST && path == "/me/scores" && formData != null && formData.ContainsKey("score"))
 			{
 				scores[userId] = new KeyValuePair<string, int>(userName, int.Parse(formData["score"]));
+				Debug.Log("Facebook: score " + formData["score"] + " posted for " + userName);
 				Answer(callback, new { success = true });
 			}
 			else if (method != HttpMethod.GET)
@@ -94,9 +121,9 @@ namespace Facebook.Unity
 			else if (path == "/me/permissions")
 				Answer(callback, new { data = granted.Select(p => new { permission = p, status = "granted" }) });
 			else if (path == "/me")
-				Answer(callback, new { id = userId, name = userName, first_name = userName.Split(' ')[0], friends = new { data = new object[0] } });
+				Answer(callback, new { id = userId, name = userName, first_name = userName.Split(' ')[0], friends = new { data = friends.Select(f => new { first_name = f.Value.Split(' ')[0], id = f.Key }) } });
 			else if (path.EndsWith("/scores"))
-				Answer(callback, new { data = scores.Where(s => path != "/me/scores" || s.Key == userId).OrderByDescending(s => s.Value.Value)
+				Answer(callback, new { data = scores.Where(s => s.Key == userId || path != "/me/scores" && friends.ContainsKey(s.Key)).OrderByDescending(s => s.Value.Value)
 					.Select(s => new { score = s.Value.Value, user = new { id = s.Key, name = s.Value.Key } }) });
 			else
 				Fail(callback, "Unsupported request (no network): " + path);
@@ -105,6 +132,7 @@ namespace Facebook.Unity
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null,
 			int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
+			Debug.Log("Facebook: app request \"" + message + "\"" + (IsLoggedIn && invitees.Length > 0 ? " sent to " + string.Join(", ", invitees) : " cancelled"));
 			if (IsLoggedIn && invitees.Length > 0)
 				Answer(callback, new { request = (++requests).ToString(), to = invitees });
 			else
@@ -113,6 +141,7 @@ namespace Facebook.Unity
 
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
 		{
+			Debug.Log("Facebook: share of " + contentURL + " (" + photoURL + ") " + (IsLoggedIn ? "posted" : "cancelled"));
 			if (IsLoggedIn)
 				Answer(callback, new { id = userId + "_" + (++requests) });
 			else

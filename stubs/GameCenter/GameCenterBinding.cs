@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Game Center plug-in (GameCenterBinding and its data types): no network is used; scores and achievements are kept in memory.
+// Stand-in for the Prime31 Game Center plug-in (GameCenterBinding and its data types): no network is used; scores and achievements are kept in memory; each score or achievement sent is logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +42,7 @@ public static class GameCenterBinding
 
 	public static void reportScore(long score, string leaderboardId)
 	{
+		Debug.Log("Game Center: score " + score + " sent to " + leaderboardId + (player == null ? ", not signed in" : ""));
 		if (player == null)
 		{
 			GameCenterManager.reportScoreFailed(NotAuthenticated);
@@ -95,6 +96,7 @@ public static class GameCenterBinding
 
 	public static void reportAchievement(string identifier, float percentComplete)
 	{
+		Debug.Log("Game Center: achievement " + identifier + " " + percentComplete + "% sent" + (player == null ? ", not signed in" : ""));
 		if (player == null)
 		{
 			GameCenterManager.reportAchievementFailed(NotAuthenticated);

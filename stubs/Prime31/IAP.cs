@@ -1,7 +1,10 @@
-// Stand-in for the Prime31 billing plug-ins (Prime31.IAP, GoogleIAB, GoogleIABManager and their data types): no network is used; purchases answer unpaid unless a test set them.
+// Stand-in for the Prime31 billing plug-ins (Prime31.IAP, GoogleIAB, GoogleIABManager and their data types): no network is used; purchases answer unpaid unless a test set them; each purchase asked is logged; owned non-consumables are kept in owned.json under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -19,8 +22,16 @@ namespace Prime31
 			results[productId] = succeeds;
 		}
 
+		static string OwnedFile { get { return Path.Combine(Application.persistentDataPath, "owned.json"); } }
+
+		/// <summary>
+		/// Connects to the store, which knows what the account owns: the non-consumables kept in the save folder.
+		/// </summary>
 		public static void init(string androidPublicKey)
 		{
+			androidPurchasedItems = File.Exists(OwnedFile)
+				? JsonSerializer.Deserialize<string[]>(File.ReadAllText(OwnedFile)).Select(id => new GooglePurchase { productId = id }).ToList()
+				: new List<GooglePurchase>();
 		}
 
 		public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
@@ -42,6 +53,7 @@ namespace Prime31
 		{
 			bool paid;
 			results.TryGetValue(productId, out paid);
+			Debug.Log("Billing: purchase of " + productId + " asked" + (paid ? "" : ", not paid"));
 			string error = !paid ? "Billing service unavailable on device." : !consumable && androidPurchasedItems.Exists(p => p.productId == productId) ? "Item Already Owned" : null;
 			if (error != null)
 			{
@@ -52,7 +64,11 @@ namespace Prime31
 			}
 			GooglePurchase purchase = new GooglePurchase { productId = productId };
 			if (!consumable)
+			{
 				androidPurchasedItems.Add(purchase);
+				Directory.CreateDirectory(Application.persistentDataPath);
+				File.WriteAllText(OwnedFile, JsonSerializer.Serialize(androidPurchasedItems.Select(p => p.productId)));
+			}
 			orders++;
 			GoogleIABManager.purchaseCompleteAwaitingVerification(Json.encode(new Dictionary<string, object> {
 				{ "orderId", "order." + orders }, { "productId", productId }, { "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },

@@ -1,7 +1,8 @@
-// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, achievements and snapshots are kept in memory.
+// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, achievements and snapshots are kept in memory; each score or achievement sent is logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 
 namespace Prime31
 {
@@ -56,6 +57,7 @@ namespace Prime31
 
 		public static void submitScore(string leaderboardId, long score, string scoreTag = null)
 		{
+			Debug.Log("Play Games: score " + score + " sent to " + leaderboardId + (isSignedIn() ? "" : ", not signed in"));
 			if (!isSignedIn())
 			{
 				GPGManager.submitScoreFailed(leaderboardId, NotSignedIn);
@@ -110,6 +112,7 @@ namespace Prime31
 
 		public static void incrementAchievement(string achievementId, int numSteps)
 		{
+			Debug.Log("Play Games: achievement " + achievementId + " +" + numSteps + " sent" + (isSignedIn() ? "" : ", not signed in"));
 			GPGAchievementMetadata a = achievements.Find(x => x.achievementId == achievementId);
 			if (!isSignedIn() || a == null)
 			{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Collider, BoxCollider, SphereCollider): shapes as values; trigger enter/exit from overlapping world boxes.
+// Stand-in for the Unity engine (UnityEngine.Collider, BoxCollider, SphereCollider): shapes as values; trigger enter/exit from overlapping world boxes; where a ray enters a shape.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,6 +22,42 @@ namespace UnityEngine
             min = c - h;
             max = c + h;
             return true;
+        }
+
+        /// <summary>
+        /// How far along the ray (unit direction) it enters this box or sphere, with the transform's position,
+        /// rotation and scale; a ray that starts inside misses, as in Unity.
+        /// </summary>
+        internal bool Cast(Vector3 origin, Vector3 direction, out float distance)
+        {
+            distance = 0f;
+            if (this is SphereCollider sp)
+            {
+                Vector3 s = transform.lossyScale, m = origin - transform.TransformPoint(sp.center);
+                float r = sp.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                float b = Vector3.Dot(m, direction), c = m.sqrMagnitude - r * r;
+                if (c <= 0f || b > 0f || b * b < c) return false;
+                distance = -b - Mathf.Sqrt(b * b - c);
+                return true;
+            }
+            if (!(this is BoxCollider box)) return false;
+            // In the box's own space the ray keeps its parameter, so the entry there is the distance in the world.
+            Vector3 o = transform.InverseTransformPoint(origin), v = transform.InverseTransformPoint(origin + direction) - o;
+            Vector3 min = box.center - box.size * 0.5f, max = box.center + box.size * 0.5f;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Mathf.Abs(v[i]) < 1e-6f)
+                {
+                    if (o[i] < min[i] || o[i] > max[i]) return false;
+                    continue;
+                }
+                float a = (min[i] - o[i]) / v[i], z = (max[i] - o[i]) / v[i];
+                near = Mathf.Max(near, Mathf.Min(a, z));
+                far = Mathf.Min(far, Mathf.Max(a, z));
+            }
+            distance = near;
+            return near > 0f && near <= far;
         }
 
         /// <summary>One fixed step: OnTriggerEnter/OnTriggerExit for pairs (one a trigger) that came to overlap or stopped.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Rect/Ray/Plane/RaycastHit/Physics/LayerMask/AnimationCurve): plain geometry; no physics simulation, so casts hit nothing.
+// Stand-in for the Unity engine (UnityEngine.Rect/Ray/Plane/RaycastHit/Physics/LayerMask/AnimationCurve): plain geometry; no physics simulation: casts test the active colliders' boxes and spheres.
 using System;
 
 namespace UnityEngine
@@ -33,10 +33,27 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hit) { hit = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = default; return false; }
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { hit = default; return false; }
+        /// <summary>Every layer but Ignore Raycast, as Unity casts by default.</summary>
+        public const int DefaultRaycastLayers = ~(1 << 2);
+
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers); }
+
+        /// <summary>The nearest enabled collider (triggers too, as Unity's default) of an active object on the mask's layers that the ray enters within maxDistance.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+        {
+            hit = default;
+            direction = direction.normalized;
+            if (direction == Vector3.zero) return false;
+            foreach (var g in PlayerLoop.objects)
+                if (g.activeInHierarchy && (layerMask & 1 << g.layer) != 0)
+                    foreach (var k in g.components)
+                        if (k is Collider c && c.enabled && c.Cast(origin, direction, out float d) && d <= maxDistance && (hit.collider == null || d < hit.distance))
+                            hit = new RaycastHit { collider = c, distance = d, point = origin + direction * d };
+            return hit.collider != null;
+        }
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Raycast(start, end - start, out hit, (end - start).magnitude, DefaultRaycastLayers); }
     }
 
     public struct LayerMask

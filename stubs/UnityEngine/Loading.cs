@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.WWW/AssetBundle/AsyncOperation, SceneManagement.SceneManager): real HTTP and file reads through HttpClient; there are no scenes or asset bundles here.
+// Stand-in for the Unity engine (UnityEngine.WWW/AssetBundle/AsyncOperation, SceneManagement.SceneManager): real HTTP to this machine and file reads through HttpClient, Facebook's pictures from its stand-in; there are no scenes or asset bundles here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,6 +37,8 @@ namespace UnityEngine
                     data = File.ReadAllBytes(new Uri(url).LocalPath);
                     return;
                 }
+                byte[] picture = Facebook.Unity.FB.Picture(new Uri(url));
+                if (picture != null) { data = picture; return; }
                 if (!new Uri(url).IsLoopback) throw new HttpRequestException("no network here: " + url);
                 var req = new HttpRequestMessage(post != null ? HttpMethod.Post : HttpMethod.Get, url);
                 if (post != null) req.Content = new ByteArrayContent(post);

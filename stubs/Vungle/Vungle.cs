@@ -1,5 +1,6 @@
-// Stand-in for the Vungle SDK (Vungle): no network is used; there is no ad unless a test gave one.
+// Stand-in for the Vungle SDK (Vungle): no network is used; there is no ad unless a test gave one; each ad played or missing is logged.
 using System;
+using UnityEngine;
 
 public static class Vungle
 {
@@ -30,6 +31,7 @@ public static class Vungle
 
 	public static void playAd(bool incentivized, string user, int orientation)
 	{
+		Debug.Log("Vungle: video ad" + (!available ? ": no ad" : watched ? " watched to the end" : " skipped"));
 		if (available)
 			onAdViewedEvent?.Invoke(watched ? 30.0 : 5.0, 30.0);
 	}

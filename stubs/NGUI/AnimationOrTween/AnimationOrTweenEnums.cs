@@ -1,3 +1,4 @@
+// The UI widget kit's (NGUI) own file, as it came in the game's tree (src/AnimationOrTween).
 using Beebyte.Obfuscator;
 
 namespace AnimationOrTween
