@@ -3,8 +3,9 @@ using UnityEngine;
 using ChartboostSDK;
 
 /// <summary>
-/// Ads: the interstitial after a run, shown once every ads_ChartboostFrequency runs unless the ad
-/// removal was bought, and the scene's video provider for revives and the menu's free reward.
+/// Ads: after a run, unless the ad removal was bought, the downloaded cross-promotion every n-th run
+/// (n from its text; not on a server day the player clicked it), else the interstitial once every
+/// ads_ChartboostFrequency runs; and the scene's video provider for revives and the menu's free reward.
 /// </summary>
 public class AdvertisementManager : MonoBehaviour
 {
@@ -13,6 +14,7 @@ public class AdvertisementManager : MonoBehaviour
     private IVideoAds videoAdsProvider;
     private Action onInterstitialClosed;
     private int runsSinceInterstitial;
+    private int runsSinceCrossPromotion;
 
     public static AdvertisementManager Instance { get { return instance; } }
 
@@ -56,8 +58,8 @@ public class AdvertisementManager : MonoBehaviour
 
     /// <summary>
     /// Returns false when no ad is shown, so the caller goes on at once; otherwise onAdClosed runs
-    /// when the ad is closed, clicked or fails. A run whose ad had no fill leaves the count as it
-    /// is, so the next run tries again.
+    /// when the ad or the cross-promotion is closed, clicked or fails. A run whose ad had no fill
+    /// leaves the count as it is, so the next run tries again.
     /// </summary>
     public bool ShowStaticInterstitialAfterDeath(Action onAdClosed)
     {
@@ -65,6 +67,17 @@ public class AdvertisementManager : MonoBehaviour
             return false;
 
         runsSinceInterstitial++;
+        runsSinceCrossPromotion++;
+        CrossPromotionController promotion = CrossPromotionController.Instance;
+        if (promotion.HasCrosspromotion && promotion.GetFrequency() > 0
+            && runsSinceCrossPromotion >= promotion.GetFrequency()
+            && PlayerPrefs.GetInt(StatsManager.LAST_TIME_CLICKED_PROMO, -1) != TimeManager.GetAbsoluteDay(TimeManager.Instance.ServerTime))
+        {
+            runsSinceCrossPromotion = 0;
+            promotion.ShowPanel(onAdClosed);
+            return true;
+        }
+
         int frequency = StatsManager.GetStat(StatsManager.ADS_CHARTBOOST_FREQUENCY);
         if (frequency <= 0 || runsSinceInterstitial < frequency)
             return false;

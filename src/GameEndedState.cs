@@ -60,6 +60,20 @@ public class GameEndedState : State
 			OnEndedSession();
 		}
 
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:distance", StatsManager.GetStat("TravelDistance-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:score", StatsManager.GetStat("Score") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:scoremultiplier", StatsManager.GetStat("ScoreMultiplier") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:enemieskilled", StatsManager.GetStat("EnemiesKilled-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:potionsused", StatsManager.GetStat("PotionsUsed-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:gemmultipliers", StatsManager.GetStat("GemMultipliers-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:magnets", StatsManager.GetStat("Magnets-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:potions", StatsManager.GetStat("Potions-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:runes", StatsManager.GetStat("Runes-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:soulgems", StatsManager.GetStat("Soulgems-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:wings", StatsManager.GetStat("Wings-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:silverchests", StatsManager.GetStat("SilverChests-SESSION") );
+		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:goldchests", StatsManager.GetStat("GoldChests-SESSION") );
+
         DailyCheckpointManager.Instance.ResetCheckpointReachedThisSession();
 		// Reset follows the callback and comes before the resets of world, camera and hero.
 		StatsManager.ResetSessionStats();
@@ -75,21 +89,5 @@ public class GameEndedState : State
         CharacterController.Instance.Reset();
         DailyCheckpointManager.Instance.SetCheckpointPlaced(false);
         UIUtil.SetPanelActive("DeadPanel", false);
-		
-		// These events run after ResetSessionStats, so the -SESSION values read here come after
-		// that reset.
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:distance", StatsManager.GetStat("TravelDistance-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:score", StatsManager.GetStat("Score") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:scoremultiplier", StatsManager.GetStat("ScoreMultiplier") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:enemieskilled", StatsManager.GetStat("EnemiesKilled-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:potionsused", StatsManager.GetStat("PotionsUsed-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:gemmultipliers", StatsManager.GetStat("GemMultipliers-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:magnets", StatsManager.GetStat("Magnets-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:potions", StatsManager.GetStat("Potions-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:runes", StatsManager.GetStat("Runes-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:soulgems", StatsManager.GetStat("Soulgems-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:wings", StatsManager.GetStat("Wings-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:silverchests", StatsManager.GetStat("SilverChests-SESSION") );
-		GameAnalyticsSDK.GameAnalytics.NewDesignEvent( "runsession:collected:goldchests", StatsManager.GetStat("GoldChests-SESSION") );
 	}
 }

@@ -27,7 +27,7 @@ public abstract class InputTriggeredAbility : Ability
 	/// </summary>
 	public void SubscribeToInput() 
 	{
-		// Activate is subscribed with its default argument of true. Unsubscribe has to use the
+		// ActivateFromInput calls Activate with its default argument. Unsubscribe has to use the
 		// same actionType, or the handler stays registered.
 		InputManager.Instance.Subscribe(ActivateFromInput, actionType);
 	}

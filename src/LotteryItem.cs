@@ -4,7 +4,7 @@ using System.Xml;
 using Beebyte.Obfuscator;
 
 /// <summary>
-/// A weighted lottery entry. A nonzero randomness makes its reward value vary on each access.
+/// A weighted lottery entry. A nonzero randomness varies its reward value, rolled once per opening.
 /// </summary>
 [Skip]
 public class LotteryItem : IWeightedRepositoryItem

@@ -29,7 +29,7 @@ public class EconomyTests : GameTest, IDisposable
         Player.RunUntil<ReviveState>();
     }
 
-    static string Log(Action act)
+    internal static string Log(Action act)
     {
         TextWriter console = Console.Out;
         var log = new StringWriter();

@@ -57,6 +57,8 @@ public class GameFlowTests : GameTest
         Assert.Equal("Main", SceneManager.loadedSceneName);
         Assert.True(AssetBundleLoader.Instance.Finished);
         Assert.Empty(AssetBundleLoader.Instance.assetBundles);
+        Assert.Equal(PlatformType.Android, AssetBundleLoader.Instance.CurrentPlatform);
+        Assert.Equal(PlatformType.Android, LocalManifest.Instance.GetLocalManifest().Platform);
         Assert.True(File.Exists(Path.Combine(data, "manifest.data")));
         AssetBundleManager bundles = new GameObject("Main").AddComponent<AssetBundleManager>();
         Assert.Equal(RepositoryTypes.FileType.Text, bundles.fileType);
@@ -259,5 +261,18 @@ public class GameFlowTests : GameTest
 
         Play("wait 2.5", "tap TapToContinue", "wait 1");
         Assert.IsType<GameEndedState>(State);
+    }
+
+    [Fact]
+    public void LeavingTheDeathScreenReportsTheRunsScore()
+    {
+        Runs.StartRun();
+        Runs.Put("Rock");
+        Play("wait 3.5", "tap CancelButton", "wait 2.5", "tap TapToContinue", "wait 1");
+        int score = StatsManager.GetStat("Score");
+        Assert.True(score > 0);
+
+        Play("tap Home", "wait 1");
+        Assert.Contains("design:runsession:score:" + score, GameAnalytics.EventsForTest);
     }
 }

@@ -95,7 +95,8 @@ public class SettingsTests : GameTest
         ServicesTests.BackToMenu();
         Assert.IsType<RateAppState>(State);
 
-        Play("tap Rate", "wait 1");
+        string log = EconomyTests.Log(() => Play("tap Rate", "wait 1"));
+        Assert.Contains("OpenURL: http://play.google.com/store/apps/details?id=", log);
         Assert.IsType<MainMenuState>(State);
         Assert.Equal(1, StatsManager.GetStat("RateAppDisabled"));
     }
