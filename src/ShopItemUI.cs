@@ -94,9 +94,10 @@ public class ShopItemUI : MonoBehaviour {
 					promoAmount.text = "+" + normalAmount.ToString();
 				break;
 				case PromotionItem.PromotionItemType.ByPrice:
-					promoByPriceHolder.SetActive(true);
 					oldPrice.text = item.price.ToString();
 					promoPrice.text = item.promoPrice.ToString();
+					// Shown after the texts are set: the old price's strike line takes its width on enable.
+					promoByPriceHolder.SetActive(true);
 					// ByPrice shows old and promo prices and hides the normal price label.
 					price.gameObject.SetActive(false);
 				break;

@@ -196,8 +196,13 @@ public class EconomyTests : GameTest, IDisposable
         Player.PastTutorial();
         Play("wait 6");
         Assert.True(UIUtil.IsPanelActive("PromotionInfo"));
+        Assert.Equal(Localization.Get("TAP_TO_CONTINUE_KEY"), Player.Find<UILabel>("TapToContinue").text);
+        Play("tap Close");
+        Assert.False(UIUtil.IsPanelActive("PromotionInfo"));
         StatsManager.SetStat("Soulgems", 150);
         Play("tap ShopButton", "wait 1");
+        PriceCutExtender cut = Card("SI_SILVERCHEST").GetComponentInChildren<PriceCutExtender>();
+        Assert.Equal(cut.characterSizeInPixels * Card("SI_SILVERCHEST").ShopItem.price.ToString().Length, cut.lineSprite.width);
         Card("SI_SILVERCHEST").BuyItem();
         Assert.Equal(0, Stat("Soulgems"));
         Assert.True(UIUtil.IsPanelActive("ChestRewardPanel"));

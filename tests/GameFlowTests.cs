@@ -257,7 +257,11 @@ public class GameFlowTests : GameTest
         Assert.True(StatsManager.GetStat("Highscore") > 0);
         Assert.Equal(StatsManager.GetStat("Score"), StatsManager.GetStat("Highscore"));
 
-        Play("wait 2.5", "tap TapToContinue", "wait 1");
+        Play("wait 3.5");
+        UILabel label = Scene.Objects["UI/Anchor/HighScorePanel/HighscoreLabel"].GetComponent<UILabel>();
+        Assert.True(label.gameObject.activeInHierarchy);
+        Assert.Equal(StatsManager.GetStat("Highscore").ToString(), label.text);
+        Play("tap TapToContinue", "wait 1");
         Assert.IsType<GameEndedState>(State);
     }
 }

@@ -91,6 +91,23 @@ public class ServicesTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void TheDeathScreensFacebookButtonSignsIn()
+    {
+        FB.SignInForTest(user, "Ann Lee");
+        FB.LogOut();
+        StatsManager.SetStat("Highscore", 100000);
+        Runs.StartRun();
+        Runs.Put("Rock");
+        Play("wait 3.5", "tap CancelButton", "wait 1");
+        Assert.True(Shown("UI/Anchor/DeadPanel/FacebookButton"));
+
+        Play("tap FacebookButton", "wait 2");
+
+        Assert.True(FB.IsLoggedIn);
+        Assert.False(Shown("UI/Anchor/DeadPanel/FacebookButton"));
+    }
+
+    [Fact]
     public void InvitedFriendsAreRemembered()
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
@@ -205,9 +222,7 @@ public class ServicesTests : GameTest, IDisposable
         Assert.Equal(1, StatsManager.GetStat("AudioOnOff"));
 
         PlayGameServices.SetSnapshotChoiceForTest(snapshot);
-        Play("tap SettingsButton");
-        Obj("UI/Anchor/OptionsPanel").GetComponent<SettingsManager>().ShowDeviceSelector();
-        Play("tap Yes", "wait 1");
+        Play("tap SettingsButton", "tap CloudLoadButton", "tap Yes", "wait 1");
 
         Assert.Equal(0, StatsManager.GetStat("AudioOnOff"));
     }
@@ -217,7 +232,7 @@ public class ServicesTests : GameTest, IDisposable
     {
         Play("wait 6", "tap SettingsButton");
 
-        Obj("UI/Anchor/OptionsPanel").GetComponent<SettingsManager>().ShowDeviceSelector();
+        Play("tap CloudLoadButton");
 
         Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
         Assert.Equal(Localization.Get("LOGIN_GOOGLE_PLAY"), Obj("UI/Anchor/MessageBoxPanel/Message").GetComponent<UILabel>().text);

@@ -20,7 +20,12 @@ public class EventDelegate
 	public void Execute()
 	{
 		if (mCallback != null) mCallback();
-		else if (target != null) target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes).Invoke(target, null);
+		else if (target != null)
+		{
+			// Parameters the editor leaves unset are passed as null (a value type's default).
+			MethodInfo m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public);
+			m.Invoke(target, new object[m.GetParameters().Length]);
+		}
 	}
 
 	/// <summary>Runs each delegate of the list (those added meanwhile wait for the next time).</summary>
