@@ -135,6 +135,9 @@ public class ServicesTests : GameTest, IDisposable
         FB.AddFriendForTest("f1", "Freya Olsen", 80);
         Play("tap Back", "wait 1", "tap SocialButton", "wait 1");
         Assert.Equal(gems + RewardManager.Instance.GetRewardById("R_FRIEND_REWARD").value, StatsManager.GetStat("Soulgems"));
+        Play("tap FBLeaderboardButton", "wait 1");
+        Assert.True(Shown("UI/Anchor/RewardPanel"));
+        Assert.StartsWith("Freya", Player.Find<UILabel>("FriendName").text);
     }
 
     [Fact]
