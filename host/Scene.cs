@@ -153,8 +153,9 @@ public static class Scene
     /// under the owner that is named as the field, else for a component the first one there; else, for the
     /// game's own types, the scene's instance (not for a prefab, which holds no scene references); else a
     /// blank placeholder (game types on an inactive object, so no Awake runs). Arrays and lists of references
-    /// get one such entry; hidden fields keep null references. Strings, arrays, curves and the game's
-    /// serializable classes are never null, as Unity deserializes them.
+    /// get one such entry; hidden fields and links to another of the owner's own type (a hint's next hint)
+    /// keep null references. Strings, arrays, curves and the game's serializable classes are never null, as
+    /// Unity deserializes them.
     /// </summary>
     static void Fill(Component c, bool inPrefab)
     {
@@ -166,7 +167,7 @@ public static class Scene
                 bool hidden = f.IsDefined(typeof(HideInInspector), false);
                 Type ft = f.FieldType, e = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                 object v = f.GetValue(c);
-                if (typeof(Object).IsAssignableFrom(ft)) { if (!hidden && (v == null || !(Object)v)) f.SetValue(c, Pick(ft, c, f.Name, inPrefab)); }
+                if (typeof(Object).IsAssignableFrom(ft)) { if (!hidden && ft != c.GetType() && (v == null || !(Object)v)) f.SetValue(c, Pick(ft, c, f.Name, inPrefab)); }
                 else if (v != null) continue;
                 else if (ft == typeof(string)) f.SetValue(c, "");
                 else if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());

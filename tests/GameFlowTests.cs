@@ -110,16 +110,21 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
-    public void TheFirstRunIsTheTutorialAndReachingTheFlagFinishesIt()
+    public void TheFirstRunIsTheTutorialWhosePotionGiftAndFlagOpenTheDailyGift()
     {
         Play("wait 6");
         Assert.False(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
         Assert.Equal(0, StatsManager.GetStat("TutorialDone"));
 
+        Assert.False(Runs.Shown("ShopButton"));
         Play("tap PlayButton", "wait 4");
         Assert.True(Runs.Shown("TutorialPanel"));
         Runs.RunTo(44);
         Play("left");
+        Runs.RunTo(74);
+        Assert.True(Runs.Shown("SafeguardPopup"));
+        Play("tap ClosePopup", "doubletap");
+        Assert.Equal(1, StatsManager.GetStat("PotionsUsed"));
         Runs.RunTo(80);
 
         Assert.IsType<GameRunningState>(State);
@@ -127,6 +132,12 @@ public class GameFlowTests : GameTest
         Assert.Contains("design:tutorial:end", GameAnalytics.EventsForTest);
         Assert.Equal(1, StatsManager.GetStat("InitialExperienceState"));
         Assert.True(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
+        Assert.Equal(1, StatsManager.GetStat("GiftedPotions"));
+
+        Restart();
+        Player.ServerTimeKnown();
+        Play("wait 6");
+        Assert.IsType<DailyRewardState>(State);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Facebook.Unity;
+using GameAnalyticsSDK;
 using UnityEngine;
 using Xunit;
 
@@ -89,12 +90,14 @@ public class GameplayTests : GameTest
     [Fact]
     public void WithoutAnAttackTheEnemyKills()
     {
+        GameAnalytics.EventsForTest.Clear();
         Runs.StartRun();
         Runs.Put("Draughool", 0, true);
         Play("", "");
 
         Assert.IsType<EndGameDelayState>(State);
         Assert.Equal(1, Stat("DeathsEnemy"));
+        Assert.Contains(GameAnalytics.EventsForTest, e => e.StartsWith("design:death:") && e.Contains(":mobile:Draughool"));
     }
 
     [Fact]
@@ -189,14 +192,15 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void ASecretSpotGivesItsReward()
+    public void JumpingOverTheRockOfASecretSpotGivesItsReward()
     {
         Runs.StartRun();
-        Transform body = CollisionManager.instance.transform;
-        Transform spot = (Transform)UnityEngine.Object.Instantiate(InstanceManager.Instance.secretSpotPrefab, body.position, body.rotation);
+        Transform rock = Runs.Put("Rock", 3);
+        Transform spot = (Transform)UnityEngine.Object.Instantiate(InstanceManager.Instance.secretSpotPrefab, rock.position, rock.rotation);
         InstanceManager.Instance.QueueInstantiatedPropForCollecting(spot);
-        Play("", "");
+        Play("up", "wait 1");
 
+        Assert.IsType<GameRunningState>(State);
         Assert.Equal(1, Stat("SecretSpots"));
         Assert.True(Stat("Soulgems-SESSION") == 25 || Stat("Runes-SESSION") == 2);
     }
@@ -244,6 +248,17 @@ public class GameplayTests : GameTest
         Assert.Equal(before + 1, Stat(stat));
         Assert.Equal(1, Stat(stat + "-SESSION"));
         Assert.Equal(1, Stat(collected));
+    }
+
+    [Fact]
+    public void TheRunMapsPlaceSoulPacksAndCraterChests()
+    {
+        Runs.StartRun();
+        CollisionManager.instance.SetGodModeStatus(true);
+        Runs.RunTo(45);
+
+        Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<SoulPackCollectable>());
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<ChestCollectable>(), c => c.name.StartsWith("SilverChestCrater"));
     }
 
     [Fact]

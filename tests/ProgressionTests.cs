@@ -63,6 +63,29 @@ public class ProgressionTests : GameTest
         Assert.Equal(3, Missions.CurrentChallenges.Count(c => c.state == Challenge.ChallengeState.Active));
     }
 
+    static string Text(Challenge mission)
+    {
+        Assert.NotEqual(mission.description, Localization.Get(mission.description));
+        return string.Format(Localization.Get(mission.description), mission.SignificantTask.TargetValue);
+    }
+
+    [Fact]
+    public void TheMissionsScreenAndThePausePanelShowEachMissionsText()
+    {
+        Runs.ToMenu();
+        Play("tap MissionsButton", "wait 1");
+        foreach (MissionTabInfo row in DataForMissionsPanel.Instance.missionInfos)
+        {
+            Challenge mission = Missions.CurrentChallenges[row.missionNumber];
+            Assert.StartsWith(Text(mission), row.challenge.text);
+            Assert.Equal(mission.SignificantReward.value.ToString(), row.missionExperience.text);
+        }
+
+        Play("tap Back", "wait 1", "tap PlayButton", "wait 5", "tap PauseButton");
+        PausePanelData pause = Player.Find<PausePanelData>("PausePanel");
+        for (int i = 0; i < 3; i++) Assert.StartsWith(Text(Missions.CurrentChallenges[i]), pause.challenges[i].text);
+    }
+
     [Fact]
     public void AMissionShortOfItsTargetStaysActive()
     {

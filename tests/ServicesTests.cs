@@ -68,7 +68,8 @@ public class ServicesTests : GameTest, IDisposable
     {
         FB.SignInForTest(hasAccount ? user : null, "Ann Lee");
         FB.LogOut();
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
         Assert.True(Shown("UI/Anchor/SocialPanel/FBLoginButton"));
 
         Play("tap FBLoginButton", "wait 2");
@@ -95,7 +96,8 @@ public class ServicesTests : GameTest, IDisposable
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
         FB.SetInviteesForTest("f1", "f2");
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
 
         Play("tap InviteButton");
 
@@ -106,7 +108,7 @@ public class ServicesTests : GameTest, IDisposable
     public void LikingOurPagePaysTheLikeRewardOnceBackInTheMenu()
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
-        Play("wait 6");
+        Runs.ToMenu();
         int gems = StatsManager.GetStat("Soulgems");
 
         Play("tap SocialButton", "wait 1", "tap LikeUsButton", "tap Back", "wait 1");
@@ -123,7 +125,8 @@ public class ServicesTests : GameTest, IDisposable
     {
         FB.SignInForTest(user, "Ann Lee");
         FB.LogOut();
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
 
         Play("tap LikeUsButton");
         Assert.True(Shown("UI/Anchor/MessageBoxPanel/ButtonsHolder/connectFB"));
@@ -191,7 +194,8 @@ public class ServicesTests : GameTest, IDisposable
     public void ACloudSaveLoadsOnAnotherDevice()
     {
         PlayGameServices.SignInForTest(user, "Ann");
-        Play("wait 6", "tap SettingsButton", "tap AudioButton", "tap Back");
+        Runs.ToMenu();
+        Play("tap SettingsButton", "tap AudioButton", "tap Back");
         string snapshot = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SaveHash").ToString();
         PlayerLoop.Quit();
         PlayerLoop.Reset();
@@ -201,7 +205,7 @@ public class ServicesTests : GameTest, IDisposable
         string now = DateTime.Now.ToString();
         while (DateTime.Now.ToString() == now) System.Threading.Thread.Sleep(50);
         Scene.Load();
-        Play("wait 6");
+        Runs.ToMenu();
         Assert.Equal(1, StatsManager.GetStat("AudioOnOff"));
 
         PlayGameServices.SetSnapshotChoiceForTest(snapshot);
@@ -235,7 +239,7 @@ public class ServicesTests : GameTest, IDisposable
     [Fact]
     public void LeavingTheSocialScreenReportsTheTimeSpentThere()
     {
-        Play("wait 6");
+        Runs.ToMenu();
         GameAnalytics.EventsForTest.Clear();
 
         Play("tap SocialButton", "wait 3", "tap Back");

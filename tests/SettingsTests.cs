@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -13,7 +14,8 @@ public class SettingsTests : GameTest
     [Fact]
     public void MutingTheSoundSilencesTheGameAndStaysMutedAfterARestart()
     {
-        Play("wait 6", "tap SettingsButton");
+        Runs.ToMenu();
+        Play("tap SettingsButton");
 
         Play("tap AudioButton");
         Assert.Equal(0f, AudioListener.volume);
@@ -28,7 +30,8 @@ public class SettingsTests : GameTest
     [Fact]
     public void MovingTheMusicSliderSetsTheVolumeAndUnmutes()
     {
-        Play("wait 6", "tap SettingsButton", "tap AudioButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SettingsButton", "tap AudioButton", "wait 1");
 
         ServicesTests.Obj("UI/Anchor/OptionsPanel/Holder/MusicSlider").GetComponent<UISlider>().value = 0.4f;
 
@@ -40,7 +43,8 @@ public class SettingsTests : GameTest
     [Fact]
     public void ChoosingALanguageTranslatesTheSettings()
     {
-        Play("wait 6", "tap SettingsButton", "tap LanguageButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SettingsButton", "tap LanguageButton", "wait 1");
 
         LanguageInfo german = Object.FindObjectsOfType<LanguageInfo>().Single(l => l.languageName == "Deutsch");
         german.SendMessage("OnClick");
@@ -48,6 +52,7 @@ public class SettingsTests : GameTest
 
         Assert.Equal("Deutsch", Localization.language);
         Assert.Equal("Einstellungen", ServicesTests.Obj("UI/Anchor/OptionsPanel/Title").GetComponent<UILabel>().text);
+        Assert.Equal("Deutsch", ServicesTests.Obj("UI/Anchor/OptionsPanel/Holder/LanguageButton").GetComponent<UILabel>().text);
     }
 
     [Theory]
@@ -55,7 +60,8 @@ public class SettingsTests : GameTest
     [InlineData("Haptics", "HapticFeedbackEnabled")]
     public void ACheckboxSwitchesItsSettingOffAndOn(string checkbox, string stat)
     {
-        Play("wait 6", "tap SettingsButton");
+        Runs.ToMenu();
+        Play("tap SettingsButton");
 
         Play("tap " + checkbox);
         Assert.Equal(0, StatsManager.GetStat(stat));
@@ -67,7 +73,8 @@ public class SettingsTests : GameTest
     [Fact]
     public void InfoOpensOnAboutAndThePrivacyButtonShowsThePolicy()
     {
-        Play("wait 6", "tap SettingsButton");
+        Runs.ToMenu();
+        Play("tap SettingsButton");
 
         Play("tap InfoButton");
         Assert.IsType<InfoState>(State);
@@ -78,6 +85,24 @@ public class SettingsTests : GameTest
         Play("tap PrivacyButton");
         Assert.True(Shown("UI/Anchor/InfoPanel/PrivacyInfo"));
         Assert.False(Shown("UI/Anchor/InfoPanel/AboutInfo"));
+    }
+
+    [Fact]
+    public void MoreGamesOpensTheStorePageAndBackFromInfoReturnsToTheMenu()
+    {
+        Runs.ToMenu();
+        Play("tap SettingsButton", "tap InfoButton");
+        StringWriter log = new StringWriter();
+        TextWriter old = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Play("tap MoreGamesButton"); }
+        finally { System.Console.SetOut(old); }
+        Assert.Contains("OpenURL: https://play.google.com/store/apps/developer", log.ToString());
+
+        Play("tap Back", "wait 1");
+        Assert.IsType<MainMenuState>(State);
+        Assert.True(Shown("UI/Anchor/MenuPanel"));
+        Assert.False(Shown("UI/Anchor/OptionsPanel"));
     }
 
     [Fact]
