@@ -114,9 +114,9 @@ public class GameFlowTests : GameTest
     {
         Play("wait 6");
         Assert.False(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
+        Assert.False(Runs.Shown("ShopButton"));
         Assert.Equal(0, StatsManager.GetStat("TutorialDone"));
 
-        Assert.False(Runs.Shown("ShopButton"));
         Play("tap PlayButton", "wait 4");
         Assert.True(Runs.Shown("TutorialPanel"));
         Runs.RunTo(44);
