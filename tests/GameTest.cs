@@ -27,7 +27,7 @@ public abstract class GameTest : IDisposable
     /// handlers (a new process starts them empty): those are dropped before the start. The start's
     /// loader scene runs until it has loaded the main scene.
     /// </summary>
-    static void Load()
+    protected static void Load()
     {
         PlayerLoop.Reset();
         foreach (Type t in typeof(StatsManager).Assembly.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes()))

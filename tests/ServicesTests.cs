@@ -68,7 +68,8 @@ public class ServicesTests : GameTest, IDisposable
     {
         FB.SignInForTest(hasAccount ? user : null, "Ann Lee");
         FB.LogOut();
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
         Assert.True(Shown("UI/Anchor/SocialPanel/FBLoginButton"));
 
         Play("tap FBLoginButton", "wait 2");
@@ -115,7 +116,8 @@ public class ServicesTests : GameTest, IDisposable
         FB.AddFriendForTest("f2", "Bo Lind", 30);
         FB.API("/me/scores", HttpMethod.POST, null, new Dictionary<string, string> { { "score", "50" } });
 
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
 
         var rows = Obj("UI/Anchor/SocialPanel/FBLeaderboard/Grid").GetComponentsInChildren<SocialUser>();
         Assert.Equal(new[] { "Freya\n 80", "Ann\n 50", "Bo\n 30" }, rows.Select(r => r.GetName() + " " + r.GetScore()));
@@ -126,7 +128,8 @@ public class ServicesTests : GameTest, IDisposable
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
         FB.SetInviteesForTest("f1", "f2");
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
         int gems = StatsManager.GetStat("Soulgems");
 
         Play("tap InviteButton");
@@ -144,7 +147,7 @@ public class ServicesTests : GameTest, IDisposable
     public void LikingOurPagePaysTheLikeRewardOnceBackInTheMenu()
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
-        Play("wait 6");
+        Runs.ToMenu();
         int gems = StatsManager.GetStat("Soulgems");
 
         Play("tap SocialButton", "wait 1", "tap LikeUsButton", "tap Back", "wait 1");
@@ -161,7 +164,8 @@ public class ServicesTests : GameTest, IDisposable
     {
         FB.SignInForTest(user, "Ann Lee");
         FB.LogOut();
-        Play("wait 6", "tap SocialButton", "wait 1");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
 
         Play("tap LikeUsButton");
         Assert.True(Shown("UI/Anchor/MessageBoxPanel/ButtonsHolder/connectFB"));
@@ -230,7 +234,8 @@ public class ServicesTests : GameTest, IDisposable
     public void ACloudSaveLoadsOnAnotherDevice()
     {
         PlayGameServices.SignInForTest(user, "Ann");
-        Play("wait 6", "tap SettingsButton", "tap AudioButton", "tap Back");
+        Runs.ToMenu();
+        Play("tap SettingsButton", "tap AudioButton", "tap Back");
         string snapshot = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SaveHash").ToString();
         PlayerLoop.Quit();
         PlayerLoop.Reset();
@@ -239,8 +244,8 @@ public class ServicesTests : GameTest, IDisposable
         // A device names its snapshot by the clock's time string: the other device starts a second later.
         string now = DateTime.Now.ToString();
         while (DateTime.Now.ToString() == now) System.Threading.Thread.Sleep(50);
-        Program.Start();
-        Play("wait 6");
+        Load();
+        Runs.ToMenu();
         Assert.Equal(1, StatsManager.GetStat("AudioOnOff"));
 
         PlayGameServices.SetSnapshotChoiceForTest(snapshot);
@@ -252,7 +257,8 @@ public class ServicesTests : GameTest, IDisposable
     [Fact]
     public void LoadingACloudSaveWhileSignedOutAsksToSignIn()
     {
-        Play("wait 6", "tap SettingsButton");
+        Runs.ToMenu();
+        Play("tap SettingsButton");
 
         Play("tap CloudLoadButton");
 
@@ -263,7 +269,7 @@ public class ServicesTests : GameTest, IDisposable
     [Fact]
     public void LeavingTheSocialScreenReportsTheTimeSpentThere()
     {
-        Play("wait 6");
+        Runs.ToMenu();
         GameAnalytics.EventsForTest.Clear();
 
         Play("tap SocialButton", "wait 3", "tap Back");
