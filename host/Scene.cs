@@ -22,7 +22,7 @@ public static class Scene
 
     /// <summary>
     /// Builds the scene from the layout (default: scene.txt beside the host). A line is
-    /// <c>path[ Component(field=value;...)| tag=..| pos=x,y,z]...</c>, parents before children; a
+    /// <c>path[ Component(field=value;...)| tag=..| pos=x,y,z| layer=n]...</c>, parents before children; a
     /// path starting with '-' stays inactive; <c>{a..b}</c> in the path repeats the line for each number (in
     /// a list item, the item). A value is a number, word, x,y,z, @path or @path#n (that object or its (n-th)
     /// component of the field's type), an asset's name, {field=value;...} (a serializable class) or [a,b]
@@ -87,6 +87,7 @@ public static class Scene
     {
         if (key == "tag") g.tag = value;
         else if (key == "pos") g.transform.localPosition = (Vector3)Parse(value, typeof(Vector3));
+        else if (key == "layer") g.layer = int.Parse(value);
         else throw new Exception("scene: unknown " + key);
     }
 

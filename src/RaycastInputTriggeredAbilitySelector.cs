@@ -31,7 +31,7 @@ public class RaycastInputTriggeredAbilitySelector : InputTriggeredAbilitySelecto
 	protected override void Activate() 
 	{
 		RaycastHit hit;
-		// The mask 1<<2 limits the cast to layer 2.
+		// 1<<2 is the step (every 4th track marker), not a mask: the line cast leaves out layer 2 (Ignore Raycast).
 		ChunkManager.Instance.ChunkCast(dangerDetector.position, dangerSightDistance, out hit, (1<<2));
 
 		// If nothing is hit, the fallback ability runs if there is one.
