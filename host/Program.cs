@@ -19,6 +19,7 @@ public static class Program
             if (args[i] == "--data") data = args[i + 1];
         Directory.CreateDirectory(data);
         Application.persistentDataPath = data;
+        GameServer.Start();
         Scene.Load();
         string line;
         while ((line = Console.ReadLine()) != null)

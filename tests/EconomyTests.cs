@@ -224,6 +224,19 @@ public class EconomyTests : GameTest, IDisposable
         Assert.True(UIShopManager.Instance.noInternetMessage.activeSelf);
     }
 
+    [Fact]
+    public void APaidGemPackArrivesAsGemsOnceTheGameServerVerifiesItsReceipt()
+    {
+        IAP.SetPurchaseResultForTest("SI_GEMS_SMALL", true);
+        StatsManager.SetStat("Soulgems", 0);
+        OpenShop();
+        GameServer.Start();
+        Card("SI_POTION").BuyItem();
+        Play("tap Pack0", "wait 1");
+        Assert.Equal((int)IAPManager.Instance.GetIAPShopItemInfo("SI_GEMS_SMALL").amount, Stat("Soulgems"));
+        Assert.False(UIUtil.IsPanelActive("MessageBoxPanel"));
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]

@@ -45,9 +45,12 @@ public class GameFlowTests : GameTest
 {
     public GameFlowTests() { GameAnalytics.EventsForTest.Clear(); }
 
-    [Fact]
-    public void WithoutAnAssetServerTheLoaderKeepsLocalFilesAndLoadsMain()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void WithOrWithoutTheContentServerTheLoaderKeepsLocalFilesAndLoadsMain(bool server)
     {
+        if (server) GameServer.Start();
         GameObject loader = new GameObject("Loader");
         loader.AddComponent<LocalManifest>();
         loader.AddComponent<AssetBundleLoader>();

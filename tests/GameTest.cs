@@ -58,6 +58,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         PlayerLoop.Reset();
+        GameServer.Stop();
         Directory.Delete(data, true);
     }
 }

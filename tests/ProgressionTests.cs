@@ -17,10 +17,15 @@ static class Player
         StatsManager.SetStat("GiftedPotions", 1);
     }
 
-    /// <summary>The game's time server answered (there is none here): the game then trusts its clock.</summary>
+    /// <summary>
+    /// The game has server time: the game's server (its stand-in, up until the test ends) answered the game's
+    /// time request. Other tests run offline, so the daily gift does not come up at their boot.
+    /// </summary>
     public static void ServerTimeKnown()
     {
-        TimeManager.Instance.SuccessfullyUpdatedTime = true;
+        GameServer.Start();
+        TimeManager.Instance.UpdateTime();
+        Assert.True(TimeManager.Instance.SuccessfullyUpdatedTime);
     }
 
     public static int Today { get { return TimeManager.GetAbsoluteDay(TimeManager.Instance.ServerTime); } }

@@ -93,7 +93,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         /// The name of the last scene asked for (there are no scenes to load).
-        public static string loadedSceneName { get; private set; }
+        public static string loadedSceneName { get; internal set; }
         public static AsyncOperation LoadSceneAsync(string sceneName) { loadedSceneName = sceneName; return new AsyncOperation(); }
     }
 }

@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public static void QueueGUIEvent(EventType type, Vector2 mousePosition) { guiEvents.Add(new Event { type = type, mousePosition = mousePosition }); }
 
-        /// <summary>Destroys every object and resets Time, Input and the in-memory PlayerPrefs.</summary>
+        /// <summary>Destroys every object and resets Time, Input, the loaded scene's name and the in-memory PlayerPrefs.</summary>
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) if (g.transform.parentT == null) DestroyNow(g);
@@ -75,6 +75,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.fixedDeltaTime = 0.02f;
             Input.Reset();
+            SceneManagement.SceneManager.loadedSceneName = null;
             PlayerPrefs.Drop();
         }
 
