@@ -44,9 +44,12 @@ public class GameFlowTests : GameTest
 {
     public GameFlowTests() { GameAnalytics.EventsForTest.Clear(); }
 
-    [Fact]
-    public void TheStartChecksForNewContentThenLoadsTheMainScene()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheStartChecksForNewContentThenLoadsTheMainScene(bool server)
     {
+        if (server) GameServer.Start();
         File.Delete(Path.Combine(data, "manifest.data"));
         StringWriter log = new StringWriter();
         TextWriter old = Console.Out;

@@ -70,6 +70,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         PlayerLoop.Reset();
+        GameServer.Stop();
         Directory.Delete(data, true);
     }
 }
