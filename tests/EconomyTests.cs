@@ -14,6 +14,13 @@ public class EconomyTests : GameTest, IDisposable
         return Object.FindObjectsOfType<ShopItemUI>().First(c => c.ShopItem.id == id);
     }
 
+    /// <summary>Taps the card's buy button, as the host's "tap BuyButton#n" line does.</summary>
+    static void TapBuy(Component card)
+    {
+        Transform button = card.transform.Find("BuyButton");
+        Play("tap BuyButton#" + Array.IndexOf(Object.FindObjectsOfType<Transform>().Where(t => t.name == "BuyButton").ToArray(), button));
+    }
+
     static void OpenShop()
     {
         Player.PastTutorial();
@@ -49,7 +56,7 @@ public class EconomyTests : GameTest, IDisposable
     {
         StatsManager.SetStat("Runes", 10);
         OpenShop();
-        Card("SI_GOLDCHEST").BuyItem();
+        TapBuy(Card("SI_GOLDCHEST"));
         Play("wait 1");
         Assert.True(UIUtil.IsPanelActive("ChestRewardPanel"));
         Assert.Equal(0, Stat("GoldChests"));
@@ -66,7 +73,7 @@ public class EconomyTests : GameTest, IDisposable
     public void BuyingAPotionSpendsGemsAndAddsAPotion()
     {
         OpenShop();
-        Card("SI_POTION").BuyItem();
+        TapBuy(Card("SI_POTION"));
         Assert.Equal(1, Stat("Potions"));
         Assert.Equal(0, Stat("Soulgems"));
     }
@@ -76,7 +83,7 @@ public class EconomyTests : GameTest, IDisposable
     {
         OpenShop();
         StatsManager.SetStat("Soulgems", 40);
-        Card("SI_POTION").BuyItem();
+        TapBuy(Card("SI_POTION"));
         Assert.Equal(0, Stat("Potions"));
         Assert.Equal(40, Stat("Soulgems"));
         Assert.True(UIUtil.IsPanelActive("MessageBoxPacks"));
@@ -91,7 +98,7 @@ public class EconomyTests : GameTest, IDisposable
         ShopItemUI card = Card("SI_POTIONLVL1");
         for (int level = 1; level <= 5; level++)
         {
-            card.BuyItem();
+            TapBuy(card);
             Assert.Equal(level, Stat("PotionLevel"));
         }
         Assert.Equal(2000 - 1500, Stat("Soulgems"));
@@ -192,7 +199,7 @@ public class EconomyTests : GameTest, IDisposable
         Play("tap ShopButton", "wait 1");
         PriceCutExtender cut = Card("SI_SILVERCHEST").GetComponentInChildren<PriceCutExtender>();
         Assert.Equal(cut.characterSizeInPixels * Card("SI_SILVERCHEST").ShopItem.price.ToString().Length, cut.lineSprite.width);
-        Card("SI_SILVERCHEST").BuyItem();
+        TapBuy(Card("SI_SILVERCHEST"));
         Assert.Equal(0, Stat("Soulgems"));
         Assert.True(UIUtil.IsPanelActive("ChestRewardPanel"));
     }
@@ -225,8 +232,9 @@ public class EconomyTests : GameTest, IDisposable
         StatsManager.SetStat("Soulgems", 0);
         OpenShop();
         GameServer.Start();
-        Card("SI_POTION").BuyItem();
-        Play("tap Pack0", "wait 1");
+        Play("tap Tab2", "wait 2");
+        TapBuy(Object.FindObjectsOfType<BuyCoinItemUI>().First(c => c.shopItem.id == "SI_GEMS_SMALL"));
+        Play("wait 1");
         Assert.Equal((int)IAPManager.Instance.GetIAPShopItemInfo("SI_GEMS_SMALL").amount, Stat("Soulgems"));
         Assert.False(UIUtil.IsPanelActive("MessageBoxPanel"));
     }
@@ -239,7 +247,7 @@ public class EconomyTests : GameTest, IDisposable
         IAP.SetPurchaseResultForTest("SI_GEMS_SMALL", paid);
         StatsManager.SetStat("Soulgems", 0);
         OpenShop();
-        Card("SI_POTION").BuyItem();
+        TapBuy(Card("SI_POTION"));
         string log = Log(() => { Play("tap Pack0"); AwaitMessage(); });
         Assert.Equal(0, Stat("Soulgems"));
         Assert.Equal(paid, log.Contains("Response is missing STATUS_RESPONSE_HEADER"));
@@ -253,13 +261,17 @@ public class EconomyTests : GameTest, IDisposable
     {
         IAP.SetPurchaseResultForTest("SI_ADREMOVAL", paid);
         OpenShop();
-        ShopManager.Instance.PurchaseItemSuccessful("SI_ADREMOVAL");
+        GameServer.Start();
+        Play("tap Tab2", "wait 2");
+        GameServer.Stop();
+        TapBuy(Object.FindObjectsOfType<BuyRestorableItem>()[0]);
         AwaitMessage();
         Assert.Equal(0, Stat("AdRemoval"));
-        // The store keeps what the account owns; the restore button is not in the scene yet, so its method is called.
+        // The store keeps what the account owns, though the receipt check failed.
         Restart();
         OpenShop();
-        ShopManager.Instance.RestoreIAP("SI_ADREMOVAL");
+        GameServer.Start();
+        Play("tap Tab2", "wait 2", "tap RestoreButton", "wait 1");
         Assert.Equal(adRemoval, Stat("AdRemoval"));
     }
 }
