@@ -31,7 +31,7 @@ public class ServicesTests : GameTest, IDisposable
     internal static void RunToDeathScreen()
     {
         Play("tap PlayButton", "wait 5");
-        for (int i = 0; i < 120 && !(State is GameEndedState); i++)
+        for (int i = 0; i < 120 && !(State is GameEndedState) && !Shown("UI/Anchor/CrossPromotionPanel"); i++)
         {
             Play("wait 1");
             if (State is ReviveState) Play("tap CancelButton");
@@ -39,7 +39,7 @@ public class ServicesTests : GameTest, IDisposable
             if (State is DailyMissionRewardState) Play("tap Continue");
             if (State is ChestRewardState) Play("tap OpenChestButton", "wait 3");
         }
-        Assert.IsType<GameEndedState>(State);
+        Assert.True(State is GameEndedState || Shown("UI/Anchor/CrossPromotionPanel"));
     }
 
     /// <summary>Leaves the death screen for the menu, through the missions screen when a mission was done.</summary>
@@ -188,6 +188,42 @@ public class ServicesTests : GameTest, IDisposable
 
         SocialUser row = Obj("UI/Anchor/SocialPanel/GCLeaderboard/Grid").GetComponentsInChildren<SocialUser>().Single(u => u.GetName() == user);
         Assert.Equal(StatsManager.GetStat("Highscore").ToString(), row.GetScore());
+    }
+
+    [Fact]
+    public void TheCrossPromotionShowsOnItsRunAndATapOpensItsLinkAndEndsTheRun()
+    {
+        GameServer.Start();
+        SkipTutorialToMenu();
+        for (int run = 1; run < 3; run++)
+        {
+            RunToDeathScreen();
+            Assert.IsType<GameEndedState>(State);
+            BackToMenu();
+        }
+        RunToDeathScreen();
+        Assert.IsType<AdvertisementState>(State);
+
+        string log = Log(() => Play("tap CrossPromotionPanel", "wait 1"));
+        Assert.Contains("OpenURL: http://127.0.0.1:8085/game", log);
+        Assert.Equal(Player.Today, PlayerPrefs.GetInt(StatsManager.LAST_TIME_CLICKED_PROMO));
+        Assert.IsType<GameEndedState>(State);
+    }
+
+    [Fact]
+    public void BraggingWithTheHighScoreAndRecommendingTheGameShareOnFacebook()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        Runs.StartRun();
+        Runs.Put("Rock");
+        Play("wait 3.5", "tap CancelButton");
+
+        string brag = Log(() => Play("tap BragButton"));
+        Assert.Matches(@"Facebook: share of http://127\.0\.0\.1:8085/game \(http://127\.0\.0\.1:8085/\S*-?\d+\.png\) posted", brag);
+        Play("wait 2.5", "tap TapToContinue", "wait 1");
+        BackToMenu();
+        string post = Log(() => Play("tap SocialButton", "wait 1", "tap RecommendButton"));
+        Assert.Contains("Facebook: share of http://127.0.0.1:8085/game (http://127.0.0.1:8085/image.png) posted", post);
     }
 
     [Fact]
