@@ -11,16 +11,6 @@ public class GameplayTests : GameTest
     static int Stat(string name) { return StatsManager.GetStat(name); }
 
     /// <summary>The scene's casters throw nothing, so a thrown projectile is pooled here as the game pools its props.</summary>
-    static void Bolts()
-    {
-        GameObject bolt = new GameObject("Bolt");
-        bolt.SetActive(false);
-        bolt.AddComponent<ProjectileInfo>();
-        bolt.AddComponent<BoxCollider>().isTrigger = true;
-        bolt.tag = "Projectile";
-        new GameObject("Bolts").AddComponent<GameObjectPool>().Prefab = bolt.transform;
-    }
-
     [Fact]
     public void RunningAddsDistanceAndScoreTimesTheMultiplier()
     {
@@ -73,10 +63,8 @@ public class GameplayTests : GameTest
     [Fact]
     public void SwipingDownShieldsFromAProjectileAheadAndKillsAnEnemyAhead()
     {
-        Bolts();
         Runs.StartRun();
-        Transform body = CollisionManager.instance.transform;
-        InstanceManager.Instance.SpawnPropInstance("Bolt".StableHashCode(), body.position + body.forward * 4 + body.up * 0.8f, body.rotation, true);
+        Runs.Put("Bolt", 4, true);
         Play("down", "wait 0.5");
         Assert.Equal(1, Stat("ProjectileBlocks"));
         Assert.Equal(0, Stat("WeaponSwings"));
@@ -119,10 +107,8 @@ public class GameplayTests : GameTest
     [Fact]
     public void TappingRaisesTheShieldAgainstAProjectileAhead()
     {
-        Bolts();
         Runs.StartRun();
-        Transform body = CollisionManager.instance.transform;
-        InstanceManager.Instance.SpawnPropInstance("Bolt".StableHashCode(), body.position + body.forward * 3, body.rotation, true);
+        Runs.Put("Bolt", 3, true);
         Play("tap", "wait 0.3");
 
         Assert.IsType<GameRunningState>(State);
