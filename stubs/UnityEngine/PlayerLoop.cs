@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public static void QueueGUIEvent(EventType type, Vector2 mousePosition) { guiEvents.Add(new Event { type = type, mousePosition = mousePosition }); }
 
-        /// <summary>Destroys every object and resets Time, Input, the loaded scene's name and the in-memory PlayerPrefs.</summary>
+        /// <summary>Destroys every object and resets Time, Input, a pending scene load and the in-memory PlayerPrefs.</summary>
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) if (g.transform.parentT == null) DestroyNow(g);
