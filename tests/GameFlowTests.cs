@@ -119,7 +119,8 @@ public class GameFlowTests : GameTest
 
         Play("tap PlayButton", "wait 4");
         Assert.True(Runs.Shown("TutorialPanel"));
-        Runs.RunTo(44);
+        Runs.RunTo(47);
+        Assert.True(Player.Find<Hint>("SwipeHint").panel.alpha > 0f);
         Play("left");
         Runs.RunTo(74);
         Assert.True(Runs.Shown("SafeguardPopup"));
