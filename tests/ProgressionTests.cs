@@ -78,7 +78,10 @@ public class ProgressionTests : GameTest
     public void TheMissionsScreenAndThePausePanelShowEachMissionsText()
     {
         Runs.ToMenu();
+        StatsManager.SetStat("ExperiencePoints", 56);
         Play("tap MissionsButton", "wait 1");
+        Assert.Equal(StatsManager.GetStat("ScoreMultiplier").ToString(), Player.Find<UILabel>("CurrentLevelBigNr").text);
+        Assert.Equal("56 / " + PlayerLevelManager.Instance.NextLevelExperienceRequirement + " XP", Player.Find<UILabel>("NumericXPProgressLabel").text);
         foreach (MissionTabInfo row in DataForMissionsPanel.Instance.missionInfos)
         {
             Challenge mission = Missions.CurrentChallenges[row.missionNumber];

@@ -121,6 +121,14 @@ public class ServicesTests : GameTest, IDisposable
 
         var rows = Obj("UI/Anchor/SocialPanel/FBLeaderboard/Grid").GetComponentsInChildren<SocialUser>();
         Assert.Equal(new[] { "Freya\n 80", "Ann\n 50", "Bo\n 30" }, rows.Select(r => r.GetName() + " " + r.GetScore()));
+
+        // The death screen lists the top three of them, the fourth row invites more friends.
+        Play("tap Back", "wait 1");
+        RunToDeathScreen();
+        Play("wait 1");
+        var deathRows = Obj("UI/Anchor/DeadPanel/CompetitionList").GetComponentsInChildren<SocialUserForDeathScreen>();
+        Assert.Equal(new[] { "Ann\n " + FacebookScore(user), "Bo\n 30", "Freya\n 80" }, deathRows.Take(3).Select(r => r.GetName() + " " + r.GetScore()).OrderBy(r => r));
+        Assert.True(Shown("UI/Anchor/DeadPanel/CompetitionList/User3/InviteButton"));
     }
 
     [Fact]
