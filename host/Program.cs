@@ -71,7 +71,8 @@ public static class Program
         State st = GameStateManager.Instance == null ? null : GameStateManager.Instance.State;
         ForwardMovement fm = ForwardMovement.Instance;
         return string.Format("[state] {0} score={1} distance={2} gems={3}", st == null ? "-" : st.GetType().Name,
-            fm == null ? 0 : fm.Score, fm == null ? 0f : fm.GetDistance(), StatsManager.GetStat("Soulgems-SESSION"));
+            fm == null ? 0 : fm.Score, fm == null ? 0f : fm.GetDistance(),
+            StatsManager.HasStat("Soulgems-SESSION") ? StatsManager.GetStat("Soulgems-SESSION") : 0);
     }
 
     static float Number(string s)
