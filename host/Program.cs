@@ -105,27 +105,33 @@ public static class Program
         Frames(1);
     }
 
-    // What NGUI sends to the touched object: OnPress(true), and on release OnPress(false), then OnClick.
-    // "NAME#n" taps the n-th (from 0) active object of that name.
+    // What NGUI sends to the touched object, only while its collider is enabled: OnPress(true), and on release
+    // OnPress(false), then OnClick. "NAME#n" taps the n-th (from 0) active object of that name.
     static void TapObject(string name)
     {
         string[] n = name.Split('#');
         GameObject g = Object.FindObjectsOfType<Transform>().Where(t => t.name == n[0]).Select(t => t.gameObject)
             .ElementAtOrDefault(n.Length > 1 ? int.Parse(n[1]) : 0);
-        if (g == null)
+        if (!Touchable(g))
         {
-            Console.WriteLine("[host] nothing active named " + name);
+            Console.WriteLine("[host] nothing active to tap named " + name);
             Frames(1);
             return;
         }
         g.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
         Frames(1);
-        if (g.activeInHierarchy)
+        if (Touchable(g))
         {
             g.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             g.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
         }
         Frames(1);
+    }
+
+    static bool Touchable(GameObject g)
+    {
+        Collider c = g == null ? null : g.GetComponent<Collider>();
+        return c != null && c.enabled && g.activeInHierarchy;
     }
 
     // A drag on the named active slider: NGUI sends it OnPress(true), sets its value from where the touch is

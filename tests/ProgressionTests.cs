@@ -155,7 +155,7 @@ public class ProgressionTests : GameTest
         Assert.Equal(Player.Today, StatsManager.GetStat("LastDayRewarded"));
         Reward[] rewards = RewardManager.Instance.DailyRewards.ToArray();
         int[] before = rewards.Select(r => StatsManager.GetStat(r.affectedStat)).ToArray();
-        Play("wait 3", "left", "wait 2", "tap Button", "wait 8");
+        Play("wait 3", "left", "wait 2", "tap Button", "wait 8", "tap Button", "wait 8");
         Assert.Equal(before[1] + rewards[1].value, StatsManager.GetStat(rewards[1].affectedStat));
         Assert.Equal(DailyChestInfo.ChestType.front, Player.Find<DailyChestInfo>("Chest1").typeOfChest);
     }
