@@ -288,6 +288,8 @@ public class ServicesTests : GameTest, IDisposable
         Play("tap SettingsButton", "tap CloudLoadButton", "tap Yes", "wait 1");
 
         Assert.Equal(0, StatsManager.GetStat("AudioOnOff"));
+        Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
+        Assert.Equal(Localization.Get("SAVE_LOADED_SUCCESS"), Obj("UI/Anchor/MessageBoxPanel/Message").GetComponent<UILabel>().text);
     }
 
     [Fact]

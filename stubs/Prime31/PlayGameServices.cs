@@ -1,5 +1,6 @@
-// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, achievements and snapshots are kept in memory; each score or achievement sent is logged.
+// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, achievements and snapshots are kept in memory, a loaded one arriving on the next frame; each score or achievement sent is logged.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -143,10 +144,29 @@ namespace Prime31
 
 		public static void loadSnapshot(string snapshotName)
 		{
-			if (isSignedIn() && snapshots.ContainsKey(snapshotName))
-				GPGManager.loadSnapshotSucceeded(new GPGSnapshot { snapshotData = snapshots[snapshotName] });
-			else
-				GPGManager.loadSnapshotFailed(isSignedIn() ? "No such snapshot" : NotSignedIn);
+			Later(() =>
+			{
+				if (isSignedIn() && snapshots.ContainsKey(snapshotName))
+					GPGManager.loadSnapshotSucceeded(new GPGSnapshot { snapshotData = snapshots[snapshotName] });
+				else
+					GPGManager.loadSnapshotFailed(isSignedIn() ? "No such snapshot" : NotSignedIn);
+			});
+		}
+
+		/// <summary>
+		/// Raises a plug-in event on the next frame, as the plug-in's events arrive, from a hidden object's coroutine.
+		/// </summary>
+		static void Later(Action raise)
+		{
+			var g = new GameObject("~PlayGameServices");
+			g.AddComponent<MonoBehaviour>().StartCoroutine(Raise(g, raise));
+		}
+
+		static IEnumerator Raise(GameObject g, Action raise)
+		{
+			yield return null;
+			UnityEngine.Object.Destroy(g);
+			raise();
 		}
 
 		public static void showSnapshotList(int maxSavedGamesToShow, string title, bool allowAddButton, bool allowDelete)
