@@ -122,7 +122,7 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void BuyingAWeaponOnTheHeroesScreenEquipsIt()
+    public void BuyingAWeaponOnTheHeroesScreenEquipsItAndAnOwnedOneIsOnlyEquipped()
     {
         StatsManager.SetStat("Soulgems", 500);
         Player.PastTutorial();
@@ -132,6 +132,11 @@ public class EconomyTests : GameTest, IDisposable
         Assert.Equal(1, Stat("SvenAxeUnlocked"));
         Assert.Equal(0, Stat("Soulgems"));
         Assert.Equal("SI_SVEN_AXE".StableHashCode(), Stat("CurrentWeaponSven"));
+        int weapons = Stat("UnlockedWeapons");
+        Play("tap BuySvenSword", "wait 1");
+        Assert.Equal(weapons, Stat("UnlockedWeapons"));
+        Assert.Equal(0, Stat("Soulgems"));
+        Assert.Equal("SI_SVEN_SWORD".StableHashCode(), Stat("CurrentWeaponSven"));
     }
 
     [Fact]
