@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Message box shown when the player lacks gems or runes: it offers the store packs that cover
-/// amountNeeded, or every pack when none covers it alone.
+/// amountNeeded, or every pack when none covers it alone. A pack shows the amount that its purchase
+/// gives.
 /// </summary>
 public class MessageBoxPacksHandler : MonoBehaviour
 {
@@ -29,12 +30,12 @@ public class MessageBoxPacksHandler : MonoBehaviour
     {
         ShopManager shop = ShopManager.Instance;
         List<ShopItem> items = shop.GetItemsByCategory(category);
-        List<ShopItem> covering = items.FindAll(x => shop.GetCurrentAmount(x) >= amountNeeded);
+        List<ShopItem> covering = items.FindAll(x => x.amount >= amountNeeded);
         if (covering.Count > 0)
         {
             items = covering;
         }
-        items.Sort((a, b) => shop.GetCurrentAmount(a).CompareTo(shop.GetCurrentAmount(b)));
+        items.Sort((a, b) => a.amount.CompareTo(b.amount));
 
         gameObject.SetActive(true);
         string offer = string.Empty;
@@ -45,7 +46,7 @@ public class MessageBoxPacksHandler : MonoBehaviour
             {
                 ShopItem item = items[i];
                 packs[i].ID = item.id;
-                packs[i].amount.text = shop.GetCurrentAmount(item).ToString();
+                packs[i].amount.text = item.amount.ToString();
                 packs[i].price.text = item.localizedPrice;
                 // An empty currency code falls back to USD, as in the shop.
                 packs[i].currencyCode.text = item.currencyCode == string.Empty ? "USD" : item.currencyCode.ToUpper();

@@ -88,6 +88,7 @@ public class EconomyTests : GameTest, IDisposable
         Assert.Equal(40, Stat("Soulgems"));
         Assert.True(UIUtil.IsPanelActive("MessageBoxPacks"));
         Assert.Equal("SI_GEMS_SMALL", Player.Find<IAPPackInfo>("Pack0").ID);
+        Assert.Equal(ShopManager.Instance.GetItem("SI_GEMS_SMALL").amount.ToString(), Player.Find<IAPPackInfo>("Pack0").amount.text);
     }
 
     [Fact]
