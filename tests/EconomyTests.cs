@@ -123,6 +123,25 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void SixSwipesEitherWayGoRoundTheHeroRingBackToTheFirstHero()
+    {
+        Player.PastTutorial();
+        Play("wait 6");
+        int first = Stat("CurrentHero");
+        foreach (string swipe in new[] { "right", "left" })
+        {
+            var heroes = new System.Collections.Generic.HashSet<int>();
+            for (int i = 0; i < 6; i++)
+            {
+                Play(swipe, "wait 1");
+                heroes.Add(Stat("CurrentHero"));
+            }
+            Assert.Equal(6, heroes.Count);
+            Assert.Equal(first, Stat("CurrentHero"));
+        }
+    }
+
+    [Fact]
     public void BuyingAWeaponOnTheHeroesScreenEquipsItAndAnOwnedOneIsOnlyEquipped()
     {
         StatsManager.SetStat("Soulgems", 500);
