@@ -67,6 +67,7 @@ public class EconomyTests : GameTest, IDisposable
         int gained = Stat("Soulgems") - gems + Stat("Runes") - runes + Stat("AstridTokens") - tokens;
         Assert.Equal(int.Parse(chest.rewardAmount.text), gained);
         Assert.Contains(reward.affectedStat, new[] { "Soulgems", "Runes", "AstridTokens" });
+        Assert.NotEqual(chest.rewardName.key, chest.rewardName.GetComponent<UILabel>().text);
     }
 
     [Fact]
