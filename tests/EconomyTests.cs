@@ -288,7 +288,7 @@ public class EconomyTests : GameTest, IDisposable
         IAP.SetPurchaseResultForTest("SI_ADREMOVAL", paid);
         OpenShop();
         GameServer.Start();
-        Play("tap Tab2", "wait 2");
+        Play("tap Tab2", "wait 2", "tap RestorableItem(Clone)");
         GameServer.Stop();
         TapBuy(Object.FindObjectsOfType<BuyRestorableItem>()[0]);
         AwaitMessage();
@@ -297,7 +297,7 @@ public class EconomyTests : GameTest, IDisposable
         Restart();
         OpenShop();
         GameServer.Start();
-        Play("tap Tab2", "wait 2", "tap RestoreButton", "wait 1");
+        Play("tap Tab2", "wait 2", "tap RestorableItem(Clone)", "tap RestoreButton", "wait 1");
         Assert.Equal(adRemoval, Stat("AdRemoval"));
     }
 }
