@@ -67,6 +67,7 @@ public class EconomyTests : GameTest, IDisposable
         int gained = Stat("Soulgems") - gems + Stat("Runes") - runes + Stat("AstridTokens") - tokens;
         Assert.Equal(int.Parse(chest.rewardAmount.text), gained);
         Assert.Contains(reward.affectedStat, new[] { "Soulgems", "Runes", "AstridTokens" });
+        Assert.NotEqual(chest.rewardName.key, chest.rewardName.GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -88,6 +89,7 @@ public class EconomyTests : GameTest, IDisposable
         Assert.Equal(40, Stat("Soulgems"));
         Assert.True(UIUtil.IsPanelActive("MessageBoxPacks"));
         Assert.Equal("SI_GEMS_SMALL", Player.Find<IAPPackInfo>("Pack0").ID);
+        Assert.Equal(ShopManager.Instance.GetItem("SI_GEMS_SMALL").amount.ToString(), Player.Find<IAPPackInfo>("Pack0").amount.text);
     }
 
     [Fact]
@@ -122,7 +124,26 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void BuyingAWeaponOnTheHeroesScreenEquipsIt()
+    public void SixSwipesEitherWayGoRoundTheHeroRingBackToTheFirstHero()
+    {
+        Player.PastTutorial();
+        Play("wait 6");
+        int first = Stat("CurrentHero");
+        foreach (string swipe in new[] { "right", "left" })
+        {
+            var heroes = new System.Collections.Generic.HashSet<int>();
+            for (int i = 0; i < 6; i++)
+            {
+                Play(swipe, "wait 1");
+                heroes.Add(Stat("CurrentHero"));
+            }
+            Assert.Equal(6, heroes.Count);
+            Assert.Equal(first, Stat("CurrentHero"));
+        }
+    }
+
+    [Fact]
+    public void BuyingAWeaponOnTheHeroesScreenEquipsItAndAnOwnedOneIsOnlyEquipped()
     {
         StatsManager.SetStat("Soulgems", 500);
         Player.PastTutorial();
@@ -132,6 +153,11 @@ public class EconomyTests : GameTest, IDisposable
         Assert.Equal(1, Stat("SvenAxeUnlocked"));
         Assert.Equal(0, Stat("Soulgems"));
         Assert.Equal("SI_SVEN_AXE".StableHashCode(), Stat("CurrentWeaponSven"));
+        int weapons = Stat("UnlockedWeapons");
+        Play("tap BuySvenSword", "wait 1");
+        Assert.Equal(weapons, Stat("UnlockedWeapons"));
+        Assert.Equal(0, Stat("Soulgems"));
+        Assert.Equal("SI_SVEN_SWORD".StableHashCode(), Stat("CurrentWeaponSven"));
     }
 
     [Fact]
@@ -262,7 +288,7 @@ public class EconomyTests : GameTest, IDisposable
         IAP.SetPurchaseResultForTest("SI_ADREMOVAL", paid);
         OpenShop();
         GameServer.Start();
-        Play("tap Tab2", "wait 2");
+        Play("tap Tab2", "wait 2", "tap RestorableItem(Clone)");
         GameServer.Stop();
         TapBuy(Object.FindObjectsOfType<BuyRestorableItem>()[0]);
         AwaitMessage();
@@ -271,7 +297,7 @@ public class EconomyTests : GameTest, IDisposable
         Restart();
         OpenShop();
         GameServer.Start();
-        Play("tap Tab2", "wait 2", "tap RestoreButton", "wait 1");
+        Play("tap Tab2", "wait 2", "tap RestorableItem(Clone)", "tap RestoreButton", "wait 1");
         Assert.Equal(adRemoval, Stat("AdRemoval"));
     }
 }
