@@ -15,10 +15,16 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     /// <summary>Taps the card's buy button, as the host's "tap BuyButton#n" line does.</summary>
+    // Opens the card, as a player taps it, and taps its buy button.
     static void TapBuy(Component card)
     {
-        Transform button = card.transform.Find("BuyButton");
-        Play("tap BuyButton#" + Array.IndexOf(Object.FindObjectsOfType<Transform>().Where(t => t.name == "BuyButton").ToArray(), button));
+        if (!card.GetComponent<ShopItemClickBehaviour>().itemIsOpen) Tap(card.transform);
+        Tap(card.transform.Find("BuyButton"));
+    }
+
+    static void Tap(Transform t)
+    {
+        Play("tap " + t.name + "#" + Array.IndexOf(Object.FindObjectsOfType<Transform>().Where(x => x.name == t.name).ToArray(), t));
     }
 
     static void OpenShop()
@@ -288,7 +294,7 @@ public class EconomyTests : GameTest, IDisposable
         IAP.SetPurchaseResultForTest("SI_ADREMOVAL", paid);
         OpenShop();
         GameServer.Start();
-        Play("tap Tab2", "wait 2", "tap RestorableItem(Clone)");
+        Play("tap Tab2", "wait 2");
         GameServer.Stop();
         TapBuy(Object.FindObjectsOfType<BuyRestorableItem>()[0]);
         AwaitMessage();
