@@ -127,7 +127,7 @@ public class CharacterRunningState : StateBehaviour
 			//HandleFall
 			if ((charactersHolder.localPosition.y - fallSpeed * Time.deltaTime >= characterController.defaultPlayerModelY) && !hitPlatform)
             {
-                charactersHolder.Translate(new Vector3(0f, -fallSpeed * Time.deltaTime, 0f), Space.World);
+                charactersHolder.Translate(new Vector3(0f, -fallSpeed * Time.deltaTime, 0f), Space.Self);
             }
             else
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameAnalyticsSDK;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,39 @@ static class Runs
     {
         Transform at = pooled ? CharacterController.Instance.transform : CharacterController.Instance.height.transform;
         return InstanceManager.Instance.SpawnPropInstance(prop.StableHashCode(), at.position + at.forward * ahead, at.rotation, pooled);
+    }
+
+    /// <summary>
+    /// Plays on, the hero unharmed (the game's god mode) and in an odd lane, where no map lays a power-up (no wings lift
+    /// him), until the track lays a collider that pick takes well ahead in his lane (a strafe at speed stops short of
+    /// its lane); given lanesAway, one in any lane, and he strafes to that many lanes round the tube from it. Runs on
+    /// until it is that far ahead and lets the hero come to harm again. Returns the prop.
+    /// </summary>
+    public static Transform Meet(Func<Collider, bool> pick, float ahead, int lanesAway = 0)
+    {
+        Transform hero = CharacterController.Instance.transform, prop = null;
+        Func<Transform, float> distance = p => Vector3.Dot(p.position - hero.position, hero.forward);
+        Func<Transform, int> lanes = p =>
+        {
+            Vector3 up = CharacterController.Instance.laner.transform.up, to = p.position - hero.position;
+            return (int)Math.Round(Math.Atan2(Vector3.Dot(Vector3.Cross(up, to), hero.forward), Vector3.Dot(up, to)) * 3 / Math.PI);
+        };
+        CollisionManager.instance.SetGodModeStatus(true);
+        if (CharacterController.Instance.laneCursor % 2 == 0) Program.RunLine("left");
+        for (int i = 0; i < 90000 && prop == null; i++)
+        {
+            Program.Frames(1);
+            prop = UnityEngine.Object.FindObjectsOfType<Collider>().Where(pick).Select(c => c.transform).FirstOrDefault(p => distance(p) > 30f && (lanesAway != 0 || lanes(p) == 0));
+        }
+        int strafes = ((lanes(prop) + lanesAway) % 6 + 6) % 6;
+        for (int i = 0; i < Math.Min(strafes, 6 - strafes); i++)
+        {
+            Program.RunLine(strafes < 3 ? "left" : "right");
+            Program.RunLine("wait 0.3");
+        }
+        while (distance(prop) > ahead) Program.Frames(1);
+        CollisionManager.instance.SetGodModeStatus(false);
+        return prop;
     }
 
     public static bool Shown(string panel) { return GameObject.Find(panel) != null; }

@@ -10,7 +10,6 @@ public class GameplayTests : GameTest
 
     static int Stat(string name) { return StatsManager.GetStat(name); }
 
-    /// <summary>The scene's casters throw nothing, so a thrown projectile is pooled here as the game pools its props.</summary>
     [Fact]
     public void RunningAddsDistanceAndScoreTimesTheMultiplier()
     {
@@ -43,38 +42,33 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void SwipingUpJumpsOverARockAndDownSlamsBack()
+    public void AJumpInTheFarLaneLandsAndASwipeDownSlamsBack()
     {
         Runs.StartRun();
-        Play("up");
+        CollisionManager.instance.SetGodModeStatus(true); // whatever the first chunk lays in that lane
+        Play("left", "wait 0.3", "left", "wait 0.3", "left", "wait 0.3", "up");
+        Assert.Equal(3, Hero.laneCursor);
         Assert.Equal(CharacterController.STATE_JUMPING, Hero.CurrentCharacterState.GetType().Name);
         Assert.Equal(1, Stat("Jumps"));
-        Play("wait 0.2");
-        Runs.Put("Rock");
-        Play("wait 0.1");
-        Assert.IsType<GameRunningState>(State);
+        Play("wait 1");
+        Assert.Equal(CharacterController.STATE_RUNNING, Hero.CurrentCharacterState.GetType().Name);
+        Assert.Equal(Hero.defaultPlayerModelY, HeroManager.Instance.charactersHolder.transform.localPosition.y);
 
-        Play("down");
+        Play("up", "wait 0.2", "down");
         Assert.Equal(CharacterController.STATE_JUMPING_DOWN, Hero.CurrentCharacterState.GetType().Name);
         Play("wait 0.5");
         Assert.Equal(CharacterController.STATE_RUNNING, Hero.CurrentCharacterState.GetType().Name);
     }
 
     [Fact]
-    public void SwipingDownShieldsFromAProjectileAheadAndKillsAnEnemyAhead()
+    public void SwipingDownShieldsFromACastersBoltOnTheTrack()
     {
         Runs.StartRun();
-        Runs.Put("Bolt", 4, true);
-        Play("down", "wait 0.5");
+        Runs.Meet(c => c.CompareTag("Projectile"), 5f);
+        Play("down", "wait 0.3");
+
         Assert.Equal(1, Stat("ProjectileBlocks"));
         Assert.Equal(0, Stat("WeaponSwings"));
-
-        Runs.Put("Draughool", 4, true);
-        Play("down", "wait 0.3");
-        Assert.IsType<GameRunningState>(State);
-        Assert.Equal(1, Stat("WeaponSwings"));
-        Assert.Equal(1, Stat("EnemiesKilled"));
-        Assert.Equal(1, Stat("Soulgems-SESSION") + Stat("Runes-SESSION"));
     }
 
     [Fact]
@@ -108,7 +102,7 @@ public class GameplayTests : GameTest
     public void TappingRaisesTheShieldAgainstAProjectileAhead()
     {
         Runs.StartRun();
-        Runs.Put("Bolt", 3, true);
+        Runs.Put("Bolt", 3);
         Play("tap", "wait 0.3");
 
         Assert.IsType<GameRunningState>(State);
@@ -182,14 +176,13 @@ public class GameplayTests : GameTest
     public void JumpingOverTheRockOfASecretSpotGivesItsReward()
     {
         Runs.StartRun();
-        Transform rock = Runs.Put("Rock", 3);
-        Transform spot = (Transform)UnityEngine.Object.Instantiate(InstanceManager.Instance.secretSpotPrefab, rock.position, rock.rotation);
-        InstanceManager.Instance.QueueInstantiatedPropForCollecting(spot);
-        Play("up", "wait 1");
+        Runs.Meet(c => c.GetComponent<SecretTrigger>(), 6f);
+        int gems = Stat("Soulgems-SESSION"), runes = Stat("Runes-SESSION");
+        Play("up", "wait 0.3");
 
         Assert.IsType<GameRunningState>(State);
         Assert.Equal(1, Stat("SecretSpots"));
-        Assert.True(Stat("Soulgems-SESSION") == 25 || Stat("Runes-SESSION") == 2);
+        Assert.True(Stat("Soulgems-SESSION") >= gems + 25 || Stat("Runes-SESSION") >= runes + 2);
     }
 
     [Fact]

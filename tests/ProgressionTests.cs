@@ -198,7 +198,8 @@ public class ProgressionTests : GameTest
         Play("wait 6", "tap PlayButton");
         Player.RunUntil<GameRunningState>();
         Challenge daily = Missions.CurrentDaily;
-        DailyCheckpointManager.Instance.ReachCheckpoint(); // what the checkpoint's collision calls (a run may die first)
+        Runs.Meet(c => c.CompareTag("Checkpoint"), -1f, 3); // passed on the far side of the tube from where its map lays it
+        Assert.Equal(1, StatsManager.GetStat("DailyCheckpointsReached"));
         Assert.Equal(1, StatsManager.GetStat("DailyStreakProgression"));
         Assert.Equal(Player.Today, StatsManager.GetStat("LastDailyCompleteDay"));
         Player.RunUntil<ReviveState>();
