@@ -54,7 +54,11 @@ static class Runs
             return (int)Math.Round(Math.Atan2(Vector3.Dot(Vector3.Cross(up, to), hero.forward), Vector3.Dot(up, to)) * 3 / Math.PI);
         };
         CollisionManager.instance.SetGodModeStatus(true);
-        if (CharacterController.Instance.laneCursor % 2 == 0) Program.RunLine("left");
+        if (CharacterController.Instance.laneCursor % 2 == 0)
+        {
+            Program.RunLine("left");
+            Program.RunLine("wait 0.3");
+        }
         for (int i = 0; i < 90000 && prop == null; i++)
         {
             Program.Frames(1);
