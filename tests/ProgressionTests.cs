@@ -253,18 +253,33 @@ public class ProgressionTests : GameTest
     }
 
     [Fact]
-    public void AchievementProgressIsReportedToThePlatformAtSignIn()
+    public void AchievementProgressIsReportedToThePlatformAtSignInAndAfterEachRun()
     {
         Player.PastTutorial();
         Play("wait 6");
         StatsManager.IncStat("AC_EnemiesKilled", 40);
-        PlayGameServices.SignInForTest("p1", "Ann");
+        PlayGameServices.SignInForTest("p" + Guid.NewGuid().ToString("N"), "Ann");
+        Func<int> steps = () => PlayGameServices.getAllAchievementMetadata().First(a => a.achievementId == "A_SLAYER").completedSteps;
         try
         {
-            PlayGameServices.AddAchievementForTest("A_SLAYER", "Slayer", 100);
             Restart();
-            Play("wait 1");
-            Assert.Equal(40, PlayGameServices.getAllAchievementMetadata().First(a => a.achievementId == "A_SLAYER").completedSteps);
+            Play("wait 6");
+            Assert.Equal(40, steps());
+            for (int run = 1; run <= 2; run++)
+            {
+                Play("tap PlayButton", "wait 5");
+                for (int i = 0; i < 5 && StatsManager.GetStat("AC_EnemiesKilled") < 40 + run; i++)
+                {
+                    Runs.Put("Draughool", 4, true);
+                    Play("down", "wait 0.7");
+                }
+                Runs.Put("Draughool", 0, true);
+                ServicesTests.RunToDeathScreen();
+                string log = Log(ServicesTests.BackToMenu);
+                Assert.IsType<MainMenuState>(State);
+                Assert.Contains("achievement A_SLAYER +1 sent", log);
+                Assert.Equal(40 + run, steps());
+            }
         }
         finally { PlayGameServices.SignInForTest(null, null); }
     }

@@ -27,10 +27,10 @@ public class ServicesTests : GameTest, IDisposable
         Assert.IsType<MainMenuState>(State);
     }
 
-    /// <summary>Plays a run until the player dies, declines the revive and taps on to the death screen.</summary>
+    /// <summary>Plays a run (from the menu, or the one going on) until the player dies, declines the revive and taps on to the death screen.</summary>
     internal static void RunToDeathScreen()
     {
-        Play("tap PlayButton", "wait 5");
+        if (State is MainMenuState) Play("tap PlayButton", "wait 5");
         for (int i = 0; i < 120 && !(State is GameEndedState) && !Shown("UI/Anchor/CrossPromotionPanel"); i++)
         {
             Play("wait 1");

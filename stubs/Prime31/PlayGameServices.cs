@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, achievements and snapshots are kept in memory, a loaded one arriving on the next frame; each score or achievement sent is logged.
+// Stand-in for the Prime31 Play Game Services plug-in (Prime31.PlayGameServices and its data types): no network is used; scores, each player's achievement steps (the game's achievements, as set up on the service) and snapshots are kept in memory, a loaded one arriving on the next frame; each score or achievement sent is logged.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +14,14 @@ namespace Prime31
 		static string snapshotChoice;
 		static readonly Dictionary<string, string> names = new Dictionary<string, string>();
 		static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
-		static readonly List<GPGAchievementMetadata> achievements = new List<GPGAchievementMetadata>();
+		static readonly Dictionary<string, List<GPGAchievementMetadata>> achievements = new Dictionary<string, List<GPGAchievementMetadata>>();
+		// The game's achievements as set up on the service: those of achievements.xml, under the ids that
+		// AchievementIDsMap gives (GPGSIds has no achievement ids, so the game's own), with their tasks' targets as steps.
+		static readonly GPGAchievementMetadata[] setUp =
+		{
+			new GPGAchievementMetadata { achievementId = "A_SLAYER", name = "Slayer", numberOfSteps = 100 },
+			new GPGAchievementMetadata { achievementId = "A_JUMPER", name = "High jumper", numberOfSteps = 50 }
+		};
 		static readonly Dictionary<string, byte[]> snapshots = new Dictionary<string, byte[]>();
 
 		/// <summary>
@@ -25,14 +32,6 @@ namespace Prime31
 			player = playerId;
 			if (playerId != null)
 				names[playerId] = displayName;
-		}
-
-		/// <summary>
-		/// Test hook: an achievement as configured for the game on the service.
-		/// </summary>
-		public static void AddAchievementForTest(string achievementId, string name, int numberOfSteps)
-		{
-			achievements.Add(new GPGAchievementMetadata { achievementId = achievementId, name = name, numberOfSteps = numberOfSteps });
 		}
 
 		/// <summary>
@@ -106,15 +105,25 @@ namespace Prime31
 				GPGManager.loadPlayerCompleted(null, NotSignedIn);
 		}
 
+		/// <summary>
+		/// The signed-in player's steps of each achievement, from none at his first sign-in.
+		/// </summary>
+		static List<GPGAchievementMetadata> Achievements()
+		{
+			if (!achievements.ContainsKey(player))
+				achievements[player] = setUp.Select(a => a.Copy()).ToList();
+			return achievements[player];
+		}
+
 		public static List<GPGAchievementMetadata> getAllAchievementMetadata()
 		{
-			return isSignedIn() ? achievements.Select(a => a.Copy()).ToList() : new List<GPGAchievementMetadata>();
+			return isSignedIn() ? Achievements().Select(a => a.Copy()).ToList() : new List<GPGAchievementMetadata>();
 		}
 
 		public static void incrementAchievement(string achievementId, int numSteps)
 		{
 			Debug.Log("Play Games: achievement " + achievementId + " +" + numSteps + " sent" + (isSignedIn() ? "" : ", not signed in"));
-			GPGAchievementMetadata a = achievements.Find(x => x.achievementId == achievementId);
+			GPGAchievementMetadata a = isSignedIn() ? Achievements().Find(x => x.achievementId == achievementId) : null;
 			if (!isSignedIn() || a == null)
 			{
 				GPGManager.incrementAchievementFailed(achievementId, isSignedIn() ? "Unknown achievement" : NotSignedIn);
