@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Buy box of a weapon or skin on the heroes screen: a successful purchase equips the item on the
-/// current hero and closes the box; an owned item is only made current and equipped.
+/// An entry of a weapon or skin on the heroes screen: a successful purchase of a locked item
+/// equips it on the current hero; an owned item is only made current and equipped.
 /// </summary>
 public class UnlockInfo : MonoBehaviour
 {
@@ -10,13 +10,10 @@ public class UnlockInfo : MonoBehaviour
 
     public void ButtonClicked()
     {
-        bool locked = item.IsLocked;
-        // If the purchase fails, nothing changes and the box stays open.
-        if (locked && !ShopManager.Instance.PurchaseItemSuccessful(item.sid))
+        // If the purchase fails, nothing changes.
+        if (item.IsLocked && !ShopManager.Instance.PurchaseItemSuccessful(item.sid))
             return;
         item.SetAsCurrentlyUsed();
         HeroSelection.Instance.current.Equip(item);
-        if (locked)
-            gameObject.SetActive(false);
     }
 }

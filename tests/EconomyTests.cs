@@ -114,19 +114,27 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void SwipingChoosesTheNextHeroAndItsTokensUnlockIt()
+    public void LockedHeroesOfferNoBuyButtonAndAChestWithAstridsTenthTokenUnlocksHer()
     {
-        StatsManager.SetStat("AstridTokens", 10);
+        StatsManager.SetStat("AstridTokens", 9);
+        StatsManager.SetStat("Runes", 1000);
         Player.PastTutorial();
-        Play("wait 6", "left", "wait 1");
-        Assert.Equal("SI_ASTRID".StableHashCode(), Stat("CurrentHero"));
-        Play("tap PlayButton", "wait 1");
-        Assert.IsType<MainMenuState>(State);
-        Play("tap BuyCharacter", "wait 1");
+        Play("wait 6");
+        int gems = Stat("Soulgems");
+        foreach (string hero in new[] { "SI_ASTRID", "SI_THORQUE", "SI_BJORN", "SI_FREJA", "SI_SHAMAN" })
+        {
+            Play("left", "wait 1", "tap PlayButton", "wait 1", "tap BuyCharacter", "wait 1");
+            Assert.Equal(hero, HeroSelection.Instance.current.sid);
+            Assert.True(HeroSelection.Instance.current.IsLocked);
+            Assert.Equal(gems, Stat("Soulgems"));
+            Play("tap Close", "wait 1");
+        }
+        Play("left", "wait 1", "tap ShopButton", "wait 1");
+        TapBuy(Card("SI_GOLDCHEST"));
+        for (int i = 0; i < 40 && Stat("AstridTokens") < 10; i++)
+            Play("tap BuyMoreButton", "wait 1", "tap OpenChestButton", "wait 3");
         Assert.Equal(1, Stat("AstridUnlocked"));
-        Assert.Equal(0, Stat("AstridTokens"));
-        Play("tap PlayButton", "wait 1");
-        Assert.IsNotType<MainMenuState>(State);
+        Assert.False(HeroManager.Instance.GetItemByHash("SI_ASTRID".StableHashCode()).IsLocked);
     }
 
     [Fact]
@@ -155,6 +163,7 @@ public class EconomyTests : GameTest, IDisposable
         Player.PastTutorial();
         Play("wait 6", "tap HeroesButton", "wait 1");
         Assert.IsType<HeroesState>(State);
+        Assert.Equal(new[] { "SvenAxe", "SvenIronShield", "SvenShield", "SvenSword" }, Object.FindObjectsOfType<UnlockInfo>().Select(e => e.name).OrderBy(n => n));
         Play("tap BuySvenAxe", "wait 1");
         Assert.Equal(1, Stat("SvenAxeUnlocked"));
         Assert.Equal(0, Stat("Soulgems"));
@@ -164,6 +173,10 @@ public class EconomyTests : GameTest, IDisposable
         Assert.Equal(weapons, Stat("UnlockedWeapons"));
         Assert.Equal(0, Stat("Soulgems"));
         Assert.Equal("SI_SVEN_SWORD".StableHashCode(), Stat("CurrentWeaponSven"));
+        Play("tap BuySvenAxe", "wait 1");
+        Assert.Equal("SI_SVEN_AXE".StableHashCode(), Stat("CurrentWeaponSven"));
+        Play("tap Back", "wait 1", "left", "wait 1", "tap HeroesButton", "wait 1");
+        Assert.Equal(new[] { "AstridShield", "AstridSword" }, Object.FindObjectsOfType<UnlockInfo>().Select(e => e.name).OrderBy(n => n));
     }
 
     [Fact]
