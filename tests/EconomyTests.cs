@@ -77,11 +77,16 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Fact]
-    public void BuyingAPotionSpendsGemsAndAddsAPotion()
+    public void BuyingAPotionSpendsGemsAndAddsTheWeekendsPotions()
     {
         OpenShop();
-        TapBuy(Card("SI_POTION"));
-        Assert.Equal(1, Stat("Potions"));
+        ShopItemUI card = Card("SI_POTION");
+        Assert.Equal("Potion", card.title.text);
+        Assert.Equal("+2", card.promoAmount.text);
+        Tap(card.transform.Find("BuyButton"));
+        Assert.Equal(0, Stat("Potions"));
+        TapBuy(card);
+        Assert.Equal(3, Stat("Potions"));
         Assert.Equal(0, Stat("Soulgems"));
     }
 
