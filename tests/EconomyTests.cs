@@ -116,25 +116,40 @@ public class EconomyTests : GameTest, IDisposable
         }
         Assert.Equal(2000 - 1500, Stat("Soulgems"));
         Assert.False(card.buyButton.activeSelf);
+        Assert.Equal("Potion: top level", card.title.text);
+        Assert.Equal("You reached the top level!", card.maxedOut.text);
     }
 
     [Fact]
-    public void LockedHeroesOfferNoBuyButtonAndAChestWithAstridsTenthTokenUnlocksHer()
+    public void LockedHeroesAreBoughtWithSoulGemsFromTheirPopupAndAChestWithAstridsTenthTokenUnlocksHer()
     {
         StatsManager.SetStat("AstridTokens", 9);
         StatsManager.SetStat("Runes", 1000);
+        StatsManager.SetStat("Soulgems", 4999);
         Player.PastTutorial();
         Play("wait 6");
-        int gems = Stat("Soulgems");
         foreach (string hero in new[] { "SI_ASTRID", "SI_THORQUE", "SI_BJORN", "SI_FREJA", "SI_SHAMAN" })
         {
             Play("left", "wait 1", "tap PlayButton", "wait 1", "tap BuyCharacter", "wait 1");
             Assert.Equal(hero, HeroSelection.Instance.current.sid);
             Assert.True(HeroSelection.Instance.current.IsLocked);
-            Assert.Equal(gems, Stat("Soulgems"));
-            Play("tap Close", "wait 1");
+            Assert.Equal(4999, Stat("Soulgems"));
+            UnlockInfoPopup popup = Object.FindObjectsOfType<UnlockInfoPopup>().Single();
+            string key = hero == "SI_ASTRID" ? "UNLOCK_CHARACTER_KEY" : hero == "SI_THORQUE" ? "UNLOCK_SPECIAL_CHARACTER_KEY" : "BUY_CHARACTER_KEY";
+            Assert.Equal(Localization.Get(key), popup.description.text);
+            Assert.Equal(key == "BUY_CHARACTER_KEY", UIUtil.IsPanelActive("MessageBoxPacks"));
+            if (key == "BUY_CHARACTER_KEY") Assert.Equal("5000", popup.price.text);
+            Play("tap ClosePacks", "wait 1", "tap Close", "wait 1");
         }
-        Play("left", "wait 1", "tap ShopButton", "wait 1");
+        StatsManager.SetStat("Soulgems", 5000);
+        Play("right", "right", "wait 1", "tap PlayButton", "wait 1", "tap BuyCharacter", "wait 1");
+        Assert.Equal(1, Stat("BjornUnlocked"));
+        Assert.Equal(0, Stat("Soulgems"));
+        Assert.EndsWith("Bjorn", Player.Find<UILabel>("UnlockLabel").text);
+        Play("tap Close", "wait 1", "tap PlayButton", "wait 5");
+        Assert.IsType<GameRunningState>(State);
+        Assert.Equal("SI_BJORN".StableHashCode(), Stat("CurrentHero"));
+        Play("tap PauseButton", "tap Home", "tap Yes", "wait 3", "left", "left", "left", "wait 1", "tap ShopButton", "wait 1");
         TapBuy(Card("SI_GOLDCHEST"));
         for (int i = 0; i < 40 && Stat("AstridTokens") < 10; i++)
             Play("tap BuyMoreButton", "wait 1", "tap OpenChestButton", "wait 3");
