@@ -58,9 +58,12 @@ public class AchievementSync : MonoBehaviour
 			{
 				achievementToSync.MarkComplete();
 			}
-			// Platform progress is a percentage. For example, 40% of a target of 250 sets the stat
-			// to 100.
-			StatsManager.SetStat(achievementToSync.SignificantTask.stat, (int)(achievementProgress / 100f * (float)achievementToSync.SignificantTask.GetActualTargetValue()), false);
+			// Platform progress is a percentage of the target past the task's baseline. For example,
+			// 40% of a target of 250 from a baseline of 0 sets the stat to 100.
+			if (!achievementToSync.SignificantTask.id.Contains("-SESSION"))
+			{
+				StatsManager.SetStat(achievementToSync.SignificantTask.stat, achievementToSync.SignificantTask.GetActualTargetValue() - achievementToSync.SignificantTask.TargetValue + (int)(achievementProgress / 100f * (float)achievementToSync.SignificantTask.TargetValue), false);
+			}
 		}
 	}
 
@@ -73,7 +76,7 @@ public class AchievementSync : MonoBehaviour
 		}
 	}
 
-	private void OnApplicationExit()
+	private void OnDestroy()
 	{
 		SocialManager.Instance.socialNetwork.OnLoadedAchievements -= SyncAchievements;
 		GameEndedState.OnEndedSession -= SyncAchievements;

@@ -12,7 +12,11 @@ public class AnalyticsInitializer : MonoBehaviour
 
     void Awake()
     {
+#if UNITY_IOS
+        adjustComponent.appToken = iOSToken;
+#else
         adjustComponent.appToken = androidToken;
+#endif
 
         Adjust.appDidLaunch(
             adjustComponent.appToken,

@@ -200,8 +200,9 @@ using UnityEngine;
         instrumentsLayer[0].clip = instrumentsTracks[currentTrackIndex];
         instrumentsLayer[0].Play();
 
-        // Started by name so StopTracks can stop it by the same string. A reset call starts a
-        // second ManageTracks while the first keeps running.
+        // Started by name so StopTracks can stop it by the same string. A reset call stops the
+        // running ManageTracks first, so only one follows the difficulty.
+        StopCoroutine("ManageTracks");
         StartCoroutine("ManageTracks");
     }
 
@@ -1147,12 +1148,11 @@ using UnityEngine;
 
     public void StopMultiplier(bool playEndSFX = true)
     {
-        // Needs both the loop clip and the end clip; if either is unset, the loop is not stopped
-        // here.
-        if (multiplierActiveSound != null && multiplierEndSound != null)
+        // Stops the loop whenever its clip is set; the end clip plays only when it is set too.
+        if (multiplierActiveSound != null)
         {
             StopLoopedEffect(multiplierActiveSound);
-            if (playEndSFX)
+            if (playEndSFX && multiplierEndSound != null)
             {
                 PlayEffect(multiplierEndSound);
             }

@@ -49,9 +49,10 @@ public class AudioOnOff : MonoBehaviour
     public void SetAudioOff()
     {
         isMute = true;
-        // Saves the current listener volume so SetAudioOn can restore it; the default 1 is used
-        // when audio starts unmuted.
-        initialVolume = AudioListener.volume;
+        // Saves the current listener volume so SetAudioOn can restore it; a listener already at 0
+        // (muted before) keeps the volume saved before, or the default 1.
+        if (AudioListener.volume > 0)
+            initialVolume = AudioListener.volume;
         AudioListener.volume = 0;
         StatsManager.SetStat("AudioOnOff", 0, false);
     }

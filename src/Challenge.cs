@@ -158,9 +158,9 @@ public class Challenge
                         allTasksComplete = false;
                     }
                 }
-                // The IsComplete guard stops the message box from being queued again on later
-                // evaluations.
-                if (allTasksComplete && !IsComplete)
+                // The IsComplete and IsCompleteNotRewarded guards stop the message box from being
+                // queued again on later evaluations.
+                if (allTasksComplete && !IsComplete && !IsCompleteNotRewarded)
                 {
                     if (id.StartsWith("C_DCHALLENGE")) // Only show messagebox if the task is a daily challenge
                     {

@@ -360,10 +360,13 @@ public class ChallengeManager : MonoBehaviour
         InitializeDefaultResetTime();
 
         // Same absolute server day as the last completion means today's daily is done, so wait for
-        // midnight.
+        // midnight; a daily still awaiting its reward keeps waiting for it.
         if (StatsManager.GetStat("LastDailyCompleteDay") == TimeManager.GetAbsoluteDay(TimeManager.Instance.ServerTime))
         {
-            dailyChallengeState = DailyChallengeState.Cooldown;
+            if (dailyChallengeState != DailyChallengeState.AwaitingReward)
+            {
+                dailyChallengeState = DailyChallengeState.Cooldown;
+            }
         }
         else if (StatsManager.GetStat("LastDailyCompleteDay") + 1 == TimeManager.GetAbsoluteDay(TimeManager.Instance.ServerTime) || StatsManager.GetStat("DailyStreakProgression") == 0)
         {

@@ -477,13 +477,14 @@ public class CharacterController : MonoBehaviour
   Vector3 destinationRotation = new Vector3(0, 0, value);
   float initialTime = Time.time;
 
-  // The loop ends when the time runs out without setting t=1, so the target can stop just short of
-  // the destination angle. Zero duration skips the loop entirely.
+  // The loop ends when the time runs out, and t=1 is set after it, so the target rests on the
+  // destination angle. Zero duration skips the loop entirely.
   while (Time.time < initialTime + duration)
   {
    target.localEulerAngles = CoreUtils.Ease(initialRotation, destinationRotation, (Time.time - initialTime) / duration, ease);
    yield return null;
   }
+  target.localEulerAngles = CoreUtils.Ease(initialRotation, destinationRotation, 1f, ease);
 
   yield return null;
  }

@@ -139,6 +139,7 @@ public class CharacterRunningState : StateBehaviour
                 {
                     charactersHolder.localPosition = new Vector3(0f, characterController.defaultPlayerModelY, 0f);
                     RunQueuedCommand rqc = new RunQueuedCommand(SHADOW_OFFSET);
+                    animationManager.ExecuteCommand(rqc);
                 }
             }
             break;

@@ -121,8 +121,9 @@ public class ChestRewardController : MonoBehaviour
 	/// </summary>
 	public virtual void Continue()
 	{
-		// Outro has to run before the positions reset so running tweens can't move things back
-		// afterwards.
+		// The last chest's delayed reveal is stopped, and Outro has to run before the positions
+		// reset, so that neither can move or show things on the next chest afterwards.
+		StopAllCoroutines();
 		Outro();
 		rewardAmount.gameObject.SetActive(false);
 		rewardName.gameObject.SetActive(false);
@@ -162,9 +163,14 @@ public class ChestRewardController : MonoBehaviour
 
 	protected void Outro()
 	{
-		// Returns early before any chest is opened, since no reward object exists yet.
+		// Returns early before any chest is opened, since no reward object exists yet; a chest
+		// shown but not opened is still taken away.
 		if (currentChestObject == null || currentRewardObject == null)
+		{
+			if (currentChestObject != null)
+				Destroy(currentChestObject);
 			return;
+		}
 
 		AudioManager.instance.StopChestOpenSound();
 
@@ -173,6 +179,7 @@ public class ChestRewardController : MonoBehaviour
 		LeanTween.cancel(currentRewardObject.transform.parent.gameObject);
 		LeanTween.cancel(currentRewardObject);
         LeanTween.cancel(rewardCamera);
+		LeanTween.cancel(chestHolder);
 
 		if (currentRewardObject != null)
         	Destroy(currentRewardObject);

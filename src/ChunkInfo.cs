@@ -212,7 +212,7 @@ public class ChunkInfo : StaticObjectInfo
         {
             for (int i = 0; i < tile._gameObjects.Length; i++)
             {
-                if (tile._gameObjects[i].name == assetName)
+                if (tile._gameObjects[i] != null && tile._gameObjects[i].name == assetName)
                     return true;
             }
         }

@@ -107,6 +107,11 @@ public class ChunkManager : MonoBehaviour
 	private string tutorialChunkName;
 	private int tutorialMapIndex;
 	private int[] tutorialMapRespawnLane;
+	/// <summary>
+	/// The running prop loops, stopped before a new one starts
+	/// </summary>
+	private Coroutine propCreation;
+	private Coroutine propDestruction;
 	#endregion
 	
     public ChunkInfo PropGeneratorChunkInfo
@@ -462,16 +467,16 @@ public class ChunkManager : MonoBehaviour
 
 	public void StartPropCreation ()
 	{
-		// StopCoroutine with a new enumerator does not stop the running loop, so each call can add
-		// another loop.
-		this.StopCoroutine(CreateProps());
-		StartCoroutine(CreateProps());
+		if (propCreation != null)
+			this.StopCoroutine(propCreation);
+		propCreation = StartCoroutine(CreateProps());
 	}
 
 	public void StartPropDestruction ()
 	{
-		this.StopCoroutine(DestroyProps());
-		StartCoroutine(DestroyProps());
+		if (propDestruction != null)
+			this.StopCoroutine(propDestruction);
+		propDestruction = StartCoroutine(DestroyProps());
 	}
 
 	public static void PutTransformOnChunk (Transform target, Transform chunk, float percent)

@@ -95,6 +95,9 @@ public class ChunkMap
         }
         else
         {
+            // An AO block that is there but not loaded is skipped, so the mist info after it reads right.
+            if (reader.BaseStream.Position < reader.BaseStream.Length)
+                reader.BaseStream.Seek(reader.ReadInt32(), SeekOrigin.Current);
             chunk.aoData = null;
         }
 
@@ -133,12 +136,13 @@ public class ChunkMap
     /// </summary>
     public PropInfo[] RemovePropsByHash(int hash, int placementCursor)
 	{
-		List<PropInfo> newList = new List<PropInfo>();
+		// Indexes, not copies, so a trigger kept before its cleanup below keeps the cleaned data.
+		List<int> newList = new List<int>();
 		List<PropInfo> removedList = new List<PropInfo>();
 		for (int i=0; i<props.Length; i++)
 		{
 			if (props[i].tile!=placementCursor || props[i].hash!=hash)
-				newList.Add(props[i]);
+				newList.Add(i);
 			else
 			{
 				removedList.Add(props[i]);
@@ -173,7 +177,7 @@ public class ChunkMap
 				}
 			}
 		}
-		props = newList.ToArray ();
+		props = newList.ConvertAll(index => props[index]).ToArray ();
 		return removedList.ToArray ();
 	}
 
@@ -301,8 +305,7 @@ public class ChunkMap
 			return null;
 		
 		int lengthOfColor32 = 4;
-		// Trailing bytes beyond a multiple of 4 are dropped from the count, but Marshal.Copy still
-		// copies bytes.Length.
+		// Trailing bytes beyond a multiple of 4 are dropped from the count and left uncopied.
 		int length = bytes.Length / lengthOfColor32;
 		Color32[] colors = new Color32[length];
 		
@@ -310,7 +313,7 @@ public class ChunkMap
 		try {
 			handle = GCHandle.Alloc(colors, GCHandleType.Pinned);
 			IntPtr ptr = handle.AddrOfPinnedObject();
-			System.Runtime.InteropServices.Marshal.Copy(bytes, 0, ptr, bytes.Length);
+			System.Runtime.InteropServices.Marshal.Copy(bytes, 0, ptr, length * lengthOfColor32);
 		}
 		finally {
 			if (handle != default(GCHandle))

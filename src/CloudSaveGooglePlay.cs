@@ -52,6 +52,8 @@ public class CloudSaveGooglePlay : ICloudStatsSaveService {
 		};
 		GPGManager.loadSnapshotFailedEvent+= (error)=>{
 			ErrorDebug(error);
+			UIUtil.SetPanelActive("GenericLoading", false);
+			UIUtil.ShowMessageBox(Localization.Get("OUPS_KEY"), Localization.Get("SAVE_LOADED_FAIL"), MessageBox.MessageBoxButton.okButton);
 		};
     }
 

@@ -139,6 +139,7 @@ public class CoinTrailSpawner : MonoBehaviour
 		waitingForNewChunk = false;
 		stayOnLaneDuration = UnityEngine.Random.Range(minStayOnLaneDuration, maxStayOnLaneDuration);
 		currentLaneDuration = 0;
+		StopLanerTween();
 		spawnerLaner.localRotation = Quaternion.identity;
 	}
 

@@ -33,9 +33,9 @@ public class ComboHandler {
 			}
 			else
 			{
-				// Each input moves the history left by two bits. After a left swipe then a right
-				// swipe the value is (0<<2)|1 = 1.
-				comboFlags = (comboFlags << 2) | inputBits;
+				// Each input moves the history left by three bits, as input values run up to 6. After a
+				// left swipe then a right swipe the value is (0<<3)|1 = 1.
+				comboFlags = (comboFlags << 3) | inputBits;
 				startTime = Time.time;
 			}
 		}

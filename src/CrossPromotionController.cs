@@ -69,7 +69,7 @@ public class CrossPromotionController : MonoBehaviour
         yield return imageWww;
         yield return textWww;
 
-        if (imageWww.error == null)
+        if (imageWww.error == null && textWww.error == null && textWww.text.Contains(","))
         {
             _image = imageWww.texture;
 

@@ -85,8 +85,9 @@ using System;
 					    amount.text = dailyReward.value.ToString();
 					}
                     // While the daily challenge is unfinished, today is the slot after the last
-                    // ticked one, so the streak is stepped back by one to point at today.
-                    if (challengeMngr.DailyState != ChallengeManager.DailyChallengeState.Cooldown) {
+                    // ticked one; once it is done, today is the last ticked one, so the streak is
+                    // stepped back by one to point at today.
+                    if (challengeMngr.DailyState != ChallengeManager.DailyChallengeState.Available) {
                         daily -= 1;
                     }
                     if (daily == dayNumber) {

@@ -79,19 +79,18 @@ public class DailyRewardController : ChestRewardController
 
     private void ShowSoulgemsAsReward()
     {
-        // Uses the streak reward even on special days, when the reward field holds the special
-        // one.
-        rewardObj = GameObject.Instantiate(RewardManager.Instance.GetRewardModel(ChallengeManager.Instance.dailyChallenges[dailyProgress].SignificantReward));
+        // Shows the reward chosen in Continue, the special one on special days.
+        rewardObj = GameObject.Instantiate(RewardManager.Instance.GetRewardModel(reward));
         rewardObj.transform.parent = rewardRotationHolder;
         rewardObj.transform.localPosition = Vector3.zero;
         rewardObj.transform.localRotation = Quaternion.identity;
         rewardObj.transform.localScale = Vector3.zero;
         rewardObj.layer = LayerMask.NameToLayer("NewUI");
 
-        rewardAmountNumber = ChallengeManager.Instance.dailyChallenges[dailyProgress].SignificantReward.value;
+        rewardAmountNumber = reward.value;
 
         rewardAmount.text = rewardAmountNumber.ToString();
-        rewardName.key = ChallengeManager.Instance.dailyChallenges[dailyProgress].SignificantReward.title;
+        rewardName.key = reward.title;
 
         LeanTween.scale(rewardObj, new Vector3(rewardScale, rewardScale, rewardScale), scaleDuration).setEase(scaleEaseType);
         LeanTween.moveLocalY(rewardHeightHolder.gameObject, targetY, movementDuration).setEase(movementEaseType);

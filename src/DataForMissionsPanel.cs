@@ -43,10 +43,10 @@ public class DataForMissionsPanel : MonoBehaviour
     void OnEnable()
     {
         // Refresh runs before the tabs close so that completed missions are queued and their
-        // animation starts before the colliders are turned back on.
+        // animation starts first; the colliders are turned back on only while none runs.
         Refresh();
         tabExpansion.CloseAllTabs(true);  
-        ChangeCollidersState(true);
+        ChangeCollidersState(!isAnimating);
     }
 
     public void Refresh()
@@ -249,8 +249,8 @@ public class DataForMissionsPanel : MonoBehaviour
 
     public void ClosePanel()
     {
-        // A close request made during animations is deferred until the queue is empty.
-        if (completeMissions.Count > 0)
+        // A close request made during animations is deferred until the last one has ended.
+        if (completeMissions.Count > 0 || isAnimating)
         {
             closeAfterAnims = true;
             return;

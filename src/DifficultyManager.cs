@@ -156,6 +156,7 @@ public class DifficultyManager : MonoBehaviour {
 				mobsEntries.Add(new MobsEntry(this.targetMobs[i].mobType, this.targetMobs[i].mobName));
 			}
 			this.targetMobsStage = new DifficultyStage(mobsEntries.ToArray());
+			this.targetMobsStage.Parse();
 		}
 	}
 

@@ -5,12 +5,13 @@ public class DisableGlow : MonoBehaviour
 {
 
     /// <summary>
-    /// The coroutine keeps running on this component although its object has just been deactivated.
+    /// The object is hidden for two seconds; the coroutine that shows it again runs on the game state
+    /// manager, as an inactive object runs none.
     /// </summary>
     void OnTriggerEnter()
     {
         this.gameObject.SetActive(false);
-        this.StartCoroutine(this.Reactivate());
+        GameStateManager.Instance.StartCoroutine(this.Reactivate());
     }
 
     private IEnumerator Reactivate()

@@ -104,9 +104,8 @@ public class EndScreenCompetitionList : MonoBehaviour {
         usersList[index].SetPicture(scorers[position].pic);
         // Crops the picture by its height and width to fit the frame.
         UITextureCropper.CropTexture(usersList[index].picMaterial, scorers[position].pic.height, scorers[position].pic.width);
-        // Compares a slot index to a leaderboard position, which matches only when the list is
-        // shown in plain top order.
-        if (userPosition == index)
+        // Highlights the slot that shows the user's own leaderboard position.
+        if (userPosition == position)
         {
             usersList[index].SetBackgroundAlpha(alphaValForPlayer);
         }

@@ -82,7 +82,7 @@ public class EndScreenController : MonoBehaviour {
 
 	private void ShowNoInternet()
 	{
-		HideFriendsList();
+		competitionList.HideList();
 		// The error shows only when the login button is hidden, so the two never appear together.
 		if (!facebookButton.activeSelf)
 		{

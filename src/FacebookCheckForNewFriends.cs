@@ -21,7 +21,7 @@ public class FacebookCheckForNewFriends : MonoBehaviour {
 
     private List<LeaderboardProfile> friends;
 
-    void Start(){
+    void OnEnable(){
         
         SocialManager.Instance.facebookManager.OnAddedFriend += AddNewInvitedPlayersToList;
         SocialManager.Instance.facebookManager.OnLoadedScoresProfiles += OnLoadedFriends;

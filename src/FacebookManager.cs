@@ -23,12 +23,14 @@ public class FacebookManager : MonoBehaviour
 	}
 	private const string DATA = "data";
 	private const string PERMISSION = "permission";
+	private const string STATUS = "status";
 	/// <summary>
 	/// Quotes are part of the value because JSONNode.ToString returns string nodes wrapped in
 	/// double quotes, so these are compared against that quoted form.
 	/// </summary>
 	private const string PUBLISH_ACTIONS = "\"publish_actions\"";
 	private const string USER_FRIENDS = "\"user_friends\"";
+	private const string GRANTED = "\"granted\"";
 	private const string SCORES = "scores";
 	private const string FIRST_NAME = "first_name";
 	private const string USER = "user";
@@ -77,6 +79,7 @@ public class FacebookManager : MonoBehaviour
 	List<object>  friends;
 	Dictionary<string, object> scores;
 	IEnumerator coroutine;
+	Action loginCallback;
 
 	private static string userName = "Guest";
 
@@ -88,7 +91,7 @@ public class FacebookManager : MonoBehaviour
 		if (!FB.IsInitialized) {
 			FB.Init (SetInit, OnHideUnity);
 		} else {
-			FB.ActivateApp();
+			SetInit();
 		}
 	}
 
@@ -133,6 +136,8 @@ public class FacebookManager : MonoBehaviour
 		}
 		OnFBLoggedIn(FB.IsLoggedIn);
 		if (FB.IsLoggedIn) {
+			if (loginCallback != null)
+				loginCallback();
 			FB.API(ME_PERMISSIONS,HttpMethod.GET,CheckPermissionsCallback);
 		}
 	}
@@ -147,11 +152,11 @@ public class FacebookManager : MonoBehaviour
 		JSONNode data = JSON.Parse(result.RawResult);
 		int matches = 0;
 		for(int i = 0; i < data[DATA].AsArray.Count;i++){
-			if(data[DATA][i][PERMISSION].ToString().Equals(PUBLISH_ACTIONS) || data[DATA][i][PERMISSION].ToString().Equals(USER_FRIENDS))
+			if((data[DATA][i][PERMISSION].ToString().Equals(PUBLISH_ACTIONS) || data[DATA][i][PERMISSION].ToString().Equals(USER_FRIENDS)) && data[DATA][i][STATUS].ToString().Equals(GRANTED))
 				matches++;
 		}
-		// Every entry naming one of the two permissions is counted, so this holds only when the
-		// two are found exactly twice in total.
+		// Every granted entry naming one of the two permissions is counted, so this holds only when
+		// the two are found granted exactly twice in total.
 		allPermissionsGiven = matches == permissionsNumber;
 		if(allPermissionsGiven){
 			coroutine = CheckIfTimedOut(CallbacksTimeOut.RetrieveUserScoreCallback);
@@ -246,6 +251,7 @@ public class FacebookManager : MonoBehaviour
 
 	public void LogUserIn(Action callback = null)
 	{
+		loginCallback = callback;
 		// Logging out first makes the read-permission dialog always start from a fresh session.
 		FB.LogOut();
 		StopTimeoutCoroutine();
@@ -333,7 +339,7 @@ public class FacebookManager : MonoBehaviour
 		if(FB.IsLoggedIn){
 			if(AppProtection.appIsCracked)
 				return;
-			// Posts only when the score beats the last one read from Facebook.
+			// Posts only when the score beats the last one read from or posted to Facebook.
 			if(playerScoreFromFB < score){
 				isPushingScore = true;
 				Dictionary<string, string> scoreData = new Dictionary<string, string>();
@@ -344,6 +350,8 @@ public class FacebookManager : MonoBehaviour
 				// 40.
 				FB.API(ME_SCORES, HttpMethod.POST, r => {
 					StopTimeoutCoroutine();
+					if(r.Error == null)
+						playerScoreFromFB = score;
 					coroutine = CheckIfTimedOut(CallbacksTimeOut.ScoresCallback);
 					StartCoroutine(coroutine);
 					FB.API(REFRESH_SCORES_CALLBACK_STRING, HttpMethod.GET, ScoresCallback);

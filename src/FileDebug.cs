@@ -9,7 +9,7 @@ public class FileDebug
     /// <summary>
     /// Keyed by the current time, so messages in the same clock tick are joined into one entry.
     /// </summary>
-    public static Dictionary<System.DateTime, string> debugCache;
+    public static Dictionary<System.DateTime, string> debugCache = new Dictionary<System.DateTime, string>();
 
     public static void Log(string logMessage)
     {
@@ -18,13 +18,14 @@ public class FileDebug
             debugCache = new Dictionary<System.DateTime, string>();
         }
 
-        if (debugCache.ContainsKey(System.DateTime.Now))
+        System.DateTime now = System.DateTime.Now;
+        if (debugCache.ContainsKey(now))
         {
-            debugCache[System.DateTime.Now] += string.Format("\n {0}",logMessage);
+            debugCache[now] += string.Format("\n {0}",logMessage);
         }
         else
         {
-            debugCache.Add(System.DateTime.Now, logMessage);
+            debugCache.Add(now, logMessage);
         }
 
         // Written out once more than five distinct timestamps are held, then started fresh.
@@ -37,7 +38,7 @@ public class FileDebug
 
     static void WriteCacheToFile()
     {        
-        // Appends to DebugLog under persistentDataPath; the cache must not be null here.
+        // Appends to DebugLog under persistentDataPath.
         StreamWriter sw = new StreamWriter(Application.persistentDataPath + "/DebugLog", true, Encoding.UTF8);
         foreach (KeyValuePair<System.DateTime, string> log in debugCache)
         {

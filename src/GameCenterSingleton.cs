@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Game Center backend. The plugin reports results through static GameCenterManager events hooked
-/// in Start.
+/// in OnEnable.
 /// </summary>
 public class GameCenterSingleton : SocialNetwork
 {
@@ -337,6 +337,7 @@ public class GameCenterSingleton : SocialNetwork
 
 	private void reportScoreFailed(string error)
 	{
+		isPushingScore = false;
 		OnError(error);
 	}
 
@@ -420,7 +421,7 @@ public class GameCenterSingleton : SocialNetwork
 		}
 	}
 
-	private void Start()
+	private void OnEnable()
 	{
 		GameCenterManager.playerDataLoadedEvent += playerDataLoaded;
 		GameCenterManager.playerAuthenticatedEvent += playerAuthenticated;
@@ -442,8 +443,8 @@ public class GameCenterSingleton : SocialNetwork
 	}
 
 	/// <summary>
-	/// The GameCenterManager events are static, so each handler added in Start must be removed here
-	/// or it would keep this object referenced.
+	/// The GameCenterManager events are static, so each handler added in OnEnable must be removed
+	/// here or it would keep this object referenced.
 	/// </summary>
 	private void OnDisable()
 	{

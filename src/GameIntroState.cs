@@ -12,6 +12,9 @@ public class GameIntroState : State {
 
     public override void TransitionIn()
     {
+		CharacterController.Instance.shadow.transform.localScale = Vector3.one;
+     	// The shadow is hidden here and customised on exit, so it stays off until the run starts.
+     	CharacterController.Instance.shadow.SetActive( false );
 		// With tutorial progress above zero, the cinematic is skipped and the running state starts
 		// at once.
 		if( ForwardMovement.Instance.TutorialProgress > 0 )
@@ -26,9 +29,6 @@ public class GameIntroState : State {
 			CinematicManager.Instance.PlayCinematic( CINEMATIC_MENU2PLAY );
 		}
 		AudioManager.instance.PlayHorn();
-		CharacterController.Instance.shadow.transform.localScale = Vector3.one;
-     	// The shadow is hidden here and customised on exit, so it stays off until the run starts.
-     	CharacterController.Instance.shadow.SetActive( false );
     }
 
     public override void TransitionOut() {

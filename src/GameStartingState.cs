@@ -48,20 +48,15 @@ public class GameStartingState : State {
         bool completedMissions = ChallengeManager.Instance.HasCompletedMissions();
 		GameStateManager.Instance.SwitchState(new MainMenuState());
 
-        // Clearing the flag and setting the stat before the recursive call below ends the
-        // recursion after one pass.
+        // Clearing the flag and setting the stat shows the warning once.
         if( AdjustQualitySettings.Instance != null && AdjustQualitySettings.Instance.UnsupportedDevice == true && StatsManager.GetStat("ShowedPerformanceWarning") == 0 )
         {
             UIUtil.ShowMessageBox( Localization.Get( "OUPS_KEY" ), Localization.Get( "OLD_DEVICE_MESSAGE" ),
             MessageBox.MessageBoxButton.okButton,
-            (MessageBox.MessageBoxAction)GoToMainMenuState,
-            (MessageBox.MessageBoxAction)GoToMainMenuState );
+            null, null );
 
             AdjustQualitySettings.Instance.UnsupportedDevice = false;
             StatsManager.SetStat("ShowedPerformanceWarning", 1);
-            // This re-runs the whole menu switch and popups at once, so the main menu is entered
-            // twice on this path.
-            GoToMainMenuState();
         }
 
         if (AppProtection.appIsCracked) 

@@ -94,8 +94,7 @@ public class GooglePlayServicesManager : SocialNetwork {
 	}
 
 	/// <summary>
-	/// Marks a submission as in flight until the success callback clears it; a failed submission
-	/// leaves the flag set.
+	/// Marks a submission as in flight until the success or failure callback clears it.
 	/// </summary>
 	public override void PushScore(long score, string leaderBoardID) {		
 		if (IsLoggedIn() && playerScoreFromGooglePlay < score) {
@@ -292,12 +291,12 @@ public class GooglePlayServicesManager : SocialNetwork {
 	}
 
 	/// <summary>
-	/// Returns false only when signed out; otherwise true, whether the achievement was already
-	/// complete or an increment was sent. The local step count is raised at once without waiting
-	/// for the service.
+	/// Returns false when signed out or the achievement's data is not loaded yet; otherwise true,
+	/// whether the achievement was already complete or an increment was sent. The local step count
+	/// is raised at once without waiting for the service.
 	/// </summary>
 	public override bool ReportAchievementProgress(string achievementID, float progressCompleted) {
-		if (IsLoggedIn()) {
+		if (IsLoggedIn() && GetAchievementMetadata(achievementID) != null) {
 			if (!IsAchievementComplete(achievementID)) {
 				int increment = CalculateNecessaryIncrement(achievementID, progressCompleted);
 				PlayGameServices.incrementAchievement(achievementID, CalculateNecessaryIncrement(achievementID, progressCompleted));
@@ -394,6 +393,7 @@ public class GooglePlayServicesManager : SocialNetwork {
 	}
 
 	void ReportScoreFailed(string s1, string s2) {
+		isPushingScore = false;
 		Debug.Log("Submitting Google Play scores for the user has failed");
 		Debug.Log(s1);
 		Debug.Log(s2);

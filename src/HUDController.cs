@@ -72,6 +72,12 @@ public class HUDController : MonoBehaviour
          }
     }
 
+    void OnDisable()
+    {
+        facebookManager.OnLoadedScoresProfiles -= scoreCompetition.LoadData;
+        facebookManager.OnLoadedScoresProfiles -= EnableScoreCompetition;
+    }
+
     void FixedUpdate()
     {
         if (enableScoreCompetition)

@@ -58,7 +58,7 @@ public class HandleButtonTweens : MonoBehaviour {
 		// Tween1 on enable.
 		LeanTween.cancel (this.gameObject);
 		this.gameObject.transform.localEulerAngles = new Vector3 (0, 0, 0);
-		StopCoroutine (this.DelayBetweenTweens ());	
+		StopAllCoroutines ();
 	}
 
 	IEnumerator DelayBetweenTweens () {

@@ -151,12 +151,13 @@ public class Hint : MonoBehaviour
     }
 
     /// <summary>
-    /// Cancels all tweens on this object and marks the hint stopped.
+    /// Cancels all tweens on this object and its trail and marks the hint stopped.
     /// </summary>
     public void Stop()
     {
         if (this.trail != null)
         {
+            LeanTween.cancel(this.trail);
             this.trail.transform.localPosition = this.initialTrailPos;
         }
         LeanTween.cancel(gameObject);

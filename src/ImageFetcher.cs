@@ -36,11 +36,11 @@ public class ImageFetcher : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;  
 		
-		// On a download error the object is deactivated, but the lines after this still run for
-		// that same frame.
+		// On a download error the object is deactivated and the image is left unset.
 		if (www.error != null)
         {
             gameObject.SetActive(false);
+            yield break;
         }
         
 		NGUITools.SetActive(loadingGizmo, false);

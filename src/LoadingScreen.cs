@@ -40,7 +40,7 @@ public class LoadingScreen : MonoBehaviour {
 		if (async != null) {
 			// Unity reports load progress up to 0.9 while activation is held back.
 			progressBar.value = async.progress;
-		} else if (AssetBundleLoader.Instance.Finished) {
+		} else {
 			progressBar.value = AssetBundleLoader.Instance.Progress;
 		}
 	}

@@ -144,9 +144,12 @@ public sealed class Manifest
 		builder.AppendFormat("Platform type: {0}", _platform);
 		builder.AppendLine();
 		
-		foreach(KeyValuePair<string, Asset> asset in _assets)
+		if(_assets != null)
 		{
-			builder.AppendLine(asset.Value.ToString());
+			foreach(KeyValuePair<string, Asset> asset in _assets)
+			{
+				builder.AppendLine(asset.Value.ToString());
+			}
 		}
 		
 		return builder.ToString();

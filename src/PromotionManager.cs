@@ -73,9 +73,16 @@ public class PromotionManager : MonoBehaviour {
                     }
                 }
             }
-            else if (BreadcrumbManager.Instance.breadcrumbDictionary.ContainsKey(promotionItems[i].promoID))
+            else
             {
-                BreadcrumbManager.Instance.breadcrumbDictionary.Remove(promotionItems[i].promoID);
+                // Breadcrumbs are keyed by item ID, so each of the promotion's items loses its own.
+                for (int j = 0; j < promotionsItemsPromoted.Length; j++)
+                {
+                    if (promotionsItemsPromoted[j].promoID == promotionItems[i].promoID)
+                    {
+                        BreadcrumbManager.Instance.breadcrumbDictionary.Remove(promotionsItemsPromoted[j].ID);
+                    }
+                }
             }
         }
     }

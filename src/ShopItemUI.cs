@@ -180,8 +180,8 @@ public class ShopItemUI : MonoBehaviour {
         if (newItem != ShopItem) {
             ShopItem = newItem;
 
-            title.text = Localization.Get( ShopItem.name );
-            description.text = ShopItem.description;
+            title.text = string.Format( Localization.Get( ShopItem.name ), StatsManager.GetStat( stat ) );
+            description.text = Localization.Get( ShopItem.description );
         }
     }
 

@@ -52,10 +52,10 @@ public class SideCollider : MonoBehaviour
     if (cc.HasActive ("StrafeLeft") || cc.HasActive ("StrafeRight"))
     {		
       //don't proceed if MC already was hit against the sides
-			if (!cc.isLocked)
+			if (!cc.isLocked && !cc.HasState ("CharacterDeadState") && cc.HasActive (colliderSide == ColliderSide.Left ? "StrafeLeft" : "StrafeRight"))
 			{
-				// Locks before any other effect so a second overlapping trigger can't bounce the
-				// character again.
+				// Only a strafe into this side bounces. Locks before any other effect so a second
+				// overlapping trigger can't bounce the character again.
 				cc.isLocked = true;
 			  if (colliderSide == ColliderSide.Left && cc.HasActive ("StrafeLeft") && !cc.HasState ("CharacterDeadState"))
 			  {

@@ -39,6 +39,7 @@ public class SingleBundleLoader : MonoBehaviour
 			// Gives up once the cache has not become ready within downloadTimeoutTime seconds.
 			if(waitedFor > downloadTimeoutTime)
 			{
+				progress = 1f;
 				yield break;
 			}
 		}
@@ -107,7 +108,12 @@ public class SingleBundleLoader : MonoBehaviour
 				Debug.Log(timeNotChanged);
 				if(timeNotChanged > downloadTimeoutTime)
 				{
-					AssetBundleLoader.Instance.UpdateFailed = true;
+					progress = 1f;
+					// As after an error, local loading mode does not raise UpdateFailed again.
+					if(!loadLocal)
+					{
+						AssetBundleLoader.Instance.UpdateFailed = true;
+					}
 					StopAllCoroutines();
 				}
 			}
@@ -126,6 +132,13 @@ public class SingleBundleLoader : MonoBehaviour
 		}
 		
 		progress = 1f;
+
+		// FetchAsset takes the bundle from the download when it resumes, which can be a frame after
+		// this, so the cleanup waits until the bundle is taken.
+		while(!AssetBundleLoader.Instance.assetBundles.ContainsKey(((string)param[0]).Split('.')[0]))
+		{
+			yield return new WaitForEndOfFrame();
+		}
 
 		// Cleanup WWW after download
 		if(downloadWWW != null)

@@ -269,7 +269,7 @@ public class SocialPanel : MonoBehaviour {
 		Debug.Log("\n ## trying to refresh facebook, `cause of ios9 bug. \n");
 		if (FBLeaderboard.activeSelf)
 		{
-			ShowFBLeaderboardPanel();
+			LoadFBLeaderboardPanel();
 		}
 	}
 }

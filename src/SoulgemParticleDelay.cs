@@ -19,9 +19,8 @@ public class SoulgemParticleDelay : MonoBehaviour
 
 	private void OnDisable()
 	{
-		// This stops a new enumerator rather than the running one, so the pending Play may still
-		// happen.
-		StopCoroutine(StartParticles());
+		// Stops the pending Play; the next enable starts the delay again.
+		StopAllCoroutines();
 	}
 
 	#endregion

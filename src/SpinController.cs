@@ -97,8 +97,9 @@ public class SpinController : MonoBehaviour
         HideButton();
         spinner.localEulerAngles = Vector3.zero;
         // Restores the chest order saved before AssignChests reordered it, so the next showing
-        // starts from the original array.
-        chestInfos = chestsDump;
+        // starts from the original array; with no chest opened the order was never changed.
+        if (chestsDump != null)
+            chestInfos = chestsDump;
         bwPost.Alpha = 0;
 
         // Puts the previously chosen chest back on the Chest layer after it was moved to Water.

@@ -203,8 +203,8 @@ public class StatsManager : MonoBehaviour
     public static bool SaveCorrupted { get; private set; }
 
     /// <summary>
-    /// Order matters here. The crypto key is set before LoadStats reads ObscuredPrefs. The tamper
-    /// handler is attached only after the load.
+    /// Order matters here. The crypto key is set and the tamper handler attached before LoadStats
+    /// reads ObscuredPrefs.
     /// </summary>
     void Awake()
     {
@@ -218,6 +218,7 @@ public class StatsManager : MonoBehaviour
         cloudSaveService = new CloudSaveGooglePlay();
         ((CloudSaveGooglePlay)cloudSaveService).OnLoadedSave += LoadData;
 
+        ObscuredPrefs.onAlterationDetected += CheatDetected;
         LoadStats();
 
         //Initialized along with the shop
@@ -225,7 +226,6 @@ public class StatsManager : MonoBehaviour
 
         // Lets prefs saved on another device or install be read.
         ObscuredPrefs.readForeignSaves = true;
-        ObscuredPrefs.onAlterationDetected += CheatDetected;
 
         GetSaveGames();
     }
@@ -417,11 +417,17 @@ public class StatsManager : MonoBehaviour
         if (stats.ContainsKey(statId))
         {
             stats[statId] += value;
-            StatModified.Invoke(statId);
+            if (StatModified != null)
+            {
+                StatModified.Invoke(statId);
+            }
             if (includeSessionStat)
             {
                 stats[statId + SESSION_STAT] += value;
-                StatModified.Invoke(statId + SESSION_STAT);
+                if (StatModified != null)
+                {
+                    StatModified.Invoke(statId + SESSION_STAT);
+                }
             }
         }
         else
@@ -445,7 +451,10 @@ public class StatsManager : MonoBehaviour
             if (includeSessionStat)
             {
                 stats[statId + SESSION_STAT] = value;
-                StatModified.Invoke(statId + SESSION_STAT);
+                if (StatModified != null)
+                {
+                    StatModified.Invoke(statId + SESSION_STAT);
+                }
             }
         }
         else

@@ -55,9 +55,9 @@ public class Task
 
 	public float GetProgress()
 	{
-		// The percentage uses the raw stat over the absolute target, not progress since the
-		// baseline. With baseline 40, target 50 and stat 40, this shows 80.
-		return Mathf.Clamp((StatsManager.GetStat (stat) * 100f) / (int)actualTargetValue, 0f, 100f);
+		// The percentage is the progress since the baseline over the target. With baseline 40,
+		// target 10 and stat 45, this shows 50.
+		return Mathf.Clamp(((StatsManager.GetStat (stat) - initialValue) * 100f) / TargetValue, 0f, 100f);
 	}
 
 	public bool IsComplete

@@ -73,9 +73,8 @@ public class TimeManager : MonoBehaviour
 	}
 
 	public TimeSpan TimeToMidnight (){
-		// Uses the device's date for midnight but the last synced server time, not the live
-		// ServerTime.
-		return DateTime.Today.AddDays(1).Subtract(serverTime);
+		// Uses the device's date for midnight and the live ServerTime.
+		return DateTime.Today.AddDays(1).Subtract(ServerTime);
 	}
 
 	public void UpdateTime()

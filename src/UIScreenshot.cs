@@ -37,6 +37,11 @@ public class UIScreenshot : MonoBehaviour {
 		rndr.material.mainTexture = rt;
 	}
 
+	void OnDestroy ()
+	{
+		Destroy (rt);
+	}
+
 	/// <summary>
 	/// Regaining focus with the holder visible rebuilds the texture and captures again, since its
 	/// contents may be lost.

@@ -13,7 +13,9 @@ public class UITrail : MonoBehaviour
 
 	public void Animate()
 	{
-		// Hiding first lets a repeated call restart the reveal from an empty trail.
+		// Stopping a reveal still running and hiding first lets a repeated call restart the reveal
+		// from an empty trail.
+		base.StopAllCoroutines();
 		this.Hide();
 		base.StartCoroutine(this.AnimateProgressively());
 	}

@@ -77,6 +77,19 @@ public class EconomyTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void TheLastChestOffersNoNewChestBeforeItIsOpenedWhenContinueIsTappedEarly()
+    {
+        StatsManager.SetStat("Runes", 10);
+        OpenShop();
+        StatsManager.SetStat("GoldChests", 2);
+        TapBuy(Card("SI_GOLDCHEST"));
+        Play("wait 1", "tap OpenChestButton", "wait 2", "tap OpenChestButton", "wait 1");
+        Play("tap OpenChestButton", "wait 1.2", "tap OpenChestButton", "wait 2");
+        Assert.Equal(0, Stat("GoldChests"));
+        Assert.False(Player.Find<ChestRewardController>("ChestRewardPanel").buyMoreButton.activeSelf);
+    }
+
+    [Fact]
     public void BuyingAPotionSpendsGemsAndAddsTheWeekendsPotions()
     {
         OpenShop();

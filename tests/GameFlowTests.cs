@@ -127,6 +127,21 @@ public class GameFlowTests : GameTest
         Assert.True(UIUtil.Instance.mainMenu.noUIHolder.activeSelf);
     }
 
+    [Fact]
+    public void AnUnsupportedDeviceIsWarnedOnceAtTheMainMenu()
+    {
+        AdjustQualitySettings.Instance.UnsupportedDevice = true;
+        Runs.ToMenu();
+
+        Assert.IsType<MainMenuState>(State);
+        Assert.True(Runs.Shown("MessageBoxPanel"));
+        Assert.Equal(Localization.Get("OLD_DEVICE_MESSAGE"), Scene.Objects["UI/Anchor/MessageBoxPanel/Message"].GetComponent<UILabel>().text);
+        Play("tap Ok", "wait 1");
+        Assert.False(Runs.Shown("MessageBoxPanel"));
+        Assert.IsType<MainMenuState>(State);
+        Assert.Equal(1, StatsManager.GetStat("ShowedPerformanceWarning"));
+    }
+
     [Theory]
     [InlineData("HeroesButton", typeof(HeroesState), "CharacterSelPanel")]
     [InlineData("ShopButton", typeof(ShopState), "ShopPanel")]
@@ -180,6 +195,24 @@ public class GameFlowTests : GameTest
     }
 
     [Fact]
+    public void AfterATutorialFlashbackTheRunMusicCrossfadesToTheNextStageOnce()
+    {
+        Play("wait 6", "tap PlayButton", "wait 4");
+        Runs.Put("Rock");
+        Play("", "", "wait 5.5");
+        Assert.IsType<GameRunningState>(State);
+        CollisionManager.instance.SetGodModeStatus(true);
+        Runs.RunTo(1000);
+
+        AudioSource[] layers = AudioManager.instance.instrumentsLayer.ToArray();
+        for (int i = 0; i < 600; i++)
+        {
+            Program.Frames(1);
+            Assert.False(layers.All(l => l.isPlaying && l.volume > 0f && l.clip == layers[0].clip), "the stage's track plays twice");
+        }
+    }
+
+    [Fact]
     public void SkippingTheTutorialFromPauseGoesToTheFullMenu()
     {
         Play("wait 6", "tap PlayButton", "wait 4", "tap PauseButton", "tap Home", "tap Yes", "wait 1");
@@ -223,6 +256,17 @@ public class GameFlowTests : GameTest
         Play("wait 1.5");
         Assert.IsType<GameRunningState>(State);
         Assert.Equal(1f, Time.timeScale);
+
+        // After more resumes one prop builder still lays the track: a frame gets at most a map's
+        // triggers and spawners and two of its props.
+        CollisionManager.instance.SetGodModeStatus(true);
+        Play("tap PauseButton", "tap Resume", "wait 4", "tap PauseButton", "tap Resume", "wait 4");
+        Transform props = GameObject.Find("PropsHolder").transform;
+        for (int i = 0, count = props.childCount; i < 300; i++, count = props.childCount)
+        {
+            Program.Frames(1);
+            Assert.True(props.childCount - count <= 6);
+        }
     }
 
     [Fact]

@@ -68,6 +68,31 @@ public class ProgressionTests : GameTest
         Assert.Equal(3, Missions.CurrentChallenges.Count(c => c.state == Challenge.ChallengeState.Active));
     }
 
+    [Fact]
+    public void TheMissionTabsTakeNoTapWhileACompletedMissionAnimates()
+    {
+        Player.PastTutorial();
+        Play("wait 6");
+        Challenge mission = FirstOneTaskMission();
+        string other = "Mission" + (Missions.CurrentChallenges.IndexOf(mission) + 1) % 3;
+        StatsManager.IncStat(mission.SignificantTask.stat, mission.SignificantTask.TargetValue);
+        Play("tap MissionsButton", "wait 0.5", "tap " + other, "wait 3");
+        Assert.False(Player.Find<SlideDownDetailsOnClick>(other).itemIsOpen);
+    }
+
+    [Fact]
+    public void ContinuingWhileTheLastMissionAnimatesLeavesTheMissionsScreenWhenItEnds()
+    {
+        Player.PastTutorial();
+        Play("wait 6");
+        Challenge mission = FirstOneTaskMission();
+        StatsManager.IncStat(mission.SignificantTask.stat, mission.SignificantTask.TargetValue);
+        Play("tap SettingsButton", "wait 1", "tap Back", "wait 0.5", "tap ContinueButton");
+        Assert.IsType<EndGameMissionState>(State);
+        Play("wait 3");
+        Assert.IsType<MainMenuState>(State);
+    }
+
     static string Text(Challenge mission)
     {
         Assert.NotEqual(mission.description, Localization.Get(mission.description));
@@ -253,6 +278,16 @@ public class ProgressionTests : GameTest
     }
 
     [Fact]
+    public void AnAchievementsProgressCountsFromWhereItStarted()
+    {
+        Player.PastTutorial();
+        StatsManager.SetStat("AC_EnemiesKilled", 40);
+        Play("wait 6", "tap SocialButton", "wait 1", "tap AchievementsButton", "wait 1");
+        JalvaNiaAchievement slayer = Object.FindObjectsOfType<JalvaNiaAchievement>().Single(r => r.icon.spriteName == "A_SLAYER");
+        Assert.Equal(0f, slayer.backgroundProgress.fillAmount);
+    }
+
+    [Fact]
     public void AchievementProgressIsReportedToThePlatformAtSignInAndAfterEachRun()
     {
         Player.PastTutorial();
@@ -280,6 +315,16 @@ public class ProgressionTests : GameTest
                 Assert.Contains("achievement A_SLAYER +1 sent", log);
                 Assert.Equal(40 + run, steps());
             }
+
+            // A new install that counted 40 kills before the achievement began takes the platform's 42 on top.
+            PlayerLoop.Quit();
+            PlayerPrefs.DeleteAll();
+            PlayerPrefs.Save();
+            Load();
+            Player.PastTutorial();
+            StatsManager.SetStat("AC_EnemiesKilled", 40);
+            Play("wait 6");
+            Assert.Equal(82, StatsManager.GetStat("AC_EnemiesKilled"));
         }
         finally { PlayGameServices.SignInForTest(null, null); }
     }

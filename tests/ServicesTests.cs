@@ -80,6 +80,34 @@ public class ServicesTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void TheFacebookLoginButtonHidesAfterALoginFromThePlatformLeaderboard()
+    {
+        FB.SignInForTest(user, "Ann Lee");
+        FB.LogOut();
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1", "tap LeaderboardButton", "wait 1");
+        Assert.True(Shown("UI/Anchor/SocialPanel/FBLoginButton"));
+
+        Play("tap FBLoginButton", "wait 2");
+
+        Assert.True(FB.IsLoggedIn);
+        Assert.False(Shown("UI/Anchor/SocialPanel/FBLoginButton"));
+    }
+
+    [Fact]
+    public void ARestartRestoresTheFacebookLoginAndPostsABetterLocalHighScore()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        Runs.ToMenu();
+        StatsManager.SetStat("Highscore", 500);
+
+        Restart();
+        Runs.ToMenu();
+
+        Assert.Equal(500, FacebookScore(user));
+    }
+
+    [Fact]
     public void ANewHighScoreIsPostedToFacebook()
     {
         FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
@@ -89,6 +117,25 @@ public class ServicesTests : GameTest, IDisposable
 
         Assert.True(StatsManager.GetStat("Highscore") > 0);
         Assert.Equal(StatsManager.GetStat("Highscore"), FacebookScore(user));
+    }
+
+    [Fact]
+    public void ALowerRecordDoesNotOverwriteTheBestPostedToFacebook()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        Runs.ToMenu();
+        RunToDeathScreen();
+        BackToMenu();
+        int best = FacebookScore(user);
+
+        // An older save (a cloud load) brings back a lower high score, and a short run beats it.
+        StatsManager.SetStat("Highscore", 1);
+        Play("tap PlayButton", "wait 4");
+        Runs.Put("Rock");
+        Play("wait 3.5", "tap CancelButton", "wait 1");
+
+        Assert.InRange(StatsManager.GetStat("Highscore"), 2, best - 1);
+        Assert.Equal(best, FacebookScore(user));
     }
 
     [Fact]
@@ -129,6 +176,20 @@ public class ServicesTests : GameTest, IDisposable
         var deathRows = Obj("UI/Anchor/DeadPanel/CompetitionList").GetComponentsInChildren<SocialUserForDeathScreen>();
         Assert.Equal(new[] { "Ann\n " + FacebookScore(user), "Bo\n 30", "Freya\n 80" }, deathRows.Take(3).Select(r => r.GetName() + " " + r.GetScore()).OrderBy(r => r));
         Assert.True(Shown("UI/Anchor/DeadPanel/CompetitionList/User3/InviteButton"));
+    }
+
+    [Fact]
+    public void RegainingFocusRefreshesTheFriendsLeaderboard()
+    {
+        FB.SignInForTest(user, "Ann Lee", "user_friends", "publish_actions");
+        Runs.ToMenu();
+        Play("tap SocialButton", "wait 1");
+        FB.AddFriendForTest("f1", "Freya Olsen", 80);
+
+        Play("focus off", "focus on", "wait 3");
+
+        var rows = Obj("UI/Anchor/SocialPanel/FBLeaderboard/Grid").GetComponentsInChildren<SocialUser>();
+        Assert.Contains("Freya\n 80", rows.Select(r => r.GetName() + " " + r.GetScore()));
     }
 
     [Fact]
@@ -298,6 +359,21 @@ public class ServicesTests : GameTest, IDisposable
         Assert.Equal(0, StatsManager.GetStat("AudioOnOff"));
         Assert.True(Shown("UI/Anchor/MessageBoxPanel"));
         Assert.Equal(Localization.Get("SAVE_LOADED_SUCCESS"), Obj("UI/Anchor/MessageBoxPanel/Message").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void ACloudSaveThatFailsToLoadClosesTheLoadingPanelAndSaysSo()
+    {
+        PlayGameServices.SignInForTest(user, "Ann");
+        Runs.ToMenu();
+        PlayGameServices.SetSnapshotChoiceForTest(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("SaveHash").ToString());
+        Play("tap SettingsButton", "tap CloudLoadButton");
+        PlayGameServices.SignInForTest(null, null); // signed out of Play Games while the box asks
+
+        Play("tap Yes", "wait 1");
+
+        Assert.False(Shown("UI/Anchor/GenericLoading"));
+        Assert.Equal(Localization.Get("SAVE_LOADED_FAIL"), Obj("UI/Anchor/MessageBoxPanel/Message").GetComponent<UILabel>().text);
     }
 
     [Fact]

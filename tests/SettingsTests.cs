@@ -25,6 +25,9 @@ public class SettingsTests : GameTest
         Play("wait 6");
         Assert.Equal(0f, AudioListener.volume);
         Assert.True(AudioOnOff.Instance.isMute);
+
+        Play("tap SettingsButton", "tap AudioButton");
+        Assert.Equal(1f, AudioListener.volume);
     }
 
     [Fact]
@@ -128,13 +131,16 @@ public class SettingsTests : GameTest
         Assert.Equal(1, StatsManager.GetStat("RateAppDisabled"));
     }
 
-    [Fact]
-    public void ATamperedSaveIsResetAfterTheWarning()
+    [Theory]
+    [InlineData("T_JUMPS_10")]
+    [InlineData("Soulgems")]
+    public void ATamperedSaveIsResetAfterTheWarning(string key)
     {
         ServicesTests.SkipTutorialToMenu();
         PlayerLoop.Quit();
         PlayerLoop.Reset();
-        PlayerPrefs.SetString(ObscuredPrefs.EncryptKey("T_JUMPS_10"), "AAAA");
+        PlayerPrefs.SetString(ObscuredPrefs.EncryptKey(key), "AAAA");
+        ObscuredPrefs.onAlterationDetected = null; // as a new process starts
         Program.Start();
         Play("wait 6");
         Assert.True(StatsManager.SaveCorrupted);
