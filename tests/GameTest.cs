@@ -24,7 +24,8 @@ public abstract class GameTest : IDisposable
 
     /// <summary>
     /// The engine reset destroys the last test's objects, but the game's static events keep their
-    /// handlers (a new process starts them empty): those are dropped before the start. The start's
+    /// handlers (a new process starts them empty): those of destroyed objects and of the game's plain
+    /// objects (the cloud save that each start makes) are dropped before the start. The start's
     /// loader scene runs until it has loaded the main scene.
     /// </summary>
     protected static void Load()
@@ -36,7 +37,8 @@ public abstract class GameTest : IDisposable
                 {
                     var d = (Delegate)f.GetValue(null);
                     foreach (Delegate h in d.GetInvocationList())
-                        if (h.Target is UnityEngine.Object o && !o) d = Delegate.Remove(d, h);
+                        if (h.Target is UnityEngine.Object o ? !o : h.Target != null && h.Target.GetType().Assembly == typeof(StatsManager).Assembly)
+                            d = Delegate.Remove(d, h);
                     f.SetValue(null, d);
                 }
         Program.Start();
