@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Social and services (jobs 43-52): Facebook, Play Games, ads, cloud save, cross-promotion, analytics.
+/// Social and services: Facebook, Play Games, ads, cloud save, cross-promotion, analytics.
 /// </summary>
 public class ServicesTests : GameTest, IDisposable
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Settings and misc UI (jobs 53-58): sound, language, toggles, info, rate prompt, corrupted save.
+/// Settings and misc UI: sound, language, toggles, info, rate prompt, corrupted save.
 /// </summary>
 public class SettingsTests : GameTest
 {
