@@ -313,7 +313,7 @@ public class EconomyTests : GameTest, IDisposable
         Play("tap Tab2", "wait 2");
         TapBuy(Object.FindObjectsOfType<BuyCoinItemUI>().First(c => c.shopItem.id == "SI_GEMS_SMALL"));
         Play("wait 1");
-        Assert.Equal((int)IAPManager.Instance.GetIAPShopItemInfo("SI_GEMS_SMALL").amount, Stat("Soulgems"));
+        Assert.Equal(IAPManager.Instance.GetIAPShopItemInfo("SI_GEMS_SMALL").amount, Stat("Soulgems"));
         Assert.False(UIUtil.IsPanelActive("MessageBoxPanel"));
     }
 
