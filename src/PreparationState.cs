@@ -30,8 +30,8 @@ public class PreparationState : State
         CoinTrailSpawner.Instance.Reset();
         HUDController.Reset();
 
-        Ixviren.Animation.RunCommand weaponCmd = new Ixviren.Animation.RunCommand(0.1f);
-        AnimationManager.Instance.ExecuteCommand(weaponCmd);
+        Ixviren.Animation.RunCommand runCmd = new Ixviren.Animation.RunCommand(0.1f);
+        AnimationManager.Instance.ExecuteCommand(runCmd);
 
         WeaponPerk wp = WeaponManager.Instance.GetItemByHash( CharacterController.Instance.info.weaponHash ).transform.GetComponent<WeaponPerk>();
         if( wp != null )

@@ -21,9 +21,9 @@ namespace Ixviren.Animation
 			gameHero.info.StartCoroutine(CrossFadeWithDelay(3.3f, gameHero.info.run.name));
 		}
 
-		private IEnumerator CrossFadeWithDelay(float val, string anim)
+		private IEnumerator CrossFadeWithDelay(float delay, string anim)
 		{
-			yield return new WaitForSeconds(val);
+			yield return new WaitForSeconds(delay);
 			gameHero.hero.CrossFade(anim);
 		}
 	}
