@@ -97,9 +97,7 @@ public class CharacterRunningState : StateBehaviour
 
     public override void Update()
 	{
-		// The ray length here is the literal 1.4, so a change to hitPlatformRayLenght does not
-		// reach this per-frame check.
-		hitPlatform = Physics.Raycast(characterController.raycastStart.position, -charactersHolder.up, out rch, 1.4f, 1 << LayerMask.NameToLayer("Platform"));
+		hitPlatform = Physics.Raycast(characterController.raycastStart.position, -charactersHolder.up, out rch, hitPlatformRayLenght, 1 << LayerMask.NameToLayer("Platform"));
 		switch(runningState)
 		{
 		case RunningState.OnLand:
