@@ -28,11 +28,9 @@ public class AchievementSync : MonoBehaviour
 			return;
 		}
 		float cachedProgress = achievementToSync.SignificantTask.GetProgress();
-		float num;
 		string key = achievementToSync.id;
 		key = AchievementIDsMap.Instance.GetPlatformSpecificAchievementID(achievementToSync.id);
 		float achievementProgress = SocialManager.Instance.socialNetwork.GetAchievementProgress(key);
-		num = achievementProgress;
 		// For "-SESSION" tasks, only completion is taken from the platform. Their progress is
 		// never reported, even when local progress is higher.
 		if (achievementToSync.SignificantTask.id.Contains("-SESSION") && SocialManager.Instance.socialNetwork.IsAchievementComplete(key))
@@ -41,7 +39,7 @@ public class AchievementSync : MonoBehaviour
 		}
 		// The higher side wins. Local ahead is pushed to the platform, platform ahead is copied
 		// into the local stat, and equal values do nothing.
-		if (cachedProgress > num)
+		if (cachedProgress > achievementProgress)
 		{
 			if (!achievementToSync.SignificantTask.id.Contains("-SESSION"))
 			{
@@ -50,7 +48,7 @@ public class AchievementSync : MonoBehaviour
 		}
 		else
 		{
-			if (!(cachedProgress < num))
+			if (!(cachedProgress < achievementProgress))
 			{
 				return;
 			}
