@@ -60,7 +60,7 @@ public class AchievementSync : MonoBehaviour
 			// 40% of a target of 250 from a baseline of 0 sets the stat to 100.
 			if (!achievementToSync.SignificantTask.id.Contains("-SESSION"))
 			{
-				StatsManager.SetStat(achievementToSync.SignificantTask.stat, achievementToSync.SignificantTask.GetActualTargetValue() - achievementToSync.SignificantTask.TargetValue + (int)(achievementProgress / 100f * (float)achievementToSync.SignificantTask.TargetValue), false);
+				StatsManager.SetStat(achievementToSync.SignificantTask.stat, achievementToSync.SignificantTask.GetActualTargetValue() - achievementToSync.SignificantTask.TargetValue + (int)(achievementProgress / 100f * achievementToSync.SignificantTask.TargetValue), false);
 			}
 		}
 	}
