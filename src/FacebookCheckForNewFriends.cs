@@ -101,12 +101,12 @@ public class FacebookCheckForNewFriends : MonoBehaviour {
 	{
 		// Expects the invite response JSON with a "to" array of user ids; duplicates are skipped
 		// before saving.
-		var o = JSON.Parse(text);
-        for (int i = 0; i < o["to"].Count; i++)
+		var inviteResponse = JSON.Parse(text);
+        for (int i = 0; i < inviteResponse["to"].Count; i++)
         {
-			if (!invitedFriendsList.Contains((string)o["to"][i]))
+			if (!invitedFriendsList.Contains((string)inviteResponse["to"][i]))
             {
-				invitedFriendsList.Add((string)o["to"][i]);
+				invitedFriendsList.Add((string)inviteResponse["to"][i]);
             }
 		}
         SaveListToPrefs(invitedFriendsList.ToArray(), F_INVITED);

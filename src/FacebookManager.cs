@@ -229,7 +229,7 @@ public class FacebookManager : MonoBehaviour
 		// With no entries, IncreaseLoadedPictures is never called, so OnLoadedScoresProfiles is
 		// not raised and the LoadingPictures timeout fires.
 		totalPictures = entries.Count;
-		int aux = 0;
+		int profileIndex = 0;
 		foreach (object e in entries){
 			var entry = (Dictionary<string, object>)e;
 			var user = (Dictionary<string,object>)entry[USER]; 
@@ -242,10 +242,10 @@ public class FacebookManager : MonoBehaviour
 			string userId = user[ID].ToString();
 			ScoresProfiles.Add(new LeaderboardProfile(userName, score, userId, null));
 			
-			// aux equals this profile's index in ScoresProfiles, and LoadPicture uses it to attach
+			// profileIndex is this profile's index in ScoresProfiles, and LoadPicture uses it to attach
 			// the texture to the right entry.
-			StartCoroutine(LoadPicture(userId, aux));
-			aux++;
+			StartCoroutine(LoadPicture(userId, profileIndex));
+			profileIndex++;
 		}
 	}
 
@@ -424,8 +424,8 @@ public class FacebookManager : MonoBehaviour
 			// When a request fails, the loaded count is never increased, so the leaderboard event
 			// does not fire and the timeout ends the wait.
 			if (loader.error == null) {
-				Dictionary<string, object> obj = Json.Deserialize(loader.text) as Dictionary<string, object>;
-				Dictionary<string, object> data = obj[DATA] as Dictionary<string, object>;
+				Dictionary<string, object> response = Json.Deserialize(loader.text) as Dictionary<string, object>;
+				Dictionary<string, object> data = response[DATA] as Dictionary<string, object>;
 				string bigUrl = data["url"] as string;
 				WWW newLoader = new WWW(bigUrl);
 				yield return newLoader;

@@ -70,9 +70,9 @@ public class LocalManifest : MonoBehaviour
 			string receivedManifest = Encoding.UTF8.GetString(receiveBuffer);
 
 			// the following line decodes your object from the string.
-			JSONNode obj = JSON.Parse(receivedManifest);
+			JSONNode manifestNode = JSON.Parse(receivedManifest);
 			
-			localManifest = new Manifest(obj);
+			localManifest = new Manifest(manifestNode);
 			
 			Debug.Log("Path to manifest.data file: " + appPath + fileName);
 		}
