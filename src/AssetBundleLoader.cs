@@ -190,13 +190,13 @@ public class AssetBundleLoader : MonoBehaviour
 	
 	private SingleBundleLoader StartLoadingAsset(string assetSku, string assetVersion, string bundleIdentifier, int localVersionOfAsset, uint? crc)
 	{
-		SingleBundleLoader ab = gameObject.AddComponent<SingleBundleLoader>();
+		SingleBundleLoader loader = gameObject.AddComponent<SingleBundleLoader>();
 		
 		bool shouldLoad = (state == AssetBundleLoaderState.Loading);
 		
-		ab.LoadOrDownload(assetSku, assetVersion, bundleIdentifier, localVersionOfAsset, crc, CurrentPlatform, shouldLoad);
+		loader.LoadOrDownload(assetSku, assetVersion, bundleIdentifier, localVersionOfAsset, crc, CurrentPlatform, shouldLoad);
 		
-		return ab;
+		return loader;
 	}
 	
 	public void LoadAssets(Manifest manifest)
