@@ -21,7 +21,7 @@ public class CinematicManager : MonoBehaviour
 
 		cinematicDictionary = new Dictionary<string, Cinematic>();
 
-		cinematics = cinematicsHolder.GetComponents<Cinematic>() as Cinematic[];
+		cinematics = cinematicsHolder.GetComponents<Cinematic>();
 
 		for (int i = 0; i < cinematics.Length; i++)
 		{

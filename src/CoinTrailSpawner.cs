@@ -149,7 +149,7 @@ public class CoinTrailSpawner : MonoBehaviour
 		{
 			// At most one gem per frame; spacing is measured from the last actual drop, so slow
 			// frames do not add extra gems.
-			GameObject newSoulgem = Instantiate(soulgemPefab, spawner.position, spawner.rotation) as GameObject;
+			GameObject newSoulgem = Instantiate(soulgemPefab, spawner.position, spawner.rotation);
 			InstanceManager.Instance.QueueInstantiatedPropForCollecting(newSoulgem.transform);
 			lastSpawnedSoulgemDistance = currentTraveledDistance;
 		}

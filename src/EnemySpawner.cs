@@ -33,7 +33,7 @@ public class EnemySpawner : TriggeredSpawner
                 this.SpawnRandom();
             // Spawning can leave spawn null when the stage pool returns an empty name, so
             // activation is skipped then.
-            if ((bool) ((UnityEngine.Object) this.spawn))
+            if (this.spawn)
                 this.spawn.GetComponent<Enemy>().Activate();
         }
     }
@@ -68,14 +68,14 @@ public class EnemySpawner : TriggeredSpawner
             true);
         // Maps the tile onto the strip: with LaneCount 2 and tile 4, 4/3*4 = 5.33, divided by the
         // strip length.
-        this.position01 = (float) this.propInfo.tile / (float) (ChunkInfo.LaneCount + 1) * 4f /
+        this.position01 = (float) this.propInfo.tile / (ChunkInfo.LaneCount + 1) * 4f /
                           this.chunkInfo.meshStripLength;
         // Tiles wrap per lane group; with LaneCount 2, tile 4 gives 4%3*60 = 60 degrees around the
         // track.
         this.spawn.GetChild(0).localRotation = Quaternion.Euler(0.0f, 0.0f,
-            (float) (this.propInfo.tile % (ChunkInfo.LaneCount + 1) * 60));
+            this.propInfo.tile % (ChunkInfo.LaneCount + 1) * 60);
         SpawnedObject component = this.spawn.GetComponent<SpawnedObject>();
-        if (component != (UnityEngine.Object) null)
+        if (component != null)
         {
             component.enabled = true;
             component.chunk = this.chunk;

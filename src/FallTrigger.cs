@@ -12,7 +12,7 @@ public class FallTrigger : MonoBehaviour
   private void Start()
   {
     ChunkInfo propGeneratorChunkInfo = ChunkManager.Instance.PropGeneratorChunkInfo;
-    if (!((Object) propGeneratorChunkInfo != (Object) null))
+    if (propGeneratorChunkInfo == null)
       return;
     propGeneratorChunkInfo.fallTriggers.Add(this.transform);
   }

@@ -45,7 +45,7 @@ public class GameObjectPool : MonoBehaviour
             instance = released.Pop();
         if (instance == null)
         {
-            instance = Instantiate(Prefab, position, rotation) as Transform;
+            instance = Instantiate(Prefab, position, rotation);
             instance.name = Prefab.name;
         }
 

@@ -37,7 +37,7 @@ public class GlowingLabel : MonoBehaviour {
 		}
 
 		foreach (char c in arr) {
-			GameObject tmp = Instantiate (prefab, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject tmp = Instantiate (prefab, Vector3.zero, Quaternion.identity);
 			tmp.transform.parent = holder;
 			tmp.transform.localScale = Vector3.one;
 			UILabel tmpL = tmp.GetComponent<UILabel>();

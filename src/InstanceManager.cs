@@ -326,7 +326,7 @@ public class InstanceManager : MonoBehaviour
 		{
 			Transform instance = Instantiate (propsDictionary [propInfo.hash],
 						chunk.TransformPoint (new Vector3 (propInfo.px, propInfo.py, propInfo.pz)),
-						chunk.rotation * new Quaternion (propInfo.qx, propInfo.qy, propInfo.qz, propInfo.qw)) as Transform;
+						chunk.rotation * new Quaternion (propInfo.qx, propInfo.qy, propInfo.qz, propInfo.qw));
 			instance.parent = propsHolder;
 			propsCollector.Add (instance); 
 		}
@@ -440,7 +440,7 @@ public class InstanceManager : MonoBehaviour
 	{
 		// Every prop instantiated here rolls for a secret spot and is parented to propsHolder for
 		// later cleanup.
-		Transform instance = Instantiate (propsDictionary [hash], position, rotation) as Transform;
+		Transform instance = Instantiate (propsDictionary [hash], position, rotation);
 
 		float spawnRnd = UnityEngine.Random.Range(0.0f, 1.0f);
 		if(spawnRnd < secretSpawnChance)
@@ -458,7 +458,7 @@ public class InstanceManager : MonoBehaviour
 		// is "mainScreenFront".
 		if(coi != null && coi.canBeSecret && ChunkManager.Instance.currentChunk.name != "mainScreenFront")
 		{
-			Transform secretSpot = Instantiate(secretSpotPrefab, position, rotation) as Transform;
+			Transform secretSpot = Instantiate(secretSpotPrefab, position, rotation);
 
 			QueueInstantiatedPropForCollecting(secretSpot); 
 		}

@@ -31,7 +31,7 @@ public abstract class Spawner : MonoBehaviour
 
         SpawnedObject component = this.spawn.GetComponent<SpawnedObject>();
 
-        if (component != (UnityEngine.Object) null)
+        if (component != null)
         {
             Debug.Log(position01);
             component.enabled = true;
