@@ -40,19 +40,19 @@ public class EnemySpawner : TriggeredSpawner
 
     private void SpawnRandom()
     {
-        string str = string.Empty;
+        string spawnName = string.Empty;
 
         if (this.useMobsStages)
         {
-            str = DifficultyManager.instance.CurrentMobsStage.GetRandomName(this.mobsType);
+            spawnName = DifficultyManager.instance.CurrentMobsStage.GetRandomName(this.mobsType);
 
             // An empty name means the stage has nothing of this mob type, so nothing is spawned.
-            if (str != string.Empty)
-                this.Spawn(str);
+            if (spawnName != string.Empty)
+                this.Spawn(spawnName);
         }
         else
         {
-            str = this.defaultSpawnling;
+            spawnName = this.defaultSpawnling;
             this.Spawn(this.defaultSpawnling);
         }
     }
@@ -74,13 +74,13 @@ public class EnemySpawner : TriggeredSpawner
         // track.
         this.spawn.GetChild(0).localRotation = Quaternion.Euler(0.0f, 0.0f,
             this.propInfo.tile % (ChunkInfo.LaneCount + 1) * 60);
-        SpawnedObject component = this.spawn.GetComponent<SpawnedObject>();
-        if (component != null)
+        SpawnedObject spawnedObject = this.spawn.GetComponent<SpawnedObject>();
+        if (spawnedObject != null)
         {
-            component.enabled = true;
-            component.chunk = this.chunk;
-            component.propInfo = this.propInfo;
-            component.position01 = this.position01;
+            spawnedObject.enabled = true;
+            spawnedObject.chunk = this.chunk;
+            spawnedObject.propInfo = this.propInfo;
+            spawnedObject.position01 = this.position01;
         }
 
         // Placement comes last so the object is positioned with the position01 just computed.

@@ -29,15 +29,15 @@ public abstract class Spawner : MonoBehaviour
             false,
             true);
 
-        SpawnedObject component = this.spawn.GetComponent<SpawnedObject>();
+        SpawnedObject spawnedObject = this.spawn.GetComponent<SpawnedObject>();
 
-        if (component != null)
+        if (spawnedObject != null)
         {
             Debug.Log(position01);
-            component.enabled = true;
-            component.chunk = this.chunk;
-            component.propInfo = this.propInfo;
-            component.position01 = this.position01;
+            spawnedObject.enabled = true;
+            spawnedObject.chunk = this.chunk;
+            spawnedObject.propInfo = this.propInfo;
+            spawnedObject.position01 = this.position01;
         }
     }
 }
