@@ -269,15 +269,15 @@ public class ChunkManager : MonoBehaviour
 		nextChunk.GetComponent<ChunkInfo>().zAngle = zAngle;
 
 		//When we spawn a new chunk we really want to unjustify the texture coordinates
-		Renderer bleh = nextChunk.GetComponent<Renderer>();
+		Renderer chunkRenderer = nextChunk.GetComponent<Renderer>();
 
-		if (bleh != null)
+		if (chunkRenderer != null)
 		{
 			// Six repeats around the tube and one repeat per 8 strip sections along it; a strip
 			// length of 40 gives a scale of (6, 5).
 			Vector2 textureRepeats = new Vector3(6, nextChunk.GetComponent<ChunkInfo>().meshStripLength / 8.0f);
-			bleh.material.SetTextureScale("_MainTex", textureRepeats);
-			bleh.material.SetTextureScale("_SecondTex", textureRepeats);
+			chunkRenderer.material.SetTextureScale("_MainTex", textureRepeats);
+			chunkRenderer.material.SetTextureScale("_SecondTex", textureRepeats);
 		}
 
 		instanceManager.RegisterChunkForTriggers(nextChunk.GetInstanceID());
@@ -286,15 +286,15 @@ public class ChunkManager : MonoBehaviour
 		tip.position = nextChunk.GetChild(nextChunk.childCount - 1).position;
 		tip.rotation = nextChunk.GetChild(nextChunk.childCount - 1).rotation;
 
-		// When includeMap is true the chunk must have a Renderer, since bleh is used here without
-		// a null check.
+		// When includeMap is true the chunk must have a Renderer, since chunkRenderer is used here
+		// without a null check.
 		if (includeMap)
 		{
 			//We then get the right texture for the chunk:
 			Texture terrainTexture = instanceManager.GetTerrainByHash(map.textureHash);
 			
 			//We paint the texture onto the chunk:
-			bleh.material.SetTexture("_MainTex", terrainTexture);
+			chunkRenderer.material.SetTexture("_MainTex", terrainTexture);
 	
 			//We paint the secondary chunk onto the end of the old chunk, and it's children:
 			if (nextChunk.GetChild(0).childCount > 0)
@@ -414,8 +414,7 @@ public class ChunkManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the track from scratch. Despite its name, tutorialDone is true while the tutorial
-	/// is not yet done.
+	/// Rebuilds the track from scratch.
 	/// </summary>
 	public void Reset ()
 	{
@@ -427,7 +426,7 @@ public class ChunkManager : MonoBehaviour
 		mapList = new List<ChunkMap>();
 		currentChunk = null;
 		currentChunkRotation = Quaternion.identity;
-		bool tutorialDone = StatsManager.GetStat("TutorialDone") == 0;
+		bool tutorialNotDone = StatsManager.GetStat("TutorialDone") == 0;
 
 		while (tubeChunks.Count > 0)
 		{
@@ -436,7 +435,7 @@ public class ChunkManager : MonoBehaviour
 			tubeChunks.RemoveAt(0);
 		}
 
-		if (ForwardMovement.Instance.TutorialProgress >= 0 && tutorialDone)
+		if (ForwardMovement.Instance.TutorialProgress >= 0 && tutorialNotDone)
 		{
 			SetTutorialChunkIndex();
 			AddToTrack(CHUNK_FRONT, false);
@@ -450,13 +449,13 @@ public class ChunkManager : MonoBehaviour
 			// The front chunk must contain a HeroSelection child.
 			tubeChunks[tubeChunks.Count - 1].GetComponentInChildren<HeroSelection>().SetSingleton();
 
-			int propMapIndex = tutorialDone ? 1 : 0;
+			int propMapIndex = tutorialNotDone ? 1 : 0;
 
 			// tubeChunks[1] is the front chunk, since the null chunk sits at index 0.
 			PlaceProps(tubeChunks[tubeChunks.Count - 1], instanceManager.GetMapForChunk(tubeChunks[1].name.StableHashCode(), propMapIndex));
 		}
 
-		if (tutorialDone)
+		if (tutorialNotDone)
 			GameAnalyticsSDK.GameAnalytics.NewDesignEvent("tutorial:begin");
 
 		// First chunk after front chunk
