@@ -533,7 +533,7 @@ public class ChunkManager : MonoBehaviour
 			return;
 
 		// Start creating props
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < MAX_PROPADVANCE; i++)
 		{
 			if (this.propGeneratorMapPos >= this.currentMap.props.Length)
 			{
