@@ -192,7 +192,7 @@ public class FXManager : MonoBehaviour
     public void StartBerserkFX(GameObject target, Vector3 scale, float berserkDuration, Color col)
     {
         RimLightFadeIn(col);
-        // The counter is only incremented here; no shown code reads or decrements it.
+        // The counter is only incremented here; nothing reads or decrements it.
         rimLightReferenceCount++;
 
         StartBerserkTrailDelayed();
