@@ -74,11 +74,11 @@ public static class Extensions
 	/// </summary>
 	public static void Normalize(ref Vector3 v)
 	{
-		float result = default(float);
-		Length(ref v, out result);
-		v.x /= result;
-		v.y /= result;
-		v.z /= result;
+		float length = default(float);
+		Length(ref v, out length);
+		v.x /= length;
+		v.y /= length;
+		v.z /= length;
 	}
 
 	public static void Dot(ref Vector3 v1, ref Vector3 v2, out float result)
@@ -146,18 +146,18 @@ public static class Extensions
 	/// </summary>
 	public static void Project(ref Vector3 v, ref Vector3 n, out Vector3 result)
 	{
-		float result2 = default(float);
-		Dot(ref n, ref n, out result2);
+		float lengthSquared = default(float);
+		Dot(ref n, ref n, out lengthSquared);
 		// A near-zero n has no direction, so the result is zero.
-		if (result2 < 1E-06f)
+		if (lengthSquared < 1E-06f)
 		{
 			result = Vector3.zero;
 			return;
 		}
-		float result3 = default(float);
-		Dot(ref v, ref n, out result3);
-		result3 /= result2;
-		Multiply(ref n, ref result3, out result);
+		float scale = default(float);
+		Dot(ref v, ref n, out scale);
+		scale /= lengthSquared;
+		Multiply(ref n, ref scale, out result);
 	}
 
 	/// <summary>
@@ -165,11 +165,11 @@ public static class Extensions
 	/// </summary>
 	public static void Transform(ref Vector3 v, ref Quaternion q, out Vector3 result)
 	{
-		float num = 2f * (q.y * v.z - q.z * v.y);
-		float num2 = 2f * (q.z * v.x - q.x * v.z);
-		float num3 = 2f * (q.x * v.y - q.y * v.x);
-		result.x = v.x + num * q.w + q.y * num3 - q.z * num2;
-		result.y = v.y + num2 * q.w + q.z * num - q.x * num3;
-		result.z = v.z + num3 * q.w + q.x * num2 - q.y * num;
+		float tx = 2f * (q.y * v.z - q.z * v.y);
+		float ty = 2f * (q.z * v.x - q.x * v.z);
+		float tz = 2f * (q.x * v.y - q.y * v.x);
+		result.x = v.x + tx * q.w + q.y * tz - q.z * ty;
+		result.y = v.y + ty * q.w + q.z * tx - q.x * tz;
+		result.z = v.z + tz * q.w + q.x * ty - q.y * tx;
 	}
 }
