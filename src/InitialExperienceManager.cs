@@ -51,7 +51,7 @@ public class InitialExperienceManager : MonoBehaviour
 	{
 		state = (ExperienceState) StatsManager.GetStat(EXPERIENCE_STATE_STAT);
 
-		if (StatsManager.GetStat(EXPERIENCE_STATE_STAT) >= 4)
+		if (StatsManager.GetStat(EXPERIENCE_STATE_STAT) >= (int) ExperienceState.Finished)
 		{
 			enabled = false;
 			return;
