@@ -46,9 +46,9 @@ public class UIScreenshot : MonoBehaviour {
 	/// Regaining focus with the holder visible rebuilds the texture and captures again, since its
 	/// contents may be lost.
 	/// </summary>
-	void OnApplicationFocus (bool pauseStatus)
+	void OnApplicationFocus (bool focusStatus)
 	{
-		if (pauseStatus) {
+		if (focusStatus) {
 			if (RenderHolder.activeSelf) {
 				StartCoroutine(CreateAndActivateScreenshot());
 			}
