@@ -100,9 +100,9 @@ public class EndScreenController : MonoBehaviour {
 		errorMessageObj.GetComponent<UILabel>().text = s;
 	}
 
-	private void StartLoadingAfterLoggingIn(bool val)
+	private void StartLoadingAfterLoggingIn(bool loggedIn)
 	{
-		if(val)
+		if(loggedIn)
 		{
 			facebookButton.SetActive(false);
 			competitionList.SetDefaultData();

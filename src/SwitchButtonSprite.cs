@@ -23,12 +23,12 @@ public class SwitchButtonSprite : MonoBehaviour
 		ChangeColors (this);
 	}
 	
-	public void ChangeColors (SwitchButtonSprite obj)
+	public void ChangeColors (SwitchButtonSprite selected)
 	{
 		// The group should include this button itself, otherwise no entry matches and all buttons
 		// show inactive.
 		for (int i = 0; i < buttonsGroup.Length; i++) {
-			if (buttonsGroup [i] == obj) {
+			if (buttonsGroup [i] == selected) {
 				buttonsGroup [i].activeSprite.gameObject.SetActive (true);
 				buttonsGroup [i].inactiveSprite.gameObject.SetActive (false);
 			} else {

@@ -19,9 +19,9 @@ public class SwitchColors : MonoBehaviour {
 		ChangeColors(this);
 	}
 
-	public void ChangeColors (SwitchColors obj) {
+	public void ChangeColors (SwitchColors selected) {
 		for (int i = 0; i < buttonsGroup.Length; i++) {
-			if (buttonsGroup[i] == obj) {
+			if (buttonsGroup[i] == selected) {
 				if (buttonsGroup[i].iconSprite != null)
 					buttonsGroup[i].iconSprite.color = inactiveColor;
 
