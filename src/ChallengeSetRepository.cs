@@ -10,6 +10,6 @@ public class ChallengeSetRepository : Repository<OldMission> {
     public OldMission GetRandomItem() {
         // Range with int bounds excludes the upper bound, so any index is valid; an empty
         // repository throws.
-        return (OldMission)_items[UnityEngine.Random.Range(0, _items.Length)];
+        return _items[UnityEngine.Random.Range(0, _items.Length)];
     }
 }

@@ -57,7 +57,7 @@ public class DailyChestInfo : MonoBehaviour
 		
 		myReward = RewardManager.Instance.DailyRewards[chestIndex];
 		
-		GameObject reward = Instantiate(RewardManager.Instance.GetRewardModel(myReward), rewardSpawnerTrans.position, Quaternion.identity) as GameObject;
+		GameObject reward = Instantiate(RewardManager.Instance.GetRewardModel(myReward), rewardSpawnerTrans.position, Quaternion.identity);
 		
 		reward.transform.parent = rewardSpawnerTrans;
         reward.transform.localScale = Vector3.one * finalRewardScale;

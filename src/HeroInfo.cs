@@ -109,7 +109,7 @@ public class HeroInfo : UnlockableObjectInfo
         Unequip(socket);
 
         // The item is cloned and reset to the socket's local origin, rotation and unit scale.
-        GameObject equipItemObj = Instantiate(itemInfo.gameObject) as GameObject;
+        GameObject equipItemObj = Instantiate(itemInfo.gameObject);
         equipItemObj.transform.parent = socket;
         equipItemObj.transform.localPosition = Vector3.zero;
         equipItemObj.transform.localRotation = Quaternion.identity;

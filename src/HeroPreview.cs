@@ -122,7 +122,7 @@ public class HeroPreview : MonoBehaviour
         if(heroToDisplay != null) 
             Destroy(heroToDisplay);
         
-        heroToDisplay = Instantiate(HeroManager.Instance.GetItemByHash(hash).gameObject) as GameObject;
+        heroToDisplay = Instantiate(HeroManager.Instance.GetItemByHash(hash).gameObject);
         animationManager.SetHero(heroToDisplay);
 
 

@@ -11,7 +11,7 @@ public class ItemLoader : MonoBehaviour {
     /// </summary>
     private void Awake () {
         for(int i = 0; i < itemsToLoad.Length; i ++){
-            GameObject tempItem = Instantiate (itemsToLoad [i].gameObject) as GameObject;
+            GameObject tempItem = Instantiate (itemsToLoad [i].gameObject);
             tempItem.name = tempItem.name.Replace ("(Clone)", string.Empty).Trim ();
             tempItem.transform.parent = transform;
             tempItem.transform.localPosition = Vector3.zero;
@@ -19,7 +19,7 @@ public class ItemLoader : MonoBehaviour {
         
         // androidItems are added on every platform; iosItems are never instantiated here.
         for(int i = 0; i < androidItems.Length; i ++){
-            GameObject tempItem = Instantiate (androidItems [i].gameObject) as GameObject;
+            GameObject tempItem = Instantiate (androidItems [i].gameObject);
             tempItem.name = tempItem.name.Replace ("(Clone)", string.Empty).Trim ();
             tempItem.transform.parent = transform;
             tempItem.transform.localPosition = Vector3.zero;

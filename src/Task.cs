@@ -86,9 +86,9 @@ public class Task
 		{
 			int value = StatsManager.GetStat(stat);
 			if (UIUtil.Instance.cheatsManager.showMissionProgress)
-				return string.Format("{0} " + Localization.Get("LEFT_KEY") + "({1} - {2})", Mathf.Clamp((float)((int)actualTargetValue - value), 0f, float.MaxValue), actualTargetValue, value);
+				return string.Format("{0} " + Localization.Get("LEFT_KEY") + "({1} - {2})", Mathf.Clamp((int)actualTargetValue - value, 0f, float.MaxValue), actualTargetValue, value);
 			else
-				return string.Format("{0} " + Localization.Get("LEFT_KEY"), Mathf.Clamp((float)((int)actualTargetValue - value), 0f, float.MaxValue));
+				return string.Format("{0} " + Localization.Get("LEFT_KEY"), Mathf.Clamp((int)actualTargetValue - value, 0f, float.MaxValue));
 		}
 	}
 
