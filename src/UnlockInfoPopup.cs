@@ -62,12 +62,12 @@ public class UnlockInfoPopup : MonoBehaviour
 		{
 			// The required streak is the first comma-separated field of the reward's prefabName
 			// plus one, e.g. "6,..." gives 7. int.Parse throws if that field is not an integer.
-			int num = int.Parse(RewardManager.Instance.GetRewardById("SPECIAL_DAILY_REWARD").prefabName.Split(new char[]
+			int requiredStreak = int.Parse(RewardManager.Instance.GetRewardById("SPECIAL_DAILY_REWARD").prefabName.Split(new char[]
 			{
 				','
 			})[0]) + 1;
-			int stat = StatsManager.GetStat("DailyStreakProgression");
-			this.tokenInfo.text = string.Format("{0} / {1}", stat, num);
+			int streak = StatsManager.GetStat("DailyStreakProgression");
+			this.tokenInfo.text = string.Format("{0} / {1}", streak, requiredStreak);
 			this.description.text = Localization.Get("UNLOCK_SPECIAL_CHARACTER_KEY");
 			this.daysLabel.SetActive(true);
 			this.tokensHolder.SetActive(false);
@@ -76,13 +76,13 @@ public class UnlockInfoPopup : MonoBehaviour
 		}
 		else
 		{
-			int num2 = this.heroInfo.shopItem.price;
+			int shownPrice = this.heroInfo.shopItem.price;
 			// The promotion price replaces the listed price only for the label shown here.
 			if (PromotionManager.Instance.HasPromotion(this.heroInfo.shopItem.id))
 			{
-				num2 = PromotionManager.Instance.GetPromoPrice(this.heroInfo.shopItem.id);
+				shownPrice = PromotionManager.Instance.GetPromoPrice(this.heroInfo.shopItem.id);
 			}
-			this.price.text = num2.ToString();
+			this.price.text = shownPrice.ToString();
 			this.description.text = Localization.Get("BUY_CHARACTER_KEY");
 			this.tokenUnlock.SetActive(false);
 			this.specialUnlock.SetActive(true);
@@ -91,12 +91,12 @@ public class UnlockInfoPopup : MonoBehaviour
 
 	private void SetToken()
 	{
-		GameObject gameObject = NGUITools.AddChild(this.tokenSpawner, this.heroInfo.TokenObject);
-		gameObject.name = this.heroInfo.TokenObject.name;
-		gameObject.transform.localScale = Vector3.one * 300f;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localEulerAngles = Vector3.zero;
-		HeroPreview.SetLayerRecursively(gameObject, "NewUI");
+		GameObject token = NGUITools.AddChild(this.tokenSpawner, this.heroInfo.TokenObject);
+		token.name = this.heroInfo.TokenObject.name;
+		token.transform.localScale = Vector3.one * 300f;
+		token.transform.localPosition = Vector3.zero;
+		token.transform.localEulerAngles = Vector3.zero;
+		HeroPreview.SetLayerRecursively(token, "NewUI");
 	}
 
 	public void ButtonClicked()
