@@ -69,8 +69,8 @@ public class DailyRewardController : ChestRewardController
         {
             // For hero rewards the second comma-separated part of prefabName is used as the hero
             // key.
-            var stat = reward.prefabName.Split(',')[1];
-            UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroUnlocked, Localization.Get(stat), stat.StableHashCode());
+            var heroKey = reward.prefabName.Split(',')[1];
+            UIUtil.Instance.ShowUnlockHeroPanel(HeroPreview.HeroPreviewType.HeroUnlocked, Localization.Get(heroKey), heroKey.StableHashCode());
         }
 
         // The daily is marked rewarded whichever branch ran.

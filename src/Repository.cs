@@ -46,9 +46,9 @@ public class Repository<T> {
         XmlTextReader xmlReader = new XmlTextReader(reader);
         // A null resolver keeps external entities and DTDs from being fetched while parsing.
         xmlReader.XmlResolver = null;
-        T[] teste = serializer.Deserialize(xmlReader) as T[];
+        T[] items = serializer.Deserialize(xmlReader) as T[];
         xmlReader.Close();
-        return teste;
+        return items;
     }
 
     private TextAsset LoadAsset(string filename, RepositoryTypes.FileType fileType, string assetBundleName) {

@@ -89,9 +89,9 @@ public class ShopItemUI : MonoBehaviour {
 				case PromotionItem.PromotionItemType.ByAmount:
 					promoByAmountHolder.SetActive(true);
 					// Shows the extra units only; promoAmount 15 with amount 10 shows "+5".
-					int normalAmount = item.promoAmount - item.amount;
+					int extraAmount = item.promoAmount - item.amount;
 					price.text = item.price.ToString();
-					promoAmount.text = "+" + normalAmount.ToString();
+					promoAmount.text = "+" + extraAmount.ToString();
 				break;
 				case PromotionItem.PromotionItemType.ByPrice:
 					oldPrice.text = item.price.ToString();

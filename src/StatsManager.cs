@@ -566,14 +566,14 @@ public class StatsManager : MonoBehaviour
 
         var fileNames = cloudSaveService.FileNames.ToList();
 
-        List<DateTime> deviceNames = new List<DateTime>();
+        List<DateTime> saveDates = new List<DateTime>();
         Debug.Log("Save games: ");
         foreach (var saveName in fileNames)
         {
-            deviceNames.Add(cloudSaveService.GetSaveGameDate(saveName));
+            saveDates.Add(cloudSaveService.GetSaveGameDate(saveName));
             Debug.Log(cloudSaveService.GetDeviceName(saveName));
         }
-        return deviceNames;
+        return saveDates;
     }
 
     /// <summary>
