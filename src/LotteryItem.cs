@@ -59,8 +59,7 @@ public class LotteryItem : IWeightedRepositoryItem
                 {
                     // The int overload of Random.Range excludes the maximum, so randomness 5 gives
                     // an offset from -5 to 4.
-                    var a = UnityEngine.Random.Range(-randomness, randomness);
-                    reward.value += a;
+                    reward.value += UnityEngine.Random.Range(-randomness, randomness);
                 }
             }
             return reward;

@@ -11,7 +11,6 @@ public class TestDailyChest : MonoBehaviour
 
     void OnClick()
     {
-        DailyFreeRewardController d = new DailyFreeRewardController();
-        d.ForceShow();
+        new DailyFreeRewardController().ForceShow();
     }
 }
