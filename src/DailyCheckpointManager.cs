@@ -72,8 +72,8 @@ public class DailyCheckpointManager : MonoBehaviour
 	/// <summary>
 	/// Any change to the placed state also clears the pending next-chunk flag.
 	/// </summary>
-	public void SetCheckpointPlaced(bool x){
-		checkpointPlaced = x;
+	public void SetCheckpointPlaced(bool placed){
+		checkpointPlaced = placed;
 		addCheckpointNextChunk = false;
 	}
 	

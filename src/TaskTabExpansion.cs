@@ -33,9 +33,9 @@ public class TaskTabExpansion : MonoBehaviour
     /// direction 1 expands and 0 restores. Tabs 0 and 1 push the tabs below them down, while tab 2
     /// moves all three the other way, because it has no tab below it.
     /// </summary>
-    public void ExpandTab(int x, int direction)
+    public void ExpandTab(int tabNumber, int direction)
     {
-        switch (x)
+        switch (tabNumber)
         {
             case 0:
                 {
